@@ -1,0 +1,157 @@
+public static class Interpolation {
+    static Interpolators.Interpolator _i0 = new Interpolators.LinearInterpolator();
+    static Interpolators.Interpolator _i1 = new Interpolators.AnticipateInterpolator();
+    static Interpolators.Interpolator _i2 = new Interpolators.OvershootInterpolator();
+    static Interpolators.Interpolator _i3 = new Interpolators.AnticipateOvershootInterpolator();
+    static Interpolators.Interpolator _i4 = new Interpolators.AccelerateInterpolator();
+    static Interpolators.Interpolator _i5 = new Interpolators.DecelerateInterpolator();
+    static Interpolators.Interpolator _i6 = new Interpolators.CycleInterpolator();
+    static Interpolators.Interpolator _i7 = new Interpolators.BounceInterpolator();
+    static Interpolators.Interpolator _i8 = new Interpolators.FlipFlapInterpolator();
+
+    public static float LerpAnticipate(float a, float b, float f) {
+        return (a + (((b - a)) * _i1.Interpolate(f)));
+    }
+
+    public static float LerpOvershoot(float a, float b, float f) {
+        return (a + (((b - a)) * _i2.Interpolate(f)));
+    }
+
+    public static float LerpDecelerate(float a, float b, float f) {
+        return (a + (((b - a)) * _i5.Interpolate(f)));
+    }
+}
+
+namespace Interpolators {
+    public sealed class AccelerateInterpolator : Interpolator {
+        public float factor = 1f;
+
+        public AccelerateInterpolator() {
+        }
+
+        public override float Interpolate(float input) {
+            if (this.factor == 1f) {
+                return input * input;
+            }
+            return UnityEngine.Mathf.Pow(input, 2f * this.factor);
+        }
+    }
+
+    public sealed class AnticipateInterpolator : Interpolator {
+        public float tension = 2f;
+
+        public AnticipateInterpolator() {
+        }
+
+        public override float Interpolate(float input) {
+            return input * input * ((this.tension + 1f) * input - this.tension);
+        }
+    }
+
+    public sealed class AnticipateOvershootInterpolator : Interpolator {
+        public float tension = 3f;
+
+        public AnticipateOvershootInterpolator() {
+        }
+
+        static float AnticipateCurve(float t, float s) {
+            return t * t * ((s + 1f) * t - s);
+        }
+
+        static float OvershootCurve(float t, float s) {
+            return t * t * ((s + 1f) * t + s);
+        }
+
+        public override float Interpolate(float input) {
+            if (input < 0.5f) {
+                return 0.5f * AnticipateCurve(input * 2f, this.tension);
+            }
+            return 0.5f * (OvershootCurve(input * 2f - 2f, this.tension) + 2f);
+        }
+    }
+
+    public sealed class BounceInterpolator : Interpolator {
+        public float phase;
+        public bool bounce;
+        public float amplitude = 1f;
+        public float mass = 0.09f;
+        public float stiffness = 12f;
+
+        public BounceInterpolator() {
+        }
+
+        public override float Interpolate(float input) {
+            float offset = -UnityEngine.Mathf.Cos(UnityEngine.Mathf.Sqrt(this.stiffness / this.mass) * input + this.phase + 3.1415927f) * (1f - input) * this.amplitude;
+            if (this.bounce) {
+                return 1f - UnityEngine.Mathf.Abs(offset);
+            }
+            return 1f - offset;
+        }
+    }
+
+    public sealed class CycleInterpolator : Interpolator {
+        public float cycles = 2f;
+
+        public CycleInterpolator() {
+        }
+
+        public override float Interpolate(float input) {
+            return UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(this.cycles * 3.1415927f * input));
+        }
+    }
+
+    public sealed class DecelerateInterpolator : Interpolator {
+        public float factor = 1f;
+
+        public DecelerateInterpolator() {
+        }
+
+        public override float Interpolate(float input) {
+            if (this.factor == 1f) {
+                return 1f - (1f - input) * (1f - input);
+            }
+            return 1f - UnityEngine.Mathf.Pow(1f - input, 2f * this.factor);
+        }
+    }
+
+    public sealed class FlipFlapInterpolator : Interpolator {
+        public float cycles = 1f;
+
+        public FlipFlapInterpolator() {
+        }
+
+        public override float Interpolate(float input) {
+            return UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(this.cycles * 3.1415927f * input));
+        }
+    }
+
+    public abstract class Interpolator {
+        protected Interpolator() {
+        }
+
+        public virtual float Interpolate(float input) {
+            return 0f;
+        }
+    }
+
+    public sealed class LinearInterpolator : Interpolator {
+        public LinearInterpolator() {
+        }
+
+        public override float Interpolate(float input) {
+            return input;
+        }
+    }
+
+    public sealed class OvershootInterpolator : Interpolator {
+        public float tension = 2f;
+
+        public OvershootInterpolator() {
+        }
+
+        public override float Interpolate(float input) {
+            input -= 1f;
+            return input * input * ((this.tension + 1f) * input + this.tension) + 1f;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+public static class AppConfig
+{
+    public static bool CheatCode_UnlockAll = false;
+}

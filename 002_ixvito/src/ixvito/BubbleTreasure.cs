@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ixvito
+{
+    public class BubbleTreasure : BubbleWall
+    {
+        
+    }
+}

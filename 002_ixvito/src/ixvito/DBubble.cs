@@ -1,0 +1,54 @@
+using UnityEngine;
+using System;
+
+namespace ixvito
+{
+	[Serializable]
+	public class DBubble
+	{
+		public EBubbleType	Type;
+		public EBubbleStateType	State;
+		public int Col = 0;
+		public int Row = 0;
+		public int Life = 1;
+
+		public DBubble(int col, int row, int life, EBubbleType type, EBubbleStateType state)
+		{
+			Col = col;
+			Row = row;
+			Life = life;
+			Type = type;
+			State = state;
+		}
+
+		public DBubble(DBubble toCopy)
+		{
+			Type = toCopy.Type;
+			Col = toCopy.Col;
+			Row = toCopy.Row;
+			Life = toCopy.Life;
+			State = toCopy.State;
+		}
+
+		public override string ToString()
+		{
+			return "DBubble" + Type + " " + State + "" + Life + " (" + Col + ", " + Row + ")";
+		}
+
+		public int CompareTo(DBubble db)
+		{
+			int bfr = Col - db.Col;
+			if(bfr != 0)	return bfr;
+			bfr = Row - db.Row;
+			if(bfr != 0)	return bfr;
+			bfr = (int)Type - (int)db.Type;
+			if(bfr != 0)	return bfr;
+			bfr = (int)State - (int)db.State;
+			if(bfr != 0)	return bfr;
+			bfr = Life - db.Life;
+			if(bfr != 0)	return bfr;
+
+			return 0;
+		}
+	}
+}

@@ -1,0 +1,127 @@
+using UnityEngine;
+using System;
+
+namespace ixvito
+{
+    /// <summary>
+    /// Interface for a level.
+    /// </summary>
+    public interface ILevel
+    {
+        BubbleList bubbles { get; }
+
+        int width { get; }
+
+        int height { get; }
+
+        IBubble FindAtColRow(int x, int y);
+
+        IBubble FindAtXY(int x, int y);
+
+        IBubble FindAtXY(CustomTools.Vector2i pos);
+    }
+
+
+
+    [Serializable]
+    public class LevelState : ILevel
+    {
+        BubbleList _bubbles = new BubbleList();
+
+        int _width;
+
+        int _height;
+
+        public LevelState()
+        {
+
+        }
+
+        public LevelState(DLevel data, Func<DBubble, IBubble> constructor)
+        {
+            _width = data.Width;
+            _height = data.Height;
+            for(int i = 0; i < data.Count; i ++)
+            {
+                IBubble b = constructor(data.Bubbles[i]);
+                _bubbles.AddBubble(b);
+            }
+        }
+
+        public LevelState(ILevel level)
+        {
+            Save(level);
+            _bubbles.Sort();
+            _bubbles.ComputeHash();
+        }
+
+        public BubbleList bubbles { get { return _bubbles; } }
+        public int width { get { return _width; } }
+        public int height { get { return _height; }}
+
+
+        public void AddBubble(IBubble bubble, bool recomputeHash)
+        {
+            _bubbles.AddBubble(bubble);
+            if (recomputeHash)
+            {
+                _bubbles.ComputeHash();
+            }
+        }
+
+        public void Save(ILevel level)
+        {
+            _width = level.width;
+            _height = level.height;
+            _bubbles.Copy(level.bubbles);
+        }
+
+        public IBubble FindAtColRow(int x, int y)
+		{
+			for(int i = _bubbles.count,  a = 0; a < i; a ++)
+			{
+				IBubble bubb = _bubbles[a];
+				if(bubb.IsAt(x, y))
+				{
+					return bubb;
+				}
+			}
+			return null;
+		}
+
+		public IBubble FindAtXY(int x, int y)
+		{
+			bool outOfBoard;
+			CustomTools.Vector2i gridCoord = CustomTools.MonoSingleton<GameBoard>.instance.GetCoordAt(new CustomTools.Vector2i(x, y), out outOfBoard);
+			if(!outOfBoard)
+			{
+				return null;
+			}
+			return FindAtColRow(gridCoord.x, gridCoord.y);
+		}
+
+        public IBubble FindAtXY(CustomTools.Vector2i pos)
+        {
+            return FindAtXY(pos.x, pos.y);
+        }
+
+        public override bool Equals(object obj)
+        {
+            LevelState ls = (LevelState)obj;
+            if(ls == null)
+            {
+                return false;
+            }
+            if(_height != ls._height || _width != ls.width)
+            {
+                return false;
+            }
+            return _bubbles.Equals(ls._bubbles);
+        }
+
+        public override int GetHashCode()
+        {
+            return _bubbles.hash;
+        }
+    }
+}

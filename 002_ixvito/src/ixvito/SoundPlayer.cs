@@ -1,0 +1,10 @@
+using UnityEngine;
+using CustomTools;
+using MUFC;
+
+namespace ixvito
+{
+    public class SoundPlayer : MonoSingleton<SoundPlayer>
+    {
+    }
+}

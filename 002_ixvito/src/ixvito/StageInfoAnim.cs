@@ -1,0 +1,51 @@
+namespace ixvito
+{
+    using System;
+    using CustomTools;
+    using UnityEngine;
+
+    [Serializable]
+    public class StageInfoAnim
+    {
+        [SerializeField]
+        private CustomText _levelInfo;
+        [SerializeField]
+        private TranslatedString _template;
+
+        private Callback<DLevel> _levelCallback;
+        private int _count;
+
+        public string text
+        {
+            get
+            {
+                return _levelInfo.text;
+            }
+        }
+
+        public int index
+        {
+            get
+            {
+                return _count;
+            }
+        }
+
+        public void Init(IPublicCallList<DLevel> callList)
+        {
+            _levelCallback = new Callback<DLevel>(SetLevel);
+            callList.Add(_levelCallback);
+        }
+
+        private void SetLevel(DLevel level)
+        {
+            _count = level.LevelIndex + 1;
+            _levelInfo.text = _template.str.Replace("%1$d", _count.ToString()).ToUpper();
+        }
+
+        public void Display(bool display)
+        {
+            _levelInfo.gameObject.SetActive(display);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace ixvito
+{
+	public class TokenSnow : TokenBase
+	{
+		[SerializeField]
+		private MyRenderer _renderer;
+
+		protected override ETokenBase ConstructEToken ()
+		{
+			return new ETokenSnow();
+		}
+		
+		protected internal override void OnPreUsing ()
+		{
+			base.OnPreUsing ();
+			_etoken.Reset();
+		}
+
+		protected override void SetSpriteSize ()
+		{
+			_renderer.Size = _etoken.unscaledSize;
+		}
+		
+		protected override void SetColor (Color c)
+		{
+			_renderer.Color = c;
+		}
+	}
+}

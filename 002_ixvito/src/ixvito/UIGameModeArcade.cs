@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace ixvito
+{
+    public class UIGameModeArcade : UIGameMode
+    {
+        [SerializeField]
+        [Header("Unlocking")]
+        private int _packCount;
+
+        protected override bool IsUnlocked()
+        {
+            bool test = true;
+            return ClassicProgression.instance.maxPack > _packCount || AppConfig.CheatCode_UnlockAll == test;
+        }
+    }
+}

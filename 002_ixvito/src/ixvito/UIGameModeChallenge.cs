@@ -1,0 +1,10 @@
+namespace ixvito
+{
+    public class UIGameModeChallenge : UIGameMode
+    {
+        protected override bool IsUnlocked()
+        {
+            return true;
+        }
+    }
+}
