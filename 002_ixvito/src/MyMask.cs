@@ -1,5 +1,6 @@
 using UnityEngine; 
 using System; 
+using ixvito;
 
 
 [ExecuteInEditMode]
@@ -23,8 +24,8 @@ public sealed class MyMask : MonoBehaviour
 	[SerializeField]Rect _DestinationRect = new Rect(0, 0, 1, 1);
 
 	[Header("Position")]
-	[SerializeField]AlignHorizontalEnum _alignHorizontal = AlignHorizontalEnum.Center;
-	[SerializeField]AlignVerticalEnum _alignVertical = AlignVerticalEnum.Center;
+	[SerializeField]AlignHorizontalEnum _alignHorizontal = AlignHorizontalEnum.AlignCenter;
+	[SerializeField]AlignVerticalEnum _alignVertical = AlignVerticalEnum.AlignMiddle;
 
 	[SerializeField]Color _color = Color.white;
 	[SerializeField]bool _visible = true;
@@ -253,7 +254,7 @@ public sealed class MyMask : MonoBehaviour
 			bc = box.AddComponent<BoxCollider>();
 		}
 
-		if (_Size == SizeEnum.FixedSize)
+		if (_Size == SizeEnum.SizeFixed)
 		{
 			bc.size = new Vector3(_FixedWidth, _FixedHeight, 1);
 		}
@@ -326,7 +327,7 @@ public sealed class MyMask : MonoBehaviour
 		float outWidth;
 		float outHeight;
 
-		if (_Size == SizeEnum.FixedSize)
+		if (_Size == SizeEnum.SizeFixed)
 		{
 			outWidth = _FixedWidth;
 			outHeight = _FixedHeight;
@@ -377,13 +378,13 @@ public sealed class MyMask : MonoBehaviour
 		float x1;
 		float y2;
 		float y1;
-		if (_alignHorizontal == AlignHorizontalEnum.Center)
+		if (_alignHorizontal == AlignHorizontalEnum.AlignCenter)
 		{
 			float half = outWidth / 2f;
 			x1 = -half;
 			x2 = half;
 		}
-		else if (_alignHorizontal == AlignHorizontalEnum.Right)
+		else if (_alignHorizontal == AlignHorizontalEnum.AlignRight)
 		{
 			x1 = -outWidth;
 			x2 = 0f;
@@ -393,13 +394,13 @@ public sealed class MyMask : MonoBehaviour
 			x1 = 0f;
 			x2 = outWidth;
 		}
-		if (_alignVertical == AlignVerticalEnum.Center)
+		if (_alignVertical == AlignVerticalEnum.AlignMiddle)
 		{
 			float half = outHeight/2f;
 			y1 = -half;
 			y2 = half;
 		}
-		else if (_alignVertical == AlignVerticalEnum.Top)
+		else if (_alignVertical == AlignVerticalEnum.AlignTop)
 		{
 			y1 = 0f;
 			y2 = outHeight;

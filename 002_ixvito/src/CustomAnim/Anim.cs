@@ -106,15 +106,15 @@ namespace CustomAnim {
             InternalStartAnim();
         }
 
-        public void StartAnimAt(T start, T target, float duration, float delay, Action onEnd, Action onStart, string curveName) {
+        public void StartAnimAt(T start, T target, float duration, float delay, Action onEnd, Action onStart = null, string curveName = "default") {
             StartAnimAtSpecificTime(start, target, 0, duration, delay, onEnd, onStart, curveName);
         }
 
-        public void StartAnim(T target, float duration, float delay, Action onEnd, Action onStart, string curveName) {         
+        public void StartAnim(T target, float duration, float delay = 0, Action onEnd = null, Action onStart = null, string curveName = "default") {         
             StartAnimAtSpecificTime(value, target, 0, duration, delay, onEnd, onStart, curveName);            
         }
 
-        public void ContinueAnim(T start, T target, float duration, float delay, Action onEnd, Action onStart, string curveName) {
+        public void ContinueAnim(T start, T target, float duration, float delay, Action onEnd = null, Action onStart = null, string curveName = "default") {
             float startTime = GetStartTime(start, target, duration);
 
             StartAnimAtSpecificTime(value, target, 0, duration, delay, onEnd, onStart, curveName);
@@ -182,7 +182,7 @@ namespace CustomAnim {
 
         #region external command
 
-        public void Stop(bool doEnd) {
+        public void Stop(bool doEnd = false) {
             _handle.Stop(doEnd);         
         }
 

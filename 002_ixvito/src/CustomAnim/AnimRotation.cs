@@ -1,6 +1,5 @@
 using UnityEngine;
 using CustomTools;
-using MUnity.UI;
 
 using System;
 

@@ -22,7 +22,7 @@ namespace CustomAnim {
             }
         }
 
-        public void Start(float duration, float delay, Action onEnd, Action onStart) {
+        public void Start(float duration, float delay, Action onEnd, Action onStart = null) {
             _handle.Stop(false);
             _handle = new AnimHandle();
 
@@ -31,7 +31,7 @@ namespace CustomAnim {
             AnimationManager.instance.StartDelayedAction(_config, _handle);
         }
 
-        public void Stop(bool doOnEnd) {
+        public void Stop(bool doOnEnd = false) {
             _handle.Stop(doOnEnd);
         }
     }

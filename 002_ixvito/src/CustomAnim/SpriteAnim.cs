@@ -1,5 +1,4 @@
 using UnityEngine;
-using SonicBloom.Koreo;
 using ixvito;
 using CustomTools;
 using UnityEngine.UI;

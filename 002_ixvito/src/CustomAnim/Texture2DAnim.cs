@@ -1,5 +1,4 @@
 using UnityEngine;
-using SonicBloom.Koreo;
 using ixvito;
 using System;
 using UnityEngine.UI;
@@ -79,7 +78,7 @@ namespace CustomAnim
             InternalStartAnim();
         }
 
-        public void StopAnim(bool doEnd)
+        public void StopAnim(bool doEnd = false)
         {
             _textureIterator.Stop(doEnd);
         }

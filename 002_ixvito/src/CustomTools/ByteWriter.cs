@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 
-using SimpleFileBrowser;
 using System.IO;
 
 namespace CustomTools

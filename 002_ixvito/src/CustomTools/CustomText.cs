@@ -5,10 +5,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 namespace CustomTools {
-	public enum CustomStyle {
-		Blue,
-	}
-
 	public class CustomText : Text {
 		[SerializeField]
 		CustomStyle _style;

@@ -15,6 +15,6 @@ namespace MyCollection
 
         public abstract void StartDownAnim();
 
-        public abstract void StartUpAnim(bool clicked, System.Action onEnd);
+        public abstract void StartUpAnim(bool clicked = false, System.Action onEnd = null);
     }
 }

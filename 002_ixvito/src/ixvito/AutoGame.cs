@@ -15,10 +15,10 @@ namespace ixvito
             MonoSingleton<Loader>.instance.LoadAllPacks();
 
             MonoSingleton<BubbleLibrary>.instance.Init();
-            MonoSingleton<BubbleLibrary>.instance.Load(EBubbleType.Empty);
+            MonoSingleton<BubbleLibrary>.instance.Load(EBubbleType.Blast);
 
             MonoSingleton<BubbleStateLibrary>.instance.Init();
-            MonoSingleton<BubbleStateLibrary>.instance.Load(EBubbleStateType.Base);
+            MonoSingleton<BubbleStateLibrary>.instance.Load(EBubbleStateType.None);
 
             MonoSingleton<GameBoard>.instance.ComputeGameWindow();
 

@@ -83,7 +83,7 @@ namespace ixvito
 
         public void HandleDisplay(System.Action onEnd)
         {
-            if (MainManager.instance.mode != MyCollection.GameMode.Main || doubleActive)
+            if (MainManager.instance.mode != EGameMode.Challenge || doubleActive)
             {
                 if (onEnd != null)
                     onEnd();

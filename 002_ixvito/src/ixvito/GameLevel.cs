@@ -352,7 +352,7 @@ namespace ixvito
             for (int i = _state.bubbles.count, a = 0; a < i; a++)
             {
                 IBubble bubble = _state.bubbles[a];
-                if (bubble.type == EBubbleType.BLAST)
+                if (bubble.type == EBubbleType.Blast)
                 {
                     blast.Add(bubble);
                 }

@@ -111,7 +111,7 @@ namespace ixvito
 
             Reload();
 
-            _level.PlayIntroAnim(isPlay: false);
+            _level.PlayIntroAnim(fullAnim: false);
         }
 
         public void StartGame(int packIndex, int levelIndex)
@@ -125,7 +125,7 @@ namespace ixvito
 
             Init(packIndex, levelIndex);
 
-            _level.PlayIntroAnim(isPlay: true);
+            _level.PlayIntroAnim(fullAnim: true);
         }
 
         public void StartNextGame()
@@ -148,7 +148,7 @@ namespace ixvito
 
             NextGame();
 
-            _level.PlayIntroAnim(isPlay: true);
+            _level.PlayIntroAnim(fullAnim: true);
         }
 
         //================================================================

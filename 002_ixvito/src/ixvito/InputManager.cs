@@ -1,5 +1,5 @@
 using CustomTools;
-using MUFC;
+using MemoryManagement;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

@@ -3,26 +3,6 @@ using System;
 
 namespace ixvito
 {
-    /// <summary>
-    /// Interface for a level.
-    /// </summary>
-    public interface ILevel
-    {
-        BubbleList bubbles { get; }
-
-        int width { get; }
-
-        int height { get; }
-
-        IBubble FindAtColRow(int x, int y);
-
-        IBubble FindAtXY(int x, int y);
-
-        IBubble FindAtXY(CustomTools.Vector2i pos);
-    }
-
-
-
     [Serializable]
     public class LevelState : ILevel
     {

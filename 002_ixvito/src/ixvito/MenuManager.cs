@@ -60,10 +60,10 @@ namespace ixvito
             CustomTools.MonoSingleton<GameBoard>.instance.ComputeGameWindow();
 
             CustomTools.MonoSingleton<BubbleLibrary>.instance.Init();
-            CustomTools.MonoSingleton<BubbleLibrary>.instance.Load(EBubbleType.DEFAULT);
+            CustomTools.MonoSingleton<BubbleLibrary>.instance.Load(EBubbleType.Blast);
 
             CustomTools.MonoSingleton<BubbleStateLibrary>.instance.Init();
-            CustomTools.MonoSingleton<BubbleStateLibrary>.instance.Load(EBubbleStateType.DEFAULT);
+            CustomTools.MonoSingleton<BubbleStateLibrary>.instance.Load(EBubbleStateType.None);
         }
 
         public void HideAllAds()

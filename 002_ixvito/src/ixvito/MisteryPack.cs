@@ -1,7 +1,5 @@
-using cakeslice;
 using CustomTools;
 using MyCollection;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 

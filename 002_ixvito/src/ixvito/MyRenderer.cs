@@ -266,7 +266,7 @@ namespace ixvito
 			Apply();
 		}
 
-		public void Scroll(Vector2 uvSpeed, bool reset)
+		public void Scroll(Vector2 uvSpeed, bool reset = true)
 		{
 			_ux += uvSpeed.x;
 			if (reset && _ux > 1f)

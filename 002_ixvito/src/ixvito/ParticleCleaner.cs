@@ -3,11 +3,6 @@ using CustomTools;
 
 namespace ixvito
 {
-    public interface ICleanableParticle
-    {
-        void Clean();
-    }
-
     public class ParticleCleaner : MonoSingleton<ParticleCleaner>
     {
         List<ICleanableParticle> _particles = new List<ICleanableParticle>();

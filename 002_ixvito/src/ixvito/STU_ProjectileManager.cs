@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 using MyCollection;
-using MyAnimations;
-using ImageManaging;
 using MemoryManagement;
 
 using CustomAnim;
 using CustomTools;
-using RoadAhead;
 namespace ixvito
 {
 	public class STU_ProjectileManager : MonoBehaviour

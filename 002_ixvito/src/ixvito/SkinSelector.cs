@@ -196,7 +196,7 @@ namespace ixvito
             {
                 ESkinName skin = (ESkinName)i;
                 if (_toIgnore.Contains(skin)) continue;
-                SkinPayment payment = skin == ESkinName.DefaultSkin ? new SkinPayment() : MonoSingleton<SkinLibrary>.instance.GetSkinPayment(skin);
+                SkinPayment payment = skin == ESkinName.None ? new SkinPayment() : MonoSingleton<SkinLibrary>.instance.GetSkinPayment(skin);
                 SkinPaymentToken token = new SkinPaymentToken(skin, payment);
                 _skinToInclude.Add(token);
             }
@@ -205,9 +205,9 @@ namespace ixvito
 
         private int SkinCompare(SkinPaymentToken a, SkinPaymentToken b)
         {
-            if (a.SkinName == ESkinName.DefaultSkin)
+            if (a.SkinName == ESkinName.None)
                 return -1;
-            if (b.SkinName == ESkinName.DefaultSkin)
+            if (b.SkinName == ESkinName.None)
                 return 1;
 
             if (a.Payment.priceCategory != b.Payment.priceCategory)
@@ -230,7 +230,7 @@ namespace ixvito
 
         private bool ButtonIsLocked(ESkinName skinName)
         {
-            return skinName != ESkinName.DefaultSkin && !MonoSingleton<SkinProgression>.instance.IsUnlock(skinName, selectedLife);
+            return skinName != ESkinName.None && !MonoSingleton<SkinProgression>.instance.IsUnlock(skinName, selectedLife);
         }
 
         private bool ButtonIsSelected(ESkinName skinName)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CustomTools;
-using MUFC;
 
 namespace ixvito
 {

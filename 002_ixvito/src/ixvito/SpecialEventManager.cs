@@ -1,5 +1,4 @@
 using System;
-using model;
 using CustomTools;
 using UnityEngine;
 
@@ -95,7 +94,7 @@ namespace ixvito
 				return;
 			}
 			
-			_current = model.EEventName.None;
+			_current = EEventName.None;
 		}
 	}
 }

@@ -45,7 +45,7 @@ namespace ixvito
 			_anim.transform.localScale = new Vector3(_startScale.x, _startScale.y, 1);
 		}
 		
-		public void StartAnim(float delay, Action onEnd, Action onStart)
+		public void StartAnim(float delay, Action onEnd = null, Action onStart = null)
 		{
 			_anim.scale.StartAnimAt(_startScale, _targetScale, _duration, delay, onEnd, onStart, _curveName);
 		}

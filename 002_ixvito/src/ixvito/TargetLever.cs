@@ -21,10 +21,10 @@ namespace ixvito
         CustomText _text = null;
 
         [SerializeField]
-        CustomStyle _enableStyle = null;
+        CustomStyle _enableStyle = CustomStyle.Default;
 
         [SerializeField]
-        CustomStyle _disableStyle = null;
+        CustomStyle _disableStyle = CustomStyle.Default;
 
 		public Vector2 pivot
 		{

@@ -2,6 +2,7 @@ namespace ixvito
 {
     using System;
     using CustomTools;
+    using MyCollection;
     using UnityEngine;
     using UnityEngine.UI;
 

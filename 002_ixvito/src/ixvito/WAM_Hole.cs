@@ -1,12 +1,9 @@
 using UnityEngine;
 using MyCollection;
-using MyAnimations;
-using ImageManaging;
 using MemoryManagement;
 
 using CustomAnim;
 using CustomTools;
-using RoadAhead;
 
 namespace ixvito
 {
