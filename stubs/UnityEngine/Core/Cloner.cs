@@ -89,7 +89,7 @@ namespace UnityEngine
             }
         }
 
-        private static object CreateInstance(Type type)
+        internal static object CreateInstance(Type type)
         {
             try
             {

@@ -12,7 +12,7 @@ namespace UnityEngine
 
         public static ScriptableObject CreateInstance(Type type)
         {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            ScriptableObject so = (ScriptableObject)Cloner.CreateInstance(type);
             so.name = "";
             return Register(so);
         }
