@@ -462,6 +462,7 @@ public sealed class MyMask : MonoBehaviour
 		Vector2 q2 = new Vector2(right/outWidth, top/outHeight);
 		Vector2 q3 = new Vector2(left/outWidth, bottom/outHeight);
 		Vector2 q4 = new Vector2(right/outWidth, bottom/outHeight);
+		x2 = x1; y2 = y1; // the patches are laid out from the low corner
 		_vertices[0].Set(x2, y2, 0);
 		_vertices[1].Set(x2 + q1.x * outWidth, y2, 0);
 		_vertices[2].Set(x2 + q1.x * outWidth, y2 + q1.y * outHeight, 0);

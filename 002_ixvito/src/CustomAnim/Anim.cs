@@ -117,7 +117,7 @@ namespace CustomAnim {
         public void ContinueAnim(T start, T target, float duration, float delay, Action onEnd = null, Action onStart = null, string curveName = "default") {
             float startTime = GetStartTime(start, target, duration);
 
-            StartAnimAtSpecificTime(value, target, 0, duration, delay, onEnd, onStart, curveName);
+            StartAnimAtSpecificTime(start, target, startTime, duration, delay, onEnd, onStart, curveName);
         }
         #endregion
 

@@ -33,7 +33,8 @@ namespace CustomAnim
 
         public CurveAnim Get(string name)
         {
-            AnimationCurve curve = _curveByName[name];
+            AnimationCurve curve;
+            _curveByName.TryGetValue(name ?? string.Empty, out curve);
 
             CurveAnim anim = AnimationManager.instance.GetFreeCurve();
             anim.Init(curve);

@@ -89,6 +89,7 @@ namespace CustomAnim
             float toScan = 0f;
 
             _index = 0;
+            if (_list.totalTime <= 0f) specificTime = 0f;
             while (specificTime > _list.totalTime)
             {
                 specificTime -= _list.totalTime;

@@ -33,7 +33,7 @@ namespace CustomTools
 				// reported as false.
 				using(var fs  = new FileStream(fileName, FileMode.Create, FileAccess.Write))
                 {
-					fs.Write(byteArray, 0, byteArray.Length);
+					fs.Write(byteArray, 0, size);
 					return true;
 				}
 			}

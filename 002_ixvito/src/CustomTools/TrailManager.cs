@@ -224,7 +224,7 @@ namespace CustomTools{
 		}
 
 		private void CheckTrailLife(){
-			for (int i = 0; i < _trailPoints.Count; i++) {
+			for (int i = _trailPoints.Count - 1; i >= 0; i--) {
 				if (_trailPoints [i].spawnTime + _lifeTime < Time.time) {
 					_trailPoints.RemoveAt (i);
 				}

@@ -62,7 +62,7 @@ namespace ixvito {
 
 		public DPack AddTutorialForThisPack(DPack pack)
         {
-			var p = new DPack();
+			var p = new DPack { Version = pack.Version, Name = pack.Name, PackIndex = pack.PackIndex };
 
 			for(int i = 0; i < pack.Levels.Count; i++)
             {

@@ -79,7 +79,7 @@ namespace ixvito
         int i = indices [index];
         if (nbGreenCB <= nbRedCB)
           break;
-        if (level.Bubbles [i].Life == 1 || level.Bubbles [i].Life == 4)
+        if (level.Bubbles [i].Life != 4)
           continue;
         level.Bubbles [i].Life = UnityEngine.Random.value < _morphInGreenRate ? 1 : 2;
         nbGreenCB--;

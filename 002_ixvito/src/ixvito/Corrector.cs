@@ -29,6 +29,7 @@ namespace ixvito
 		{
 			MonoSingleton<Loader>.instance.LoadAllPacks();
 			MonoSingleton<GameBoard>.instance.ComputeGameWindow();
+			MonoSingleton<BubbleStateLibrary>.instance.Init();
 
 			if(_runOnClassic)
 			{
@@ -41,11 +42,11 @@ namespace ixvito
 
 			Application.runInBackground = true;
 
-			LoadPack(_packIndex);
-
 			MonoSingleton<GameEngine>.instance.Init(_level);
 
 			HandleAsset();
+
+			LoadPack(_packIndex);
 
 			if(_levelIndices.Count > 0)
 			{

@@ -54,12 +54,14 @@ namespace ixvito
             MonoSingleton<BubbleLibrary>.instance.Init();
             MonoSingleton<Loader>.instance.SetToClassicPacks();
             MonoSingleton<Loader>.instance.Init(pack, level, _level);
+            MonoSingleton<Solver>.instance.Init(_level.GetSolution());
         }
 
         protected override void OnNextGame()
         {
             _doSolution = false || _autoSolution;
-            MonoSingleton<Loader>.instance.LoadNextLevel();
+            if (MonoSingleton<Loader>.instance.LoadNextLevel())
+                MonoSingleton<Solver>.instance.Init(_level.GetSolution());
         }
         protected override void OnQuitGame()
         {

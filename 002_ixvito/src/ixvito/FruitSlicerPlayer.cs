@@ -80,7 +80,7 @@ namespace ixvito
             // update position
             Vector2 playerPos = transform.position;
             // check speed
-            float speed = (mousePos - playerPos).magnitude*Time.deltaTime;
+            float speed = (mousePos - playerPos).magnitude/Time.deltaTime;
             _cutSpeedOK = speed > minSpeedCut;
             // check distance
             float distance = Vector2.Distance(_startCutPos, mousePos);

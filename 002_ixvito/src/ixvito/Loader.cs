@@ -49,7 +49,7 @@ namespace ixvito
 
         private string containerPath
         {
-            get { return Application.dataPath + "/@Bubble Blast Legacy/Resources/"; }
+            get { return Application.dataPath + "/Resources/"; }
         }
 
         public bool activeIsClassic { get { return _isClassic; } }

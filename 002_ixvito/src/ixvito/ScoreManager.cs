@@ -28,7 +28,7 @@ namespace ixvito
 
         void Init()
         {
-            _onComboCallback = new Callback<int>(ComputeScore);
+            _onComboCallback = new Callback<int>(OnCombo);
             _onComboBlast = new Callback<Vector2>(OnComboBlast);
             _onLevelCallback = new Callback<DLevel>((DLevel dl) => { ResetScore(); });
         }

@@ -103,7 +103,7 @@ namespace ixvito
         w.WriteString ("\n");
         w.WriteString (_badLevelIndices [i].ToString ());
       }
-      string path = Application.dataPath + "/@Bubble Blast Legacy/Resources/" + _debugFolder + "/debugSolutionPack" + packIndex.ToString("000") + ".bytes";
+      string path = Application.dataPath + "/Resources/" + _debugFolder + "/debugSolutionPack" + packIndex.ToString("000") + ".bytes";
       FileStream file = new FileStream (path, FileMode.Create, FileAccess.Write);
       try {
         byte[] data = w.ToArray ();

@@ -1,0 +1,520 @@
+/*
+ * The mini-games part of the scene: MiniGameManager with the seven games registered, their selector
+ * with one entry per game, the coins and crystals they drop, and the bonus stage. Each game is a
+ * MiniGame object holding its logic; its in-game panel goes under the root Canvas. The visual parts
+ * a game only animates or draws (renderers, meshes, counters, pointers) are filled in blank.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using CustomAnim;
+using CustomTools;
+using MemoryManagement;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace ixvito
+{
+    public static partial class GameScene
+    {
+        static Transform _miniGames;
+        static Transform _miniPrefabs;
+        static readonly List<Component> _miniFill = new List<Component>();
+        static readonly List<Pan> _miniPans = new List<Pan>();
+
+        static partial void BuildMiniGames()
+        {
+            _miniGames = Make("MiniGames", null).transform;
+            _miniPrefabs = Make("MiniGamePrefabs", _miniGames, false).transform;
+
+            MiniGameManager manager = Add<MiniGameManager>("MiniGameManager", _miniGames);
+            Set(manager, "_menuFromBonusStage", new UnityEvent());
+            Set(manager, "_menuFromMiniGame", new UnityEvent());
+            Set(manager, "_loseSound", new RefAudioClip());
+            Add<BonusStageManager>("BonusStageManager", _miniGames);
+            Set(Get<BonusStageManager>(), "_levelIndexBonusStages", new List<int> { 1, 5, 10, 15 });
+
+            MiniGameCoinManager coins = Add<MiniGameCoinManager>("MiniGameCoinManager", _miniGames);
+            Set(coins, "_coinModel", MiniMoney<MiniGameCoin>("MiniGameCoin"));
+            Set(coins, "_crystalModel", MiniMoney<MiniGameCrystal>("MiniGameCrystal"));
+            Set(coins, "_gainSound", new RefAudioClip());
+
+            List<object> games = new List<object>();
+            games.Add(MiniData(EMiniGame.FlappyBubble, 0, 0, "Flappy Bubble", BuildFlappy()));
+            games.Add(MiniData(EMiniGame.Whac_a_Mole, 0, 1, "Whack a Bubble", BuildWhackAMole()));
+            games.Add(MiniData(EMiniGame.FruitSlicer, 0, 2, "Bubble Slicer", BuildFruitSlicer()));
+            games.Add(MiniData(EMiniGame.Jumper, 1, 5, "Bubble Jump", BuildJumper()));
+            Type debug = typeof(MiniGameManager).GetNestedType("MiniGameDEBUG", BindingFlags.NonPublic);
+            IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(debug));
+            foreach (MiniGameData data in games)
+            {
+                object entry = Activator.CreateInstance(debug);
+                debug.GetField("Data").SetValue(entry, data);
+                list.Add(entry);
+            }
+            Set(manager, "_miniGameActivations", list);
+
+            BuildMiniGameSelector();
+        }
+
+        static void BuildMiniGameSelector()
+        {
+            GameObject pan = Make("MiniGameSelectorPanel", _miniGames, false);
+            _miniPans.Add(pan.AddComponent<Pan>());
+            pan.AddComponent<RectTransform>();
+            MiniGameSelector selector = pan.AddComponent<MiniGameSelector>();
+            GridSizer grid = pan.AddComponent<GridSizer>();
+            RectTransform content = Make("MiniGameGrid", Make("MiniGameScroll", pan.transform).AddComponent<RectTransform>().transform).AddComponent<RectTransform>();
+            content.sizeDelta = new Vector2(1000f, 1600f);
+            Set(grid, "_enable", true);
+            Set(grid, "_content", content);
+            Set(selector, "_gridSizer", grid);
+            Set(selector, "_pan", pan);
+            pan.GetComponent<Pan>().onShow.AddListener(selector.Init);
+            pan.GetComponent<Pan>().onShow.AddListener(() => selector.StartCoroutine(NameMiniGameEntries(content)));
+            BackButton back = pan.AddComponent<BackButton>();
+            back.onBack.AddListener(() => MenuManager.instance.PlayBackSound());
+
+            GameObject model = Make("UIMiniGame", _miniPrefabs);
+            model.AddComponent<RectTransform>();
+            UIMiniGame ui = model.AddComponent<UIMiniGame>();
+            Set(ui, "_score", Make("BestScore", model.transform).AddComponent<CustomCount>());
+            Set(ui, "_button", Make("MiniGameButton", model.transform).AddComponent<AdvancedButton>());
+            Set(selector, "_model", ui);
+            _miniFill.Add(ui);
+        }
+
+        // The selector's entries are copies of one model; each button is named after its game
+        // ("MiniGame_FlappyBubble"), so that a click can pick one.
+        static IEnumerator NameMiniGameEntries(Transform content)
+        {
+            for (int frame = 0; frame < 10 && content.GetComponentsInChildren<UIMiniGame>(true).Length < MiniGameManager.instance.Count; frame++)
+            {
+                yield return null;
+            }
+            foreach (UIMiniGame entry in content.GetComponentsInChildren<UIMiniGame>(true))
+            {
+                FieldInfo field = typeof(UIMiniGame).GetField("_miniGame", BindingFlags.Instance | BindingFlags.NonPublic);
+                entry.GetComponentsInChildren<AdvancedButton>(true)[0].name = "MiniGame_" + field.GetValue(entry);
+            }
+        }
+
+        static MiniGameData MiniData(EMiniGame game, int pack, int level, string title, MiniGame main)
+        {
+            Set(main, "_miniGame", game);
+            return new MiniGameData { MiniGame = game, PackIndex = pack, LevelIndex = level, Title = title, Main = main, Sprite = new Sprite(), TitleImage = new Sprite() };
+        }
+
+        // A mini-game object with its in-game panel (title, intro text and in-game info), which Wire
+        // puts under the Canvas.
+        static T MiniGameObject<T>(string name) where T : MiniGame
+        {
+            T game = Add<T>(name, _miniGames);
+            GameObject pan = Make(name + "InGame", _miniGames, false);
+            pan.AddComponent<RectTransform>();
+            _miniPans.Add(pan.AddComponent<Pan>());
+            BackButton back = pan.AddComponent<BackButton>();
+            back.hideOnBack = false;
+            back.onBack.AddListener(() => MiniGameManager.instance.OnBack());
+            Set(game, "_inGame", pan.GetComponent<Pan>());
+            Set(game, "_title", Make(name + "Title", pan.transform));
+            Set(game, "_introText", Make(name + "Intro", pan.transform));
+            Set(game, "_inGameInfo", Make(name + "Info", pan.transform));
+            _miniFill.Add(game);
+            return game;
+        }
+
+        static CustomCount MiniCount(string name, MiniGame game)
+        {
+            GameObject go = Make(name, ((GameObject)MiniField(game, "_inGameInfo")).transform);
+            go.AddComponent<RectTransform>();
+            CustomCount count = go.AddComponent<CustomCount>();
+            go.AddComponent<AnimCount>();
+            return count;
+        }
+
+        static object MiniField(object target, string field)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null)
+                    return f.GetValue(target);
+            }
+            return null;
+        }
+
+        static T MiniMoney<T>(string name) where T : MiniGameMoney
+        {
+            T money = Add<T>(name, _miniPrefabs);
+            Set(money, "_radiusRatio", 1f);
+            if (money is MiniGameCoin)
+            {
+                Set(money, "_anim", money.gameObject.AddComponent<Texture2DAnim>());
+                Set(money, "_flipAnim", MiniTextureAnim());
+                Set(money, "_reverseFlipAnim", MiniTextureAnim());
+            }
+            _miniFill.Add(money);
+            return money;
+        }
+
+        static Texture2DAnimList MiniTextureAnim()
+        {
+            Texture2DAnimList list = ScriptableObject.CreateInstance<Texture2DAnimList>();
+            Texture2DAnimConfig config = ScriptableObject.CreateInstance<Texture2DAnimConfig>();
+            config.Texture = new Texture2D(1, 1, TextureFormat.RGB24, false, false);
+            Set(list, "_duration", 0.5f);
+            Set(list, "_textureList", new List<Texture2DAnimConfig> { config });
+            return list;
+        }
+
+        static AnimConfig MiniAnim(float duration, float from, float to)
+        {
+            AnimConfig config = ScriptableObject.CreateInstance<AnimConfig>();
+            config.Init(4);
+            for (int i = 0; i < 4; i++)
+            {
+                config.start[i] = from;
+                config.target[i] = to;
+            }
+            config.Set(duration, 0f, new CurveAnim());
+            return config;
+        }
+
+        static AnimListConfig MiniAnimList(params AnimConfig[] configs)
+        {
+            AnimListConfig list = ScriptableObject.CreateInstance<AnimListConfig>();
+            Set(list, "_configs", new List<AnimConfig>(configs));
+            return list;
+        }
+
+        static UnityPoolEntry MiniPool(UnityPoolObject prefab, uint size)
+        {
+            UnityPoolEntry entry = ScriptableObject.CreateInstance<UnityPoolEntry>();
+            entry.Prefab = prefab;
+            entry.PoolSize = size;
+            return entry;
+        }
+
+        // Fills the serialized references left empty with blank parts, as the scene's art would be:
+        // a child object with the component, a blank sound, a short animation.
+        static void MiniFillBlanks(Component c, int depth)
+        {
+            for (Type t = c.GetType(); t != null && !(t.Namespace ?? "").StartsWith("UnityEngine"); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    object value = f.GetValue(c);
+                    if ((value != null && !(value is UnityEngine.Object o && o == null)) || f.GetCustomAttribute<SerializeField>() == null)
+                        continue;
+                    Type type = f.FieldType;
+                    string name = c.name + f.Name;
+                    if (type == typeof(GameObject))
+                        f.SetValue(c, Make(name, c.transform));
+                    else if (type == typeof(RefAudioClip))
+                        f.SetValue(c, new RefAudioClip());
+                    else if (type == typeof(AnimConfig))
+                        f.SetValue(c, MiniAnim(0.2f, 1f, 1f));
+                    else if (type == typeof(AnimListConfig))
+                        f.SetValue(c, MiniAnimList(MiniAnim(0.2f, 1f, 1f)));
+                    else if (type == typeof(Texture2D))
+                        f.SetValue(c, new Texture2D(1, 1, TextureFormat.RGB24, false, false));
+                    else if (type == typeof(Sprite))
+                        f.SetValue(c, new Sprite());
+                    else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform) && depth < 2)
+                    {
+                        Component part = Make(name, c.transform).AddComponent(type);
+                        f.SetValue(c, part);
+                        MiniFillBlanks(part, depth + 1);
+                    }
+                }
+            }
+        }
+
+        // Flappy Bubble: tap to jump through the gaps of walls that scroll in from the right.
+        static MiniGame BuildFlappy()
+        {
+            UiFlappyManager game = MiniGameObject<UiFlappyManager>("FlappyBubble");
+            FlappyBubbleManager main = Add<FlappyBubbleManager>("FlappyMain", game.transform);
+            FlappyBubble bubble = Add<FlappyBubble>("FlappyPlayer", main.transform);
+            FlappyWallGenerator walls = Add<FlappyWallGenerator>("FlappyWalls", main.transform);
+            Set(game, "_main", main);
+            Set(game, "_pointer", Make("FlappyPointer", ((Pan)MiniField(game, "_inGame")).transform).AddComponent<ScalePointer>());
+            Set(main, "_acceleration", 4f);
+            Set(main, "_startGameSpeed", 300f);
+            Set(main, "_gridSize", new Vector2i(6, 10));
+            Set(main, "_bubble", bubble);
+            Set(main, "_wallGenerator", walls);
+            Set(main, "_main", game);
+            Set(main, "_backgroundName", EBackgroundName.FlappyBubble);
+            Set(main, "_collisionParticle", Add<ParticleSystem>("FlappyCollision", _miniPrefabs));
+            ScoreInfoAnim score = new ScoreInfoAnim();
+            CustomCount count = MiniCount("FlappyScore", game);
+            Set(score, "_scoreInfo", count);
+            Set(score, "_scoreAnimCount", count.GetComponent<AnimCount>());
+            Set(score, "_scoreAnimTransform", count.gameObject.AddComponent<AnimComponentUI>());
+            Set(score, "_scaleConfig", MiniAnim(0.1f, 1f, 1f));
+            Set(main, "_score", score);
+            Set(bubble, "_rectSizeRatio", 0.4f);
+            Set(bubble, "_jumpAccelerationRatio", 0f);
+            Set(bubble, "_startJumpSpeedRatio", 0.25f);
+            Set(bubble, "_decelerationRatio", 3f);
+            Set(bubble, "_speedMinRatio", -0.4f);
+            Set(bubble, "_radiusRatio", 0.8f);
+
+            FlappyWall wall = Add<FlappyWall>("FlappyWall", _miniPrefabs);
+            Set(wall, "_bottomWall", Add<TiledMesh>("BottomWall", wall.transform));
+            Set(wall, "_topWall", Add<TiledMesh>("TopWall", wall.transform));
+            Set(walls, "_model", wall);
+            Set(walls, "_maxDelta", 2);
+            Set(walls, "_hole", 3);
+            Set(walls, "_wallSpace", 3f);
+            Set(walls, "_crystalIndex", 5);
+            _miniFill.Add(main);
+            _miniFill.Add(bubble);
+            _miniFill.Add(wall);
+            _miniFill.Add((Component)MiniField(game, "_pointer"));
+            return game;
+        }
+
+        // Whack-a-mole: bubbles pop out of holes for a while; tap them before they hide, not the bombs.
+        static MiniGame BuildWhackAMole()
+        {
+            WAM_UiManager game = MiniGameObject<WAM_UiManager>("WhackAMole");
+            WAM_Main main = Add<WAM_Main>("WamMain", game.transform);
+            Set(game, "_main", main);
+            Set(main, "_uiManager", game);
+            Set(main, "_scoreText", MiniCount("WamScore", game));
+            Set(main, "_timeText", MiniCount("WamTime", game));
+            Set(main, "_backgroundName", EBackgroundName.WhacABubble);
+            Set(main, "_gameDurationInSec", 30f);
+            Set(main, "_gridSize", new Vector2i(3, 5));
+            Set(main, "_reloadTimeRange", new Vector2(0.4f, 1f));
+            Set(main, "_moleColor", Color.white);
+            Set(main, "_bombRatio", 0.15f);
+            Set(main, "_coinRatio", 0.1f);
+            Set(main, "_endTimeWait", 1f);
+            Set(main, "_crystalIndex", 20);
+            Set(main, "_botPaddingRatio", 0.1f);
+            Set(main, "_topPaddingRatio", 0.2f);
+            Set(main, "_sidePaddingRatio", 0.05f);
+            Set(main, "_startCoord", new Vector2i(1, 1));
+            AnimListConfig jump = MiniAnimList(MiniAnim(0.3f, 0f, 0.5f), MiniAnim(1f, 0.5f, 0.5f), MiniAnim(0.3f, 0.5f, 0f));
+            Set(main, "_moleEntry", MiniPool(MiniMole("WamMole", jump), 6));
+            Set(main, "_bombEntry", MiniPool(MiniMole("WamBomb", jump), 3));
+            WAM_Hole hole = Add<WAM_Hole>("WamHole", _miniPrefabs);
+            Set(main, "_holeEntry", MiniPool(hole, 12));
+            WAM_MiseryCache cache = Add<WAM_MiseryCache>("WamCache", _miniPrefabs);
+            Set(main, "_miseryCacheEntry", MiniPool(cache, 3));
+            _miniFill.Add(main);
+            _miniFill.Add(hole);
+            _miniFill.Add(cache);
+            return game;
+        }
+
+        static WAM_Mole MiniMole(string name, AnimListConfig jump)
+        {
+            WAM_Mole mole = Add<WAM_Mole>(name, _miniPrefabs);
+            Set(mole, "_jumpMoveConfig", jump);
+            Set(mole, "_moveComp", Add<AnimComponent2D>(name + "Move", mole.transform));
+            _miniFill.Add(mole);
+            return mole;
+        }
+
+        // Fruit Slicer: bubbles are thrown up; drag across them to cut them, miss three and it ends.
+        static MiniGame BuildFruitSlicer()
+        {
+            UiFruitManager game = MiniGameObject<UiFruitManager>("FruitSlicer");
+            FruitMain main = Add<FruitMain>("FruitMain", game.transform);
+            FruitSpawner spawner = Add<FruitSpawner>("FruitSpawner", main.transform);
+            FruitSlicerPlayer player = Add<FruitSlicerPlayer>("FruitPlayer", main.transform);
+            Set(game, "_main", main);
+            Set(game, "_tutoFruit", MiniFruit("FruitTuto", game.transform, false, false, false));
+            Get<Fruit>("FruitTuto").GetComponent<Rigidbody2D>().isKinematic = true;
+            Set(game, "_viewportPosition", new Vector2(0.5f, 0.5f));
+            MovePointer pointer = Make("FruitPointer", ((Pan)MiniField(game, "_inGame")).transform).AddComponent<MovePointer>();
+            ManualMoveAnim move = Add<ManualMoveAnim>("FruitPointerMove", pointer.transform);
+            Set(move, "_start", Make("FruitPointerStart", pointer.transform).transform);
+            Set(move, "_end", Make("FruitPointerEnd", pointer.transform).transform);
+            Set(move, "_duration", 1f);
+            Set(move, "_anim", move.gameObject.AddComponent<AnimComponentUI>());
+            Set(pointer, "_move", move);
+            TrailComponent trail = move.gameObject.AddComponent<TrailComponent>();
+            Set(trail, "_curve", AnimationCurve.Linear(0f, 1f, 1f, 0f));
+            Set(trail, "_gradient", new Gradient());
+            Set(pointer, "_trail", trail);
+            Set(pointer, "_pauseTime", 0.5f);
+            Set(game, "_pointer", pointer);
+            Set(main, "_targetGrid", new Vector2i(6, 10));
+            Set(main, "_gravityRatio", 6f);
+            Set(main, "_spawner", spawner);
+            Set(main, "_player", player);
+            Set(main, "_uiManager", game);
+            Set(main, "_backgroundName", EBackgroundName.BubbleSlicer);
+            Set(main, "_endWaitTime", 1f);
+            Set(spawner, "_scoreText", MiniCount("FruitScore", game));
+            Set(spawner, "_startLife", 3);
+            Set(spawner, "_groupAcceleration", 0.05f);
+            Set(spawner, "_depthStep", 1);
+            Set(spawner, "_crystalIndex", 5);
+            Set(spawner, "_fruit", MiniFruit("Fruit", _miniPrefabs, false, false, false));
+            Set(spawner, "_bomb", MiniFruit("FruitBomb", _miniPrefabs, true, false, false));
+            Set(spawner, "_coin", MiniFruit("FruitCoin", _miniPrefabs, false, true, false));
+            Set(spawner, "_crystal", MiniFruit("FruitCrystal", _miniPrefabs, false, true, true));
+            Set(spawner, "_spawnReloadInGroup", 0.4f);
+            Set(spawner, "_groupRange", new Vector2i(1, 3));
+            Set(spawner, "_cooldownBetweenGroups", new Vector2(1f, 2f));
+            IList lives = (IList)MiniField(spawner, "_lifeImages");
+            Type lifeType = lives.GetType().GetGenericArguments()[0];
+            List<FruitSpawnPoint> spawns = new List<FruitSpawnPoint>();
+            for (int i = 0; i < 3; i++)
+            {
+                object life = Activator.CreateInstance(lifeType);
+                GameObject image = Make("FruitLife" + i, ((GameObject)MiniField(game, "_inGameInfo")).transform);
+                lifeType.GetField("Image").SetValue(life, image.AddComponent<Image>());
+                Shaker shaker = image.AddComponent<Shaker>();
+                Set(shaker, "_moveCurve", AnimationCurve.Linear(-1f, 1f, 0f, 0f));
+                lifeType.GetField("Shaker").SetValue(life, shaker);
+                lives.Add(life);
+                FruitSpawnPoint spawn = Add<FruitSpawnPoint>("FruitSpawn" + i, spawner.transform);
+                Set(spawn, "_ratioPositionX", 0.25f + 0.25f * i);
+                spawn._forceRange = new Vector2(10f, 10.6f);
+                spawns.Add(spawn);
+            }
+            Set(spawner, "_spawns", spawns);
+            Set(player, "_minTimeCut", 0.2f);
+            Set(player, "_minSpeedCutRatio", 0.5f);
+            Set(player, "_minCutDistanceRatio", 0.2f);
+            Set(player, "_colliderRadiusRatio", 0.2f);
+            Set(player, "_thicknessRatio", 0.1f);
+            Set(player, "_trailModel", Add<TrailRenderer>("FruitTrail", _miniPrefabs));
+            Set(player, "_spawner", spawner);
+            _miniFill.Add(main);
+            _miniFill.Add(spawner);
+            return game;
+        }
+
+        // Jumper: drag the platform under a bubble that bounces on it, away from falling bombs and
+        // the spikes on the walls.
+        static MiniGame BuildJumper()
+        {
+            Jumper_UiManager game = MiniGameObject<Jumper_UiManager>("Jumper");
+            Jumper_Main main = Add<Jumper_Main>("JumperMain", game.transform);
+            Jumper_Player player = Add<Jumper_Player>("JumperPlayer", main.transform);
+            Jumper_Plateform plateform = Add<Jumper_Plateform>("JumperPlateform", player.transform);
+            Jumper_Bubble bubble = Add<Jumper_Bubble>("JumperBubble", player.transform);
+            Jumper_BombSpawner bombs = Add<Jumper_BombSpawner>("JumperBombs", main.transform);
+            Jumper_SpikeSpawner spikes = Add<Jumper_SpikeSpawner>("JumperSpikes", main.transform);
+            CoinSpawner coins = Add<CoinSpawner>("JumperCoins", main.transform);
+            Jumper_Borders borders = Add<Jumper_Borders>("JumperBorders", main.transform);
+            Set(game, "_main", main);
+            Set(game, "_pointer", Make("JumperPointer", ((Pan)MiniField(game, "_inGame")).transform));
+            Set(main, "_gridSize", new Vector2i(6, 10));
+            Set(main, "_player", player);
+            Set(main, "_bombSpawner", bombs);
+            Set(main, "_spikeSpawner", spikes);
+            Set(main, "_coinSpawner", coins);
+            Set(main, "_uiManager", game);
+            Set(main, "_borders", borders);
+            Set(main, "_backgroundName", EBackgroundName.BubbleJump);
+            Set(main, "_coinSizeRatio", 0.6f);
+            Set(main, "_endWaitTime", 1f);
+            Set(player, "_yStartRatio", 0.15f);
+            Set(player, "_plateform", plateform);
+            Set(player, "_bubble", bubble);
+            Set(player, "_bombSpawner", bombs);
+            Set(player, "_spikeSpawner", spikes);
+            Set(player, "_coinSpawner", coins);
+            Set(player, "_score", MiniCount("JumperScore", game));
+            Set(player, "_borders", borders);
+            Set(plateform, "_speedRatio", 1.5f);
+            Set(plateform, "_widthRatio", 0.3f);
+            Set(plateform, "_colliderOffsetRatio", new Vector2(0f, 0.5f));
+            Set(plateform, "_imageRatio", 0.25f);
+            Set(plateform, "_move", MiniAnim(0.2f, 0f, 0f));
+            Set(bubble, "_radiusRatio", 0.8f);
+            Set(bubble, "_yJumpSpeedRatio", 12f);
+            Set(bubble, "_gravityRatio", -12f);
+            Set(bubble, "_maxSpeed_x_Ratio", 4f);
+            Jumper_Bomb bomb = Add<Jumper_Bomb>("JumperBomb", _miniPrefabs);
+            Set(bomb, "_aspectRatio", 1f);
+            Set(bomb, "_colliderRatio", 0.8f);
+            Set(bomb, "_ySpeedRatio", -6f);
+            Jumper_CarefulSign sign = Add<Jumper_CarefulSign>("JumperSign", _miniPrefabs);
+            Set(sign, "_aspectRatio", 1f);
+            Set(sign, "_repeatTime", 3);
+            Set(bombs, "_bombEntry", MiniPool(bomb, 3));
+            Set(bombs, "_carefulSignEntry", MiniPool(sign, 3));
+            Set(bombs, "_spawnReloadRange", new Vector2(3f, 6f));
+            Jumper_Spike spike = Add<Jumper_Spike>("JumperSpike", _miniPrefabs);
+            Set(spike, "_widthRatio", 0.5f);
+            Set(spike, "_aspectRatio", 1f);
+            Set(spike, "_yColliderRatio", 0.8f);
+            Set(spikes, "_spikeEntry", MiniPool(spike, 3));
+            Set(spikes, "_spawnReloadRange", new Vector2(3f, 6f));
+            Set(spikes, "_scrollingSpeedRatio", -2f);
+            Set(coins, "_spawnReloadRange", new Vector2(2f, 4f));
+            Set(coins, "_ySpeedRatio", -3f);
+            Set(coins, "_crystalIndex", 5);
+            Set(borders, "_widthRatio", 0.3f);
+            Set(borders, "_aspectRatio", 0.2f);
+            Set(borders, "_spikeSpawner", spikes);
+            _miniFill.AddRange(new Component[] { main, plateform, bubble, bomb, sign, spike, borders });
+            return game;
+        }
+
+        static Fruit MiniFruit(string name, Transform parent, bool bomb, bool coin, bool crystal)
+        {
+            Fruit fruit = Add<Fruit>(name, parent);
+            fruit.gameObject.AddComponent<Rigidbody2D>();
+            Set(fruit, "_isBomb", bomb);
+            Set(fruit, "_isCoin", coin);
+            Set(fruit, "_isCrystal", crystal);
+            Set(fruit, "_ratioCoinSize", 0.6f);
+            return fruit;
+        }
+
+        static partial void WireMiniGames()
+        {
+            Canvas canvas = Get<Canvas>();
+            foreach (Pan pan in _miniPans)
+            {
+                if (canvas != null)
+                    pan.transform.SetParent(canvas.transform, false);
+            }
+
+            MiniGameManager manager = Get<MiniGameManager>();
+            GoodJobPanel goodJob = Get<GoodJobPanel>();
+            PausePanel pause = Get<PausePanel>();
+            if (goodJob != null)
+                Set(manager, "_goodJob", goodJob.GetComponent<Pan>());
+            if (pause != null)
+                Set(manager, "_pause", pause.GetComponent<Pan>());
+            Pan banner = Make("MiniGameBanner", canvas != null ? canvas.transform : _miniGames, false).AddComponent<Pan>();
+            Set(manager, "_bannerLayout", banner);
+            GameObject selector = Get<MiniGameSelector>().gameObject;
+            ((UnityEvent)MiniField(manager, "_menuFromMiniGame")).AddListener(() => selector.SetActive(true));
+            ((UnityEvent)MiniField(manager, "_menuFromBonusStage")).AddListener(() =>
+            {
+                LevelSelector levels = Get<LevelSelector>();
+                if (levels != null)
+                    levels.gameObject.SetActive(true);
+            });
+
+            if (Get<TrailManager>() == null)
+                _miniFill.Add(Add<TrailManager>("TrailManager", _miniGames));
+            InGameBackground background = Get<InGameBackground>();
+            Shaker shaker = Get<Shaker>("Main Camera") ?? Get<Shaker>();
+            foreach (Component c in _miniFill)
+            {
+                if (MiniField(c, "_background") == null && background != null && c.GetType().GetField("_background", BindingFlags.Instance | BindingFlags.NonPublic) != null)
+                    Set(c, "_background", background);
+                if (c is FlappyBubbleManager && shaker != null)
+                    Set(c, "_screenShaker", shaker);
+                MiniFillBlanks(c, 0);
+            }
+        }
+    }
+}

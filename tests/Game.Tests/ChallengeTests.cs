@@ -1,0 +1,135 @@
+// Challenge mode: a level played from the start through the host, and the bubble and state rules
+// run in-process on the game's engine classes (GameLevel, GameEngine, TokenArray) in instant time,
+// as the solver runs them.
+using System.Collections.Generic;
+using CustomTools;
+using ixvito;
+using UnityEngine;
+using Xunit;
+
+public class ChallengeTests
+{
+    const string ToFirstLevel = "click PlayButton; click HalloweenContinueButton; wait 1; click ChallengeButton; wait 1; click PackButton; wait 1; click LevelButton; wait 4";
+
+    [Fact]
+    public void FirstLevelIsPausedResumedAndWonByTappingAndUnlocksTheNext()
+    {
+        string output = GameRun.Play(ToFirstLevel + "; click PauseButton; wait 1; click ResumeButton; wait 3; tap 220 384; wait 4; dump; click NextLevelButton; wait 1");
+        Assert.Contains("InGame/Challenge/P001/L001", output);
+        Assert.Contains("Challenge/P001/L001/Pause/Resume", output);
+        Assert.Contains("Challenge/P001/L001/GoodJob", output);
+        Assert.Contains("CoinsText \"15\"", output);
+        Assert.Contains("GoodJobLevel \"LEVEL 1\"", output);
+        Assert.Contains("InGame/Challenge/P001/L002", output);
+    }
+}
+
+public class BubbleRuleTests : System.IDisposable
+{
+    readonly GameLevel _level;
+
+    public BubbleRuleTests()
+    {
+        EngineLoop.Reset();
+        GameObject world = new GameObject("RuleWorld");
+        LibraryTests.Set(world.AddComponent<GameSpecs>(), "_splitMove", 10);
+        LibraryTests.Set(world.AddComponent<GameBoard>(), "_gameWindow", new Rect(0f, 0f, 1000f, 1000f));
+        List<TokenEntry> tokens = new List<TokenEntry>();
+        foreach (ETokenType type in System.Enum.GetValues(typeof(ETokenType)))
+        {
+            TokenEntry entry = ScriptableObject.CreateInstance<TokenEntry>();
+            LibraryTests.Set(entry, "_type", type);
+            LibraryTests.Set(entry, "_scale", 0.4f);
+            tokens.Add(entry);
+        }
+        LibraryTests.Set(world.AddComponent<TokenArray>(), "_entries", tokens);
+        List<LibraryEntry> entries = new List<LibraryEntry>();
+        foreach (EBubbleType type in System.Enum.GetValues(typeof(EBubbleType)))
+        {
+            LibraryEntry entry = ScriptableObject.CreateInstance<LibraryEntry>();
+            LibraryTests.Set(entry, "_type", type);
+            LibraryTests.Set(entry, "_configListByLife", new List<BubbleConfig> { new BubbleConfig() });
+            entries.Add(entry);
+        }
+        LibraryTests.Set(world.AddComponent<BubbleLibrary>(), "_entries", entries);
+        world.AddComponent<BubbleStateLibrary>().Init();
+        world.AddComponent<GameEngine>();
+        _level = world.AddComponent<GameLevel>();
+        LibraryTests.Set(world.AddComponent<InGameBubbleSpawner>(), "_level", _level);
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+    }
+
+    static DBubble B(int col, int row, int life, EBubbleType type = EBubbleType.Blast, EBubbleStateType state = EBubbleStateType.None)
+    {
+        return new DBubble(col, row, life, type, state);
+    }
+
+    // Loads a 5x5 level, touches the given cells in turn (each once the tokens have settled) and
+    // gives back what is left, one "Type life state col,row" a bubble, sorted.
+    List<string> Play(DBubble[] bubbles, params (int col, int row)[] taps)
+    {
+        DLevel level = new DLevel { Width = 5, Height = 5, MaxTouches = taps.Length };
+        level.Bubbles.AddRange(bubbles);
+        _level.SetPack(new DPack { PackIndex = 1 });
+        _level.LoadCustomLevel(level);
+        MonoSingleton<GameEngine>.instance.Init(_level);
+        foreach ((int col, int row) in taps)
+        {
+            IBubble touched = _level.FindAtColRow(col, row);
+            if (touched != null && touched.hitable)
+                touched.OnHitFromTouch();
+            for (int step = 0; step < 100000 && (step == 0 || MonoSingleton<TokenArray>.instance.Count > 0); step++)
+                MonoSingleton<GameEngine>.instance.Actualize();
+        }
+        List<string> left = new List<string>();
+        for (int i = 0; i < _level.state.bubbles.count; i++)
+        {
+            IBubble b = _level.state.bubbles[i];
+            left.Add(b.type + " " + b.life + " " + b.state.type + " " + b.coord.x + "," + b.coord.y);
+        }
+        left.Sort();
+        return left;
+    }
+
+    [Fact]
+    public void BlastLosesALifePerHitAndPopsIntoFourTokens()
+    {
+        Assert.Equal(new[] { "Blast 1 None 2,2" }, Play(new[] { B(2, 2, 2) }, (2, 2)));
+        Assert.Equal(new[] { "Blast 2 None 2,0" }, Play(new[] { B(2, 2, 1), B(2, 0, 3) }, (2, 2)));
+        Assert.Equal(new[] { "Blast 1 None 2,0" }, Play(new[] { B(2, 2, 1), B(2, 4, 1), B(0, 2, 2), B(4, 2, 1), B(2, 0, 3) }, (2, 2), (0, 2)));
+    }
+
+    [Fact]
+    public void MechanicBubblesFollowTheirRules()
+    {
+        // Wall and stone stop tokens, a token goes through a ghost; magma's tokens melt walls.
+        Assert.Equal(new[] { "Blast 1 None 4,2", "Wall 1 None 3,2" }, Play(new[] { B(2, 2, 1), B(3, 2, 1, EBubbleType.Wall), B(4, 2, 1) }, (2, 2)));
+        Assert.Equal(new[] { "Blast 1 None 4,2" }, Play(new[] { B(2, 2, 1), B(3, 2, 1, EBubbleType.Stone), B(4, 2, 1) }, (2, 2)));
+        Assert.Equal(new[] { "Blast 1 None 4,2" }, Play(new[] { B(2, 2, 1), B(3, 2, 1, EBubbleType.Ghost), B(4, 2, 2) }, (2, 2)));
+        Assert.Equal(new[] { "Blast 2 None 2,4" }, Play(new[] { B(0, 2, 1), B(2, 2, 1, EBubbleType.Magma), B(4, 2, 1, EBubbleType.Wall), B(2, 4, 2) }, (0, 2)));
+        // A bomb hits the eight cells around it; a laser hits its whole line up to a wall; a super blast clears its lines.
+        Assert.Equal(new[] { "Blast 1 None 1,1", "Blast 1 None 4,2" }, Play(new[] { B(0, 2, 1), B(2, 2, 1, EBubbleType.Bomb), B(3, 3, 1), B(1, 1, 2), B(4, 2, 2) }, (0, 2)));
+        Assert.Equal(new[] { "Blast 1 None 2,2", "Wall 1 None 4,2" }, Play(new[] { B(0, 0, 1), B(0, 2, 1, EBubbleType.HLaser), B(2, 2, 2), B(4, 2, 1, EBubbleType.Wall) }, (0, 0)));
+        Assert.Empty(Play(new[] { B(0, 2, 1), B(2, 2, 1, EBubbleType.SuperBlast), B(2, 4, 2), B(4, 2, 2) }, (0, 2)));
+        // Glass takes a token before it can be touched; a rebound loses a life; a hit virus spreads to its four neighbours.
+        Assert.Equal(new[] { "Glass 1 None 2,2" }, Play(new[] { B(2, 2, 1, EBubbleType.Glass), B(2, 4, 1) }, (2, 2), (2, 4)));
+        Assert.Equal(new[] { "Rebound 1 None 2,2" }, Play(new[] { B(0, 2, 1), B(2, 2, 2, EBubbleType.Rebound), B(0, 4, 1) }, (0, 2)));
+        Assert.Equal(new[] { "Blast 1 None 4,4", "Virus 1 None 1,2", "Virus 1 None 2,1", "Virus 1 None 2,3", "Virus 1 None 3,2" }, Play(new[] { B(0, 2, 1), B(2, 2, 2, EBubbleType.Virus), B(4, 4, 1) }, (0, 2)));
+        // A shield blocks tokens from its side only; a breath blows tokens away.
+        Assert.Equal(new[] { "LShield 1 None 2,2" }, Play(new[] { B(0, 2, 1), B(2, 2, 1, EBubbleType.LShield) }, (0, 2)));
+        Assert.Empty(Play(new[] { B(0, 2, 1), B(2, 2, 1, EBubbleType.RShield) }, (0, 2)));
+        Assert.Equal(new[] { "Blast 1 None 4,2", "LBreath 1 None 2,2" }, Play(new[] { B(2, 2, 1, EBubbleType.LBreath), B(0, 2, 1), B(4, 2, 1) }, (0, 2)));
+    }
+
+    [Fact]
+    public void SnowFreezesAndATouchThawsBeforeItPops()
+    {
+        Assert.Equal(new[] { "Blast 1 Frozen 0,2" }, Play(new[] { B(2, 2, 1, EBubbleType.Snow), B(2, 4, 1), B(0, 2, 1) }, (2, 4)));
+        Assert.Equal(new[] { "Blast 1 None 2,2" }, Play(new[] { B(2, 2, 1, EBubbleType.Blast, EBubbleStateType.Frozen) }, (2, 2)));
+        Assert.Empty(Play(new[] { B(2, 2, 1, EBubbleType.Blast, EBubbleStateType.Frozen) }, (2, 2), (2, 2)));
+    }
+}

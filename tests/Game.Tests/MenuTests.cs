@@ -1,0 +1,158 @@
+// The menus from the start: the home screen, the way to a challenge level through the game mode,
+// pack and level selectors, the settings kept across runs, the unlock cheat, the special-event
+// popup, the toasts and quitting.
+using System.Reflection;
+using ixvito;
+using Xunit;
+
+public class MenuTests
+{
+    const string ToPacks = "click PlayButton; wait 1; click HalloweenContinueButton; wait 1; click ChallengeButton; wait 1";
+
+    static string Taps(string name, int count)
+    {
+        return string.Join("; ", System.Linq.Enumerable.Repeat("click " + name, count));
+    }
+
+    [Fact]
+    public void HomeScreenShowsItsButtons()
+    {
+        string output = GameRun.Play("dump");
+        Assert.Contains("Canvas/HomePanel/PlayButton/Label \"Play\"", output);
+        Assert.Contains("Canvas/HomePanel/SettingsButton/Label \"Settings\"", output);
+    }
+
+    [Fact]
+    public void PlayLeadsThroughPackAndLevelToTheGame()
+    {
+        string output = GameRun.Play(ToPacks + "; dump; click PackButton; wait 1; dump; click LevelButton; wait 2; dump");
+        Assert.Contains("UiPack(Clone)/Title \"PACK 1\"", output);
+        Assert.Contains("UiPack(Clone)/Title \"PACK 2\"", output);
+        Assert.Contains("ClassicPanel/LevelTitle \"PACK 1\"", output);
+        Assert.Contains("UiLevel(Clone)/Title \"2\"\nScene/Canvas/ClassicPanel/LevelGrid/Content/UiLevel(Clone)/Locked", output.Replace("\r", ""));
+        Assert.Contains("LevelSelector/P001/L000", output);
+        Assert.Contains("InGame/Challenge/P001/L001", output);
+    }
+
+    [Fact]
+    public void BackFromTheLevelsShowsThePacksAgain()
+    {
+        string output = GameRun.Play(ToPacks + "; click PackButton; wait 1; key Escape; wait 1; dump");
+        Assert.Contains("ClassicPanel/PackPanel/PackGrid/Content/UiPack(Clone)/Title \"PACK 1\"", output);
+    }
+
+    [Fact]
+    public void SettingsTogglesSurviveARestart()
+    {
+        string save = GameRun.NewSaveFolder();
+        string first = GameRun.Play("click SettingsButton; wait 1; click SoundButton; click MusicButton; click NotifButton", save);
+        Assert.Contains("(Settings/Sound/Off)", first);
+        Assert.Contains("(Settings/Music/Off)", first);
+        Assert.Contains("(Settings/Notif/Off)", first);
+        string second = GameRun.Play("click SettingsButton; wait 1; click SoundButton; click MusicButton; click NotifButton", save);
+        Assert.Contains("(Settings/Sound/On)", second);
+        Assert.Contains("(Settings/Music/On)", second);
+        Assert.Contains("(Settings/Notif/On)", second);
+    }
+
+    [Fact]
+    public void LockedPackAndLevelShowTheirToasts()
+    {
+        Assert.Contains("ToastText \"FINISH THE PREVIOUS PACK FIRST\"", GameRun.Play(ToPacks + "; click PackButton2; wait 1; dump"));
+        string output = GameRun.Play(ToPacks + "; click PackButton; wait 1; click LevelButton3; wait 1; dump");
+        Assert.Contains("ToastText \"FINISH THE PREVIOUS LEVEL FIRST\"", output);
+        Assert.DoesNotContain("InGame/Challenge", output);
+    }
+
+    [Fact]
+    public void ThirteenTapsOnTheLogoUnlockTheLockedLevels()
+    {
+        string output = GameRun.Play(Taps("Logo", 13) + "; wait 4; " + ToPacks + "; click PackButton; wait 1; click LevelButton3; wait 2");
+        Assert.Contains("InGame/Challenge/P001/L003", output);
+    }
+
+    [Fact]
+    public void ArcadeIsLockedUntilThePacksAreDoneOrTheCheatIsOn()
+    {
+        string locked = GameRun.Play("click PlayButton; wait 1; click HalloweenContinueButton; wait 1; click ArcadeButton; wait 1; dump");
+        Assert.Contains("ToastText \"FINISH MORE PACKS TO UNLOCK THE ARCADE MODE\"", locked);
+        string cheat = GameRun.Play(Taps("Logo", 13) + "; wait 4; click PlayButton; wait 1; click HalloweenContinueButton; wait 1; click ArcadeButton; wait 1");
+        Assert.Contains("InGame/Arcade/S001", cheat);
+    }
+
+    [Fact]
+    public void HalloweenPopupShowsOnceUntilTheCheatButtonResetsIt()
+    {
+        string save = GameRun.NewSaveFolder();
+        string first = GameRun.Play("click PlayButton; wait 1; dump", save);
+        Assert.Contains("HalloweenPopup/HalloweenSkins \"6 HALLOWEEN SKINS\"", first);
+        Assert.Contains("HalloweenPopup/HalloweenLevels \"300 HALLOWEEN LEVELS\"", first);
+        string second = GameRun.Play("click PlayButton; wait 1; dump", save);
+        Assert.DoesNotContain("HalloweenPopup/", second);
+        Assert.Contains("Canvas/GameModePanel/ChallengeButton", second);
+        string reset = GameRun.Play("click SettingsButton; wait 1; click CheatButton; key Escape; wait 1; click PlayButton; wait 1; dump", save);
+        Assert.Contains("HalloweenPopup/HalloweenSkins", reset);
+    }
+
+    // SpecialEventManager reads the machine's date, which a test cannot set: the rule it applies to
+    // that date is checked here on events like the scene's (Halloween, 20 October to 5 November).
+    [Fact]
+    public void SpecialEventIsCurrentInsideItsDatesOnly()
+    {
+        SpecialEventManager.SpecialEvent halloween = Event(10, 20, 11, 5);
+        Assert.True(halloween.IsCurrent(10, 31));
+        Assert.True(halloween.IsCurrent(11, 5));
+        Assert.False(halloween.IsCurrent(10, 19));
+        Assert.False(halloween.IsCurrent(11, 6));
+        Assert.False(halloween.IsCurrent(12, 18));
+        SpecialEventManager.SpecialEvent winter = Event(12, 20, 1, 10);
+        Assert.True(winter.IsCurrent(1, 2));
+        Assert.False(winter.IsCurrent(2, 1));
+    }
+
+    static SpecialEventManager.SpecialEvent Event(int startMonth, int startDay, int endMonth, int endDay)
+    {
+        SpecialEventManager.SpecialEvent e = new SpecialEventManager.SpecialEvent();
+        foreach (var f in new[] { ("_startMonth", startMonth), ("_startDay", startDay), ("_endMonth", endMonth), ("_endDay", endDay) })
+        {
+            typeof(SpecialEventManager.SpecialEvent).GetField(f.Item1, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(e, f.Item2);
+        }
+        return e;
+    }
+
+    [Fact]
+    public void RatePromptComesAfterThreeGamesAndStopsOnceAnswered()
+    {
+        string win = "; click LevelButton; wait 3; tap 220 383; wait 8";
+        string menu = "; click GoodJobMenuButton; wait 2";
+        string output = GameRun.Play(ToPacks + "; click PackButton; wait 1" + win + menu + win + menu + win + "; dump; click RateYesButton; wait 1"
+            + menu + win + menu + win + menu + win + menu + win + menu + win + "; dump");
+        int shown = output.IndexOf("Ask4Rate/Show");
+        Assert.Equal(2, Count(output.Substring(0, shown), "/L001/GoodJob)"));
+        Assert.Contains("RatePanel/RateTitle \"Do you like our game?\"", output);
+        Assert.Contains("Ask4Rate/Yes", output);
+        Assert.Equal(1, Count(output, "Ask4Rate/Show"));
+        Assert.Contains("SharePanel/ShareTitle \"Share our game with your friends!\"", output);
+    }
+
+    static int Count(string text, string part)
+    {
+        return (text.Length - text.Replace(part, "").Length) / part.Length;
+    }
+
+    [Fact]
+    public void RestoreShowsItsToastAndBuysNothing()
+    {
+        string output = GameRun.Play("click SettingsButton; wait 1; click RestoreButton; wait 1; dump");
+        Assert.Contains("nothing bought", output);
+        Assert.Contains("ToastText \"PURCHASES RESTORED\"", output);
+    }
+
+    [Fact]
+    public void BackAtHomeQuits()
+    {
+        string output = GameRun.Play("key Escape");
+        Assert.Contains("> key Escape\n[Application] Quit", output.Replace("\r", ""));
+        Assert.Contains("Analytics.trackAndDispatch(Home/Quit)", output);
+    }
+}

@@ -1,0 +1,60 @@
+// The shop from the start: a skin bought with coins won in a level, the mystery bubble left unpaid,
+// and a rocket trip of the discovery paid for with coins and ended with its chest.
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+public class ShopTests
+{
+    // Pack 1, level 1: one tap on its first bubble wins it, for 15 coins.
+    const string WinFirstLevel = "click PlayButton; wait 1; click HalloweenContinueButton; wait 2; click ChallengeButton; wait 1; "
+        + "click PackButton; wait 1; click LevelButton; wait 3; tap 220 1344; wait 3";
+
+    [Fact]
+    public void SkinBoughtWithCoinsStaysAndDressesTheNextLevel()
+    {
+        string save = GameRun.NewSaveFolder();
+        string refused = GameRun.Play("click TopSkinsButton; wait 1; click SkinButton1; wait 1; dump", save);
+        Assert.Contains("ToastText \"NOT ENOUGH COINS\"", refused);
+        Assert.Contains("SkinButton1/Locked", refused);
+
+        GameRun.Play(WinFirstLevel, save);
+        string bought = GameRun.Play("click TopSkinsButton; wait 1; click SkinButton1; wait 3; dump", save);
+        Assert.Matches(@"SkinSelector/Buy/L1-S\d+", bought);
+        Assert.Contains("CoinsText \"5\"", bought);
+
+        string later = GameRun.Play("click TopSkinsButton; wait 1; dump; key Escape; wait 2; " + WinFirstLevel.Replace("tap 220 1344; wait 3", "dump"), save);
+        Assert.Contains("SkinButton1/Selected", later);
+        Assert.Contains("SkinButton1/Unlocked", later);
+        Assert.Matches(new Regex(@"BubbleBlast\(Clone\)/.*/Skin\w+\(Clone\)"), later);
+    }
+
+    [Fact]
+    public void MysteryBubblePurchaseEndsUnpaidAndLocked()
+    {
+        string output = GameRun.Play("click TopSkinsButton; wait 1; click MisteryBubbleButton; wait 1; dump");
+        Assert.Contains("[AndroidPlugin] Inapp.purchaseItem(misterybubble, MisteryBubble): unpaid", output);
+        Assert.Contains("MisteryPack/BuyView/RemoveAdsText", output);
+        Assert.DoesNotContain("InApp/Buy/Ok", output);
+    }
+
+    [Fact]
+    public void RocketTripEndsWithItsChestInTheWallet()
+    {
+        string save = GameRun.NewSaveFolder();
+        GameRun.Play(WinFirstLevel, save);
+        string launched = GameRun.Play("click TopDiscoveryButton; wait 1; click RocketButton; wait 1; click MaxDonationButton; wait 1; "
+            + "click RocketButton; wait 4; dump", save);
+        Assert.Contains("Discovery/Launch/001", launched);
+
+        // The trip is timed by the wall clock, which the host's wait does not move: let it pass.
+        Thread.Sleep(3000);
+        string opened = GameRun.Play("click TopDiscoveryButton; wait 1; click RocketButton; wait 1; dump; "
+            + "click ChestButton; wait 1; click ChestButton; wait 1; click ChestButton; wait 1; click ChestButton; wait 1; "
+            + "click ChestButton; wait 1; click ChestButton; wait 2; dump", save);
+        Assert.Contains("ChestNameText \"COINS\"", opened);
+        Assert.Contains("ChestValueText \"20\"", opened);
+        Assert.Contains("CoinsText \"25\"", opened);
+        Assert.Contains("RocketButtonText \"DONATE\"", opened);
+    }
+}
