@@ -32,6 +32,7 @@ public class PlayerPreference
         set
         {
             PlayerPrefs.SetInt(_key, value);
+            if (PluginScript.Instance != null) PluginScript.Instance.toSavePlayerPrefs = true;
             _onChange?.Invoke();
         }
     }

@@ -21,6 +21,10 @@ public class PlayerPreferenceArrayBool
     public bool this[int index]
     {
         get { return PlayerPrefs.GetInt(_key + "_" + index, _defaultValue ? 1 : 0) != 0; }
-        set { PlayerPrefs.SetInt(_key + "_" + index, value ? 1 : 0); }
+        set
+        {
+            PlayerPrefs.SetInt(_key + "_" + index, value ? 1 : 0);
+            if (PluginScript.Instance != null) PluginScript.Instance.toSavePlayerPrefs = true;
+        }
     }
 }

@@ -21,6 +21,10 @@ public class PlayerPreferenceArrayFloat
     public float this[int index]
     {
         get { return PlayerPrefs.GetFloat(_key + "_" + index, _defaultValue); }
-        set { PlayerPrefs.SetFloat(_key + "_" + index, value); }
+        set
+        {
+            PlayerPrefs.SetFloat(_key + "_" + index, value);
+            if (PluginScript.Instance != null) PluginScript.Instance.toSavePlayerPrefs = true;
+        }
     }
 }

@@ -32,6 +32,7 @@ public class PlayerPreferenceArrayInt : IPlayerPreferenceArrayInt
         set
         {
             PlayerPrefs.SetInt(_key + "_" + index, value);
+            if (PluginScript.Instance != null) PluginScript.Instance.toSavePlayerPrefs = true;
             onchange?.Invoke(index, value);
         }
     }

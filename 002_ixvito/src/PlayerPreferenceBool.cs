@@ -21,6 +21,10 @@ public class PlayerPreferenceBool
     public bool val
     {
         get { return PlayerPrefs.GetInt(_key, _defaultValue ? 1 : 0) != 0; }
-        set { PlayerPrefs.SetInt(_key, value ? 1 : 0); }
+        set
+        {
+            PlayerPrefs.SetInt(_key, value ? 1 : 0);
+            if (PluginScript.Instance != null) PluginScript.Instance.toSavePlayerPrefs = true;
+        }
     }
 }

@@ -31,6 +31,10 @@ public class PlayerPreferenceDateTime
             string stored = PlayerPrefs.GetString(_key, "");
             return stored.Length == 0 ? _defaultValue.d : DateTime.FromBinary(long.Parse(stored));
         }
-        set { PlayerPrefs.SetString(_key, value.ToBinary().ToString()); }
+        set
+        {
+            PlayerPrefs.SetString(_key, value.ToBinary().ToString());
+            if (PluginScript.Instance != null) PluginScript.Instance.toSavePlayerPrefs = true;
+        }
     }
 }

@@ -21,6 +21,10 @@ public class PlayerPreferenceFloat
     public float val
     {
         get { return PlayerPrefs.GetFloat(_key, _defaultValue); }
-        set { PlayerPrefs.SetFloat(_key, value); }
+        set
+        {
+            PlayerPrefs.SetFloat(_key, value);
+            if (PluginScript.Instance != null) PluginScript.Instance.toSavePlayerPrefs = true;
+        }
     }
 }

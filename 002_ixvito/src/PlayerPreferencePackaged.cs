@@ -40,5 +40,6 @@ public abstract class PlayerPreferencePackaged
         cells[col] = value;
         rows[row] = string.Join(",", cells);
         PlayerPrefs.SetString(_key, string.Join(";", rows));
+        if (PluginScript.Instance != null) PluginScript.Instance.toSavePlayerPrefs = true;
     }
 }

@@ -18,9 +18,9 @@ public class PluginTests
     [Fact]
     public void FinishedLevelSendsItsTrackingToTheAnalytics()
     {
-        string output = GameRun.Play(ToFirstLevel + "; click PauseButton; wait 1; click ResumeButton; wait 1; tap 220 1344; wait 4; click NextLevelButton; wait 1");
+        string output = GameRun.Play(ToFirstLevel + "; click PauseButton; wait 1; click ResumeButton; wait 1; tap 220 1344; wait 4; click GoodJobMenuButton; wait 1");
         foreach (string track in new[] { "Home/Play", "InGame/Challenge/P001/L001/Skins[000-000-000-000]", "Challenge/P001/L001/Pause",
-            "Challenge/P001/L001/Pause/Resume", "Challenge/P001/L001/GoodJob", "Challenge/P001/L001/GoodJob/Next" })
+            "Challenge/P001/L001/Pause/Resume", "Challenge/P001/L001/GoodJob", "Challenge/P001/L001/GoodJob/Menu" })
         {
             Assert.Contains("[AndroidPlugin] Analytics.trackAndDispatch(" + track + ")", output);
         }

@@ -64,6 +64,12 @@ namespace ixvito
 			InitStateEffect();
 		}
 
+		public void CustomInit(ESkinName skin, Vector2 size)
+		{
+			CustomInit(1, size);
+			AttachSkin(MonoSingleton<SkinLibrary>.instance.GetFromName(skin));
+		}
+
 		public override void StartAnims ()
 		{
 			if (_bodyAnim != null && AnimationManager.instance != null)

@@ -515,7 +515,12 @@ namespace ixvito
             Pan pan = IgPan("DoubleCoinsPanel", _igUi);
             Set(doubleCoins, "_inGameDoubleCoinsPan", pan);
             pan.gameObject.AddComponent<BackButton>().onBack.AddListener(doubleCoins.OnNo);
-            IgText("DoubleCoinsText", pan.transform, "Double your coins for 1 hour?");
+            Text offer = IgText("DoubleCoinsText", pan.transform, "");
+            DoubleCoinTranslate hours = offer.gameObject.AddComponent<DoubleCoinTranslate>();
+            Set(hours, "_text", offer);
+            Set(hours, "_sentenceTemplate", new TranslatedString("double_coins"));
+            Set(hours, "_singleValue", new TranslatedString("hour_one"));
+            Set(hours, "_multipleValues", new TranslatedString("hour_many"));
             IgButton("DoubleCoinsYesButton", pan.transform, doubleCoins.OnYes);
             IgButton("DoubleCoinsNoButton", pan.transform, doubleCoins.OnNo);
         }

@@ -34,7 +34,7 @@ namespace ixvito
             Set(manager, "_menuFromMiniGame", new UnityEvent());
             Set(manager, "_loseSound", new RefAudioClip());
             Add<BonusStageManager>("BonusStageManager", _miniGames);
-            Set(Get<BonusStageManager>(), "_levelIndexBonusStages", new List<int> { 1, 5, 10, 15 });
+            Set(Get<BonusStageManager>(), "_levelIndexBonusStages", new List<int> { 5, 10, 15 });
 
             MiniGameCoinManager coins = Add<MiniGameCoinManager>("MiniGameCoinManager", _miniGames);
             Set(coins, "_coinModel", MiniMoney<MiniGameCoin>("MiniGameCoin"));
@@ -46,6 +46,10 @@ namespace ixvito
             games.Add(MiniData(EMiniGame.Whac_a_Mole, 0, 1, "Whack a Bubble", BuildWhackAMole()));
             games.Add(MiniData(EMiniGame.FruitSlicer, 0, 2, "Bubble Slicer", BuildFruitSlicer()));
             games.Add(MiniData(EMiniGame.Jumper, 1, 5, "Bubble Jump", BuildJumper()));
+            games.Add(MiniData(EMiniGame.ShootThemUp, 1, 10, "Bubble Shooter", BuildShootThemUp()));
+            games.Add(MiniData(EMiniGame.Ladder, 1, 15, "Bubble Ladder", BuildLadder()));
+            // Wanted has no EMiniGame name of its own: it is registered under the value after Ladder.
+            games.Add(MiniData((EMiniGame)6, 1, 20, "Bubble Wanted", BuildWanted()));
             Type debug = typeof(MiniGameManager).GetNestedType("MiniGameDEBUG", BindingFlags.NonPublic);
             IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(debug));
             foreach (MiniGameData data in games)
@@ -86,18 +90,18 @@ namespace ixvito
             _miniFill.Add(ui);
         }
 
-        // The selector's entries are copies of one model; each button is named after its game
-        // ("MiniGame_FlappyBubble"), so that a click can pick one.
+        // The selector's entries are copies of one model, made in the games' order; each button is
+        // named after its game ("MiniGame_FlappyBubble"), so that a click can pick one.
         static IEnumerator NameMiniGameEntries(Transform content)
         {
             for (int frame = 0; frame < 10 && content.GetComponentsInChildren<UIMiniGame>(true).Length < MiniGameManager.instance.Count; frame++)
             {
                 yield return null;
             }
-            foreach (UIMiniGame entry in content.GetComponentsInChildren<UIMiniGame>(true))
+            UIMiniGame[] entries = content.GetComponentsInChildren<UIMiniGame>(true);
+            for (int i = 0; i < entries.Length && i < MiniGameManager.instance.Count; i++)
             {
-                FieldInfo field = typeof(UIMiniGame).GetField("_miniGame", BindingFlags.Instance | BindingFlags.NonPublic);
-                entry.GetComponentsInChildren<AdvancedButton>(true)[0].name = "MiniGame_" + field.GetValue(entry);
+                entries[i].GetComponentsInChildren<AdvancedButton>(true)[0].name = "MiniGame_" + MiniGameManager.instance[i].Main.name;
             }
         }
 
@@ -268,8 +272,8 @@ namespace ixvito
             Set(wall, "_bottomWall", Add<TiledMesh>("BottomWall", wall.transform));
             Set(wall, "_topWall", Add<TiledMesh>("TopWall", wall.transform));
             Set(walls, "_model", wall);
-            Set(walls, "_maxDelta", 2);
-            Set(walls, "_hole", 3);
+            Set(walls, "_maxDelta", 1);
+            Set(walls, "_hole", 4);
             Set(walls, "_wallSpace", 3f);
             Set(walls, "_crystalIndex", 5);
             _miniFill.Add(main);
@@ -285,12 +289,13 @@ namespace ixvito
             WAM_UiManager game = MiniGameObject<WAM_UiManager>("WhackAMole");
             WAM_Main main = Add<WAM_Main>("WamMain", game.transform);
             Set(game, "_main", main);
+            Set(game, "_pointer", Make("WamPointer", ((Pan)MiniField(game, "_inGame")).transform));
             Set(main, "_uiManager", game);
             Set(main, "_scoreText", MiniCount("WamScore", game));
             Set(main, "_timeText", MiniCount("WamTime", game));
             Set(main, "_backgroundName", EBackgroundName.WhacABubble);
             Set(main, "_gameDurationInSec", 30f);
-            Set(main, "_gridSize", new Vector2i(3, 5));
+            Set(main, "_gridSize", new Vector2i(2, 4));
             Set(main, "_reloadTimeRange", new Vector2(0.4f, 1f));
             Set(main, "_moleColor", Color.white);
             Set(main, "_bombRatio", 0.15f);
@@ -301,7 +306,7 @@ namespace ixvito
             Set(main, "_topPaddingRatio", 0.2f);
             Set(main, "_sidePaddingRatio", 0.05f);
             Set(main, "_startCoord", new Vector2i(1, 1));
-            AnimListConfig jump = MiniAnimList(MiniAnim(0.3f, 0f, 0.5f), MiniAnim(1f, 0.5f, 0.5f), MiniAnim(0.3f, 0.5f, 0f));
+            AnimListConfig jump = MiniAnimList(MiniAnim(0.3f, 0f, 0.5f), MiniAnim(1.5f, 0.5f, 0.5f), MiniAnim(0.3f, 0.5f, 0f));
             Set(main, "_moleEntry", MiniPool(MiniMole("WamMole", jump), 6));
             Set(main, "_bombEntry", MiniPool(MiniMole("WamBomb", jump), 3));
             WAM_Hole hole = Add<WAM_Hole>("WamHole", _miniPrefabs);
@@ -465,6 +470,176 @@ namespace ixvito
             return game;
         }
 
+        // Shoot-them-up: drag the bubble, which fires on its own at the bubbles coming down before
+        // they reach the bottom line.
+        static MiniGame BuildShootThemUp()
+        {
+            UiShootThemUpManager game = MiniGameObject<UiShootThemUpManager>("ShootThemUp");
+            STU_Manager main = Add<STU_Manager>("StuMain", game.transform);
+            STU_Player player = Add<STU_Player>("StuPlayer", main.transform);
+            STU_ProjectileManager projectiles = Add<STU_ProjectileManager>("StuProjectiles", main.transform);
+            STU_EnnemyManager ennemies = Add<STU_EnnemyManager>("StuEnnemies", main.transform);
+            STU_EndZone endZone = Add<STU_EndZone>("StuEndZone", main.transform);
+            CoinSpawner coins = Add<CoinSpawner>("StuCoins", main.transform);
+            Set(game, "_main", main);
+            Set(game, "_pointer", Make("StuPointer", ((Pan)MiniField(game, "_inGame")).transform));
+            Set(main, "_player", player);
+            Set(main, "_projectileManager", projectiles);
+            Set(main, "_ennemyManager", ennemies);
+            Set(main, "_coinsSpawner", coins);
+            Set(main, "_uiManager", game);
+            Set(main, "_backgroundName", EBackgroundName.BubbleShooter);
+            Set(main, "_endWaitTime", 1f);
+            Set(player, "_projectileManager", projectiles);
+            Set(player, "_sizeRatio", 0.15f);
+            Set(player, "_fireReload", 0.15f);
+            List<STU_FireOutput> outputs = new List<STU_FireOutput>();
+            for (int i = 0; i < 2; i++)
+            {
+                STU_FireOutput output = Add<STU_FireOutput>("StuFire" + i, player.transform);
+                Set(output, "_positionRatioX", 0.3f + 0.4f * i);
+                Set(output, "_positionRatioY", 0.8f);
+                outputs.Add(output);
+            }
+            Set(player, "_fireOutputs", outputs);
+            STU_Projectile projectile = Add<STU_Projectile>("StuProjectile", _miniPrefabs);
+            Set(projectile, "_speed", 1500f);
+            Set(projectile, "_sizeRatio", 0.03f);
+            Set(projectiles, "_projectileEntry", MiniPool(projectile, 20));
+            Set(projectiles, "_scoreText", MiniCount("StuScore", game));
+            Set(projectiles, "_pitchRange", Vector2.one);
+            STU_Ennemy ennemy = Add<STU_Ennemy>("StuEnnemy", _miniPrefabs);
+            Set(ennemy, "_baseSizeRatio", 0.15f);
+            Set(ennemy, "_offsetLifeBarRatio", 0.6f);
+            Set(ennemy, "_baseColor", Color.white);
+            Set(ennemy, "_damagedColor", Color.red);
+            Set(ennemy, "_durationIn", 0.1f);
+            Set(ennemy, "_durationOut", 0.1f);
+            Set(ennemy, "_deathParticle", Add<ParticleSystem>("StuDeath", _miniPrefabs));
+            STU_LifeBar lifeBar = Add<STU_LifeBar>("StuLifeBar", _miniPrefabs);
+            GameObject slider = Make("StuLifeSlider", lifeBar.transform);
+            slider.AddComponent<RectTransform>();
+            Set(lifeBar, "_slider", slider.AddComponent<Slider>());
+            Set(ennemies, "_ennemyEntry", MiniPool(ennemy, 6));
+            Set(ennemies, "_lifeBarEntry", MiniPool(lifeBar, 6));
+            Set(ennemies, "_ySpeed", 200f);
+            Set(ennemies, "_acceleration", 5f);
+            Set(ennemies, "_life", 3);
+            Set(ennemies, "_groupRange", new Vector2i(1, 3));
+            Set(ennemies, "_spawnReloadInGroup", 0.8f);
+            Set(ennemies, "_cooldownBetweenGroups", new Vector2(1.5f, 3f));
+            Set(ennemies, "_endZone", endZone);
+            Set(ennemies, "_depthStep", 1);
+            Set(endZone, "_baseSizeRatio", 0.1f);
+            Set(endZone, "_baseImageRatio", 1f);
+            Set(endZone, "_lineSizeRatio", 0.01f);
+            Set(coins, "_spawnReloadRange", new Vector2(2f, 4f));
+            Set(coins, "_ySpeedRatio", -3f);
+            Set(coins, "_crystalIndex", 5);
+            _miniFill.AddRange(new Component[] { main, projectile, ennemy, lifeBar, endZone, ennemies });
+            return game;
+        }
+
+        // Ladder: the bubble climbs one of two scrolling ladders; tap to jump to the other one before
+        // a missing rung comes, and keep out of what falls between them.
+        static MiniGame BuildLadder()
+        {
+            Ladder_UiManager game = MiniGameObject<Ladder_UiManager>("Ladder");
+            Ladder_Main main = Add<Ladder_Main>("LadderMain", game.transform);
+            Ladder_Player player = Add<Ladder_Player>("LadderPlayer", main.transform);
+            Ladder_Bubble bubble = Add<Ladder_Bubble>("LadderBubble", player.transform);
+            Ladder_FallingManager falling = Add<Ladder_FallingManager>("LadderFalling", main.transform);
+            CoinSpawner coins = Add<CoinSpawner>("LadderCoins", main.transform);
+            LadderPart part = Add<LadderPart>("LadderPart", _miniPrefabs);
+            Ladder left = Add<Ladder>("LadderLeft", main.transform);
+            Ladder right = Add<Ladder>("LadderRight", main.transform);
+            foreach (Ladder ladder in new[] { left, right })
+            {
+                Set(ladder, "_model", part);
+                Set(ladder, "_scrollSpeed", -0.5f);
+            }
+            Set(game, "_main", main);
+            Set(game, "_pointer", Make("LadderPointer", ((Pan)MiniField(game, "_inGame")).transform));
+            Set(main, "_player", player);
+            Set(main, "_uiManager", game);
+            Set(main, "_backgroundName", EBackgroundName.Ladder);
+            Set(main, "_coinSizeRatio", 0.5f);
+            Set(main, "_endWaitTime", 1f);
+            Set(player, "_ladderWidthRatio", 0.2f);
+            Set(player, "_ladderleftRatio", 0.25f);
+            Set(player, "_ladderRightRatio", 0.75f);
+            Set(player, "_yPosRatio", 0.25f);
+            Set(player, "_bubbleRatioWidth", 0.15f);
+            Set(player, "_bubbleRadiusRatio", 0.4f);
+            Set(player, "_coinsSize", 0.08f);
+            Set(player, "_moveDuration", 0.2f);
+            Set(player, "_curveName", "default");
+            Set(player, "_fallingSpeedRatio", 0.5f);
+            Set(player, "_left", left);
+            Set(player, "_right", right);
+            Set(player, "_anim", player.gameObject.AddComponent<AnimComponent2D>());
+            Set(player, "_fallingManager", falling);
+            Set(player, "_score", MiniCount("LadderScore", game));
+            Set(player, "_coinSpawner", coins);
+            Set(player, "_bubble", bubble);
+            Ladder_FallingObject thing = Add<Ladder_FallingObject>("LadderFallingObject", _miniPrefabs);
+            Set(thing, "_fallingSpeed", 2f);
+            Set(thing, "_radiusRatio", 0.4f);
+            Set(falling, "_objectRatio", 0.06f);
+            Set(falling, "_timeBetweenObjects", new Vector2(2f, 4f));
+            Set(falling, "_left", left);
+            Set(falling, "_right", right);
+            Set(falling, "_model", thing);
+            Set(coins, "_spawnReloadRange", new Vector2(2f, 4f));
+            Set(coins, "_ySpeedRatio", -3f);
+            Set(coins, "_crystalIndex", 5);
+            _miniFill.AddRange(new Component[] { main, bubble, falling, part, thing });
+            return game;
+        }
+
+        // Wanted: find the bubble with the skin shown on the poster among the others before the
+        // time runs out; each find adds time and more bubbles.
+        static MiniGame BuildWanted()
+        {
+            Wanted_UiManager game = MiniGameObject<Wanted_UiManager>("Wanted");
+            Wanted_Main main = Add<Wanted_Main>("WantedMain", game.transform);
+            Wanted_CharacterManager characters = Add<Wanted_CharacterManager>("WantedCharacters", main.transform);
+            Wanted_Timer timer = Add<Wanted_Timer>("WantedTimer", main.transform);
+            Wanted_Poster poster = Add<Wanted_Poster>("WantedPoster", main.transform);
+            Wanted_Shadow shadow = Add<Wanted_Shadow>("WantedShadow", main.transform);
+            Set(game, "_main", main);
+            Set(main, "_characterManager", characters);
+            Set(main, "_timer", timer);
+            Set(main, "_uiManager", game);
+            Set(main, "_levelDisplay", MiniCount("WantedLevel", game));
+            Set(main, "_shadow", shadow);
+            Set(main, "_startingDelay", 1f);
+            Set(shadow, "_mask", Add<MyMask>("WantedMask", shadow.transform));
+            Set(characters, "_startElementCount", 4);
+            Set(characters, "_stepByLevel", 2);
+            Set(characters, "_maxElementCount", 20);
+            Set(characters, "_poster", poster);
+            Set(characters, "_main", main);
+            Set(characters, "_timer", timer);
+            Set(characters, "_characterRatioSize", 0.8f);
+            Set(characters, "_offsetRatio", 0.1f);
+            Set(characters, "_gridRatio", 1.5f);
+            Set(characters, "_skinNames", new List<ESkinName> { ESkinName.Cat, ESkinName.Panda, ESkinName.Dog, ESkinName.Pig, ESkinName.Dragon, ESkinName.Unicorn });
+            Set(timer, "_startTime", 20f);
+            Set(timer, "_maxTime", 30f);
+            Set(timer, "_gainTime", 3f);
+            Set(timer, "_penalityTime", 3f);
+            Set(timer, "_count", MiniCount("WantedTime", game));
+            Set(poster, "_yPositionRatio", 0.9f);
+            Set(poster, "_backgroundSizeRatio", 0.15f);
+            Set(poster, "_shadow", shadow);
+            Set(poster, "_yOffsetFromBot", 0.5f);
+            Set(poster, "_characterSizeRatio", 0.6f);
+            Set(poster, "_characterParent", poster.transform);
+            _miniFill.Add(poster);
+            return game;
+        }
+
         static Fruit MiniFruit(string name, Transform parent, bool bomb, bool coin, bool crystal)
         {
             Fruit fruit = Add<Fruit>(name, parent);
@@ -495,9 +670,17 @@ namespace ixvito
             Pan banner = Make("MiniGameBanner", canvas != null ? canvas.transform : _miniGames, false).AddComponent<Pan>();
             Set(manager, "_bannerLayout", banner);
             GameObject selector = Get<MiniGameSelector>().gameObject;
-            ((UnityEvent)MiniField(manager, "_menuFromMiniGame")).AddListener(() => selector.SetActive(true));
+            GameModeSelector modes = Get<GameModeSelector>();
+            if (modes != null)
+                selector.GetComponent<BackButton>().onBack.AddListener(() => modes.GetComponent<Pan>().gameObject.SetActive(true));
+            ((UnityEvent)MiniField(manager, "_menuFromMiniGame")).AddListener(() =>
+            {
+                banner.gameObject.SetActive(false);
+                selector.SetActive(true);
+            });
             ((UnityEvent)MiniField(manager, "_menuFromBonusStage")).AddListener(() =>
             {
+                banner.gameObject.SetActive(false);
                 LevelSelector levels = Get<LevelSelector>();
                 if (levels != null)
                     levels.gameObject.SetActive(true);
@@ -505,12 +688,19 @@ namespace ixvito
 
             if (Get<TrailManager>() == null)
                 _miniFill.Add(Add<TrailManager>("TrailManager", _miniGames));
+            // The gifts are listed by EMiniGame value; Wanted's comes after the six named games.
+            GiftManager gifts = Get<GiftManager>();
+            List<GiftManager.MiniGamesGiftToken> tokens = gifts != null ? (List<GiftManager.MiniGamesGiftToken>)MiniField(gifts, "_miniGameGifts") : null;
+            if (tokens != null && tokens.Count == 6)
+                tokens.Add(new GiftManager.MiniGamesGiftToken { MiniGame = (EMiniGame)6, Score = 20, SkinToUnlock = ESkinName.Lion });
             InGameBackground background = Get<InGameBackground>();
             Shaker shaker = Get<Shaker>("Main Camera") ?? Get<Shaker>();
             foreach (Component c in _miniFill)
             {
                 if (MiniField(c, "_background") == null && background != null && c.GetType().GetField("_background", BindingFlags.Instance | BindingFlags.NonPublic) != null)
                     Set(c, "_background", background);
+                if (c is STU_EnnemyManager)
+                    Set(c, "_inGameCanvas", Get<InGameCanvas>());
                 if (c is FlappyBubbleManager && shaker != null)
                     Set(c, "_screenShaker", shaker);
                 MiniFillBlanks(c, 0);

@@ -155,9 +155,11 @@ namespace ixvito
         {
             if (holder == null)
                 return;
-            if (!string.IsNullOrEmpty((string)PlugRead(holder, field)))
-                id = (string)PlugRead(holder, field);
-            Set(holder, field, id);
+            string named = (string)PlugRead(holder, field);
+            if (string.IsNullOrEmpty(named))
+                Set(holder, field, id);
+            else
+                id = named;
             _plugin.listAchievements.Add(new Achievement { idIOS = id, idAndroid = id });
         }
 

@@ -82,7 +82,7 @@ namespace ixvito
 
             //make poster. (informative)
             _poster.SetBackground();
-            _wanted = (ESkinName)_random.Next(_skinNames.Count);
+            _wanted = _skinNames[_random.Next(_skinNames.Count)];
             float t_size = _poster.GetCharacterSize();
             var t_posterBubble = ConstructCharacter(t_size, _wanted);
             _poster.SetCharacter(t_posterBubble);
@@ -96,11 +96,11 @@ namespace ixvito
             for (int i = 0; i < elementCount; i++) 
             {
                 int t_rand = _random.Next(_skinNames.Count - 1);
-                if (t_rand == (int)_wanted)
+                if (_skinNames[t_rand] == _wanted)
                 {
                     t_rand++;
                 }
-                ESkinName t_nextSkin = (ESkinName)t_rand;
+                ESkinName t_nextSkin = _skinNames[t_rand];
                 Vector2i t_coord = _random.NextCase();
                 var t_character = ConstructCharacterOnGrid(t_coord, t_nextSkin);
                 _characters.Add(t_character);
@@ -184,6 +184,7 @@ namespace ixvito
         private BubbleBlast ConstructCharacter(float fsize, ESkinName skin)
         {
             BubbleBlast t_blast = (BubbleBlast)MonoSingleton<BubbleLibrary>.instance.GetAliveBubble(EBubbleType.Blast);
+            t_blast.CustomInit(skin, Vector2.one * fsize);
 
             Color t_blastColor = MonoSingleton<BubbleLibrary>.instance.GetBubbleColor(EBubbleType.Blast, 1);
             return t_blast;
