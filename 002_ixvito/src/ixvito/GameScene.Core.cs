@@ -302,11 +302,11 @@ namespace ixvito
                         continue;
                     object v = null;
                     if (ft == typeof(AnimConfig))
-                        v = Config(1f, 0.3f);
+                        v = MiniAnim(0.3f, 1f, 1f);
                     else if (ft == typeof(AnimListConfig))
                     {
                         v = ScriptableObject.CreateInstance<AnimListConfig>();
-                        Set(v, "_configs", new List<AnimConfig> { Config(1f, 1f) });
+                        Set(v, "_configs", new List<AnimConfig> { MiniAnim(1f, 1f, 1f) });
                     }
                     else if (ft == typeof(Texture2DAnimList))
                     {
@@ -338,20 +338,6 @@ namespace ixvito
                 if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(MonoSingleton<>))
                     return true;
             return false;
-        }
-
-        // An animation setting of four values all at value, over duration, along a straight curve.
-        static AnimConfig Config(float value, float duration)
-        {
-            AnimConfig config = ScriptableObject.CreateInstance<AnimConfig>();
-            config.Init(4);
-            for (int i = 0; i < 4; i++)
-            {
-                config.start[i] = value;
-                config.target[i] = value;
-            }
-            config.Set(duration, 0f, new CurveAnim());
-            return config;
         }
     }
 }
