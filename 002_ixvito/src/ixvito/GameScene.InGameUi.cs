@@ -486,27 +486,7 @@ namespace ixvito
             Set(gift, "_disapearConfig", IgAnim(0.3f, new[] { 1f }, new[] { 0f }));
             FadeAnim bubbleFade = IgUi<FadeAnim>("GiftBubble", content);
             Set(gift, "_bubbleFade", bubbleFade);
-            Set(gift, "_bubble", IgBubble(bubbleFade.transform));
-        }
-
-        static UiBubble IgBubble(Transform parent)
-        {
-            RectTransform root = IgRect("GiftUiBubble", parent);
-            UiBubble bubble = root.gameObject.AddComponent<UiBubble>();
-            RectTransform body = IgRect("Body", root);
-            RectTransform eyes = IgRect("Eyes", body);
-            UiSkin skin = IgUi<UiSkin>("Skin", root);
-            Set(skin, "_image", skin.gameObject.AddComponent<RawImage>());
-            Set(bubble, "_bodyAnchor", body);
-            Set(bubble, "_body", body.gameObject.AddComponent<RawImage>());
-            Set(bubble, "_eyesAnchor", eyes);
-            Set(bubble, "_eyes", eyes.gameObject.AddComponent<RawImage>());
-            Set(bubble, "_eyebrows", IgUi<RawImage>("Eyebrows", eyes));
-            Set(bubble, "_blink", IgUi<RawImage>("Blink", eyes));
-            Set(bubble, "_outAnchor", root);
-            Set(bubble, "_skin", skin);
-            Set(bubble, "_rectTransform", root);
-            return bubble;
+            Set(gift, "_bubble", ShopBubble("GiftUiBubble", bubbleFade.transform));
         }
 
         static void BuildIgDoubleCoins()

@@ -176,7 +176,7 @@ namespace ixvito
             ArriveAnim arrive = MenuArrive("ToastBubble", toast.transform);
             Set(arrive, "_fromDirection", Vector2.up);
             Set(toasts, "_bubbleArrive", arrive);
-            Set(toasts, "_bubble", MenuBubble(arrive.transform));
+            Set(toasts, "_bubble", ShopBubble("ToastUiBubble", arrive.transform));
             Set(toasts, "_mechaPart", MenuUi("MechaPart", arrive.transform).AddComponent<Image>());
             Set(toasts, "_popupText", MenuText("ToastText", arrive.transform, ""));
 
@@ -362,26 +362,6 @@ namespace ixvito
             Set(arrive, "_onStart", new UnityEvent());
             Set(arrive, "_onEnd", new UnityEvent());
             return arrive;
-        }
-
-        static UiBubble MenuBubble(Transform parent)
-        {
-            GameObject go = MenuUi("ToastUiBubble", parent);
-            UiBubble bubble = go.AddComponent<UiBubble>();
-            RectTransform body = MenuUi("Body", go.transform).GetComponent<RectTransform>();
-            RectTransform eyes = MenuUi("Eyes", go.transform).GetComponent<RectTransform>();
-            UiSkin skin = MenuUi("Skin", go.transform).AddComponent<UiSkin>();
-            Set(skin, "_image", skin.gameObject.AddComponent<RawImage>());
-            Set(bubble, "_bodyAnchor", body);
-            Set(bubble, "_body", body.gameObject.AddComponent<RawImage>());
-            Set(bubble, "_eyesAnchor", eyes);
-            Set(bubble, "_eyes", eyes.gameObject.AddComponent<RawImage>());
-            Set(bubble, "_eyebrows", MenuUi("Eyebrows", eyes).AddComponent<RawImage>());
-            Set(bubble, "_blink", MenuUi("Blink", eyes).AddComponent<RawImage>());
-            Set(bubble, "_outAnchor", go.GetComponent<RectTransform>());
-            Set(bubble, "_skin", skin);
-            Set(bubble, "_rectTransform", go.GetComponent<RectTransform>());
-            return bubble;
         }
     }
 }

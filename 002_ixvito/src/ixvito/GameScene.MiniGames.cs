@@ -132,22 +132,11 @@ namespace ixvito
 
         static CustomCount MiniCount(string name, MiniGame game)
         {
-            GameObject go = Make(name, ((GameObject)MiniField(game, "_inGameInfo")).transform);
+            GameObject go = Make(name, ((GameObject)Read(game, "_inGameInfo")).transform);
             go.AddComponent<RectTransform>();
             CustomCount count = go.AddComponent<CustomCount>();
             go.AddComponent<AnimCount>();
             return count;
-        }
-
-        static object MiniField(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                    return f.GetValue(target);
-            }
-            return null;
         }
 
         static T MiniMoney<T>(string name) where T : MiniGameMoney
@@ -245,7 +234,7 @@ namespace ixvito
             FlappyBubble bubble = Add<FlappyBubble>("FlappyPlayer", main.transform);
             FlappyWallGenerator walls = Add<FlappyWallGenerator>("FlappyWalls", main.transform);
             Set(game, "_main", main);
-            Set(game, "_pointer", Make("FlappyPointer", ((Pan)MiniField(game, "_inGame")).transform).AddComponent<ScalePointer>());
+            Set(game, "_pointer", Make("FlappyPointer", ((Pan)Read(game, "_inGame")).transform).AddComponent<ScalePointer>());
             Set(main, "_acceleration", 4f);
             Set(main, "_startGameSpeed", 300f);
             Set(main, "_gridSize", new Vector2i(6, 10));
@@ -279,7 +268,7 @@ namespace ixvito
             _miniFill.Add(main);
             _miniFill.Add(bubble);
             _miniFill.Add(wall);
-            _miniFill.Add((Component)MiniField(game, "_pointer"));
+            _miniFill.Add((Component)Read(game, "_pointer"));
             return game;
         }
 
@@ -289,7 +278,7 @@ namespace ixvito
             WAM_UiManager game = MiniGameObject<WAM_UiManager>("WhackAMole");
             WAM_Main main = Add<WAM_Main>("WamMain", game.transform);
             Set(game, "_main", main);
-            Set(game, "_pointer", Make("WamPointer", ((Pan)MiniField(game, "_inGame")).transform));
+            Set(game, "_pointer", Make("WamPointer", ((Pan)Read(game, "_inGame")).transform));
             Set(main, "_uiManager", game);
             Set(main, "_scoreText", MiniCount("WamScore", game));
             Set(main, "_timeText", MiniCount("WamTime", game));
@@ -339,7 +328,7 @@ namespace ixvito
             Set(game, "_tutoFruit", MiniFruit("FruitTuto", game.transform, false, false, false));
             Get<Fruit>("FruitTuto").GetComponent<Rigidbody2D>().isKinematic = true;
             Set(game, "_viewportPosition", new Vector2(0.5f, 0.5f));
-            MovePointer pointer = Make("FruitPointer", ((Pan)MiniField(game, "_inGame")).transform).AddComponent<MovePointer>();
+            MovePointer pointer = Make("FruitPointer", ((Pan)Read(game, "_inGame")).transform).AddComponent<MovePointer>();
             ManualMoveAnim move = Add<ManualMoveAnim>("FruitPointerMove", pointer.transform);
             Set(move, "_start", Make("FruitPointerStart", pointer.transform).transform);
             Set(move, "_end", Make("FruitPointerEnd", pointer.transform).transform);
@@ -371,13 +360,13 @@ namespace ixvito
             Set(spawner, "_spawnReloadInGroup", 0.4f);
             Set(spawner, "_groupRange", new Vector2i(1, 3));
             Set(spawner, "_cooldownBetweenGroups", new Vector2(1f, 2f));
-            IList lives = (IList)MiniField(spawner, "_lifeImages");
+            IList lives = (IList)Read(spawner, "_lifeImages");
             Type lifeType = lives.GetType().GetGenericArguments()[0];
             List<FruitSpawnPoint> spawns = new List<FruitSpawnPoint>();
             for (int i = 0; i < 3; i++)
             {
                 object life = Activator.CreateInstance(lifeType);
-                GameObject image = Make("FruitLife" + i, ((GameObject)MiniField(game, "_inGameInfo")).transform);
+                GameObject image = Make("FruitLife" + i, ((GameObject)Read(game, "_inGameInfo")).transform);
                 lifeType.GetField("Image").SetValue(life, image.AddComponent<Image>());
                 Shaker shaker = image.AddComponent<Shaker>();
                 Set(shaker, "_moveCurve", AnimationCurve.Linear(-1f, 1f, 0f, 0f));
@@ -415,7 +404,7 @@ namespace ixvito
             CoinSpawner coins = Add<CoinSpawner>("JumperCoins", main.transform);
             Jumper_Borders borders = Add<Jumper_Borders>("JumperBorders", main.transform);
             Set(game, "_main", main);
-            Set(game, "_pointer", Make("JumperPointer", ((Pan)MiniField(game, "_inGame")).transform));
+            Set(game, "_pointer", Make("JumperPointer", ((Pan)Read(game, "_inGame")).transform));
             Set(main, "_gridSize", new Vector2i(6, 10));
             Set(main, "_player", player);
             Set(main, "_bombSpawner", bombs);
@@ -482,7 +471,7 @@ namespace ixvito
             STU_EndZone endZone = Add<STU_EndZone>("StuEndZone", main.transform);
             CoinSpawner coins = Add<CoinSpawner>("StuCoins", main.transform);
             Set(game, "_main", main);
-            Set(game, "_pointer", Make("StuPointer", ((Pan)MiniField(game, "_inGame")).transform));
+            Set(game, "_pointer", Make("StuPointer", ((Pan)Read(game, "_inGame")).transform));
             Set(main, "_player", player);
             Set(main, "_projectileManager", projectiles);
             Set(main, "_ennemyManager", ennemies);
@@ -559,7 +548,7 @@ namespace ixvito
                 Set(ladder, "_scrollSpeed", -0.5f);
             }
             Set(game, "_main", main);
-            Set(game, "_pointer", Make("LadderPointer", ((Pan)MiniField(game, "_inGame")).transform));
+            Set(game, "_pointer", Make("LadderPointer", ((Pan)Read(game, "_inGame")).transform));
             Set(main, "_player", player);
             Set(main, "_uiManager", game);
             Set(main, "_backgroundName", EBackgroundName.Ladder);
@@ -673,12 +662,12 @@ namespace ixvito
             GameModeSelector modes = Get<GameModeSelector>();
             if (modes != null)
                 selector.GetComponent<BackButton>().onBack.AddListener(() => modes.GetComponent<Pan>().gameObject.SetActive(true));
-            ((UnityEvent)MiniField(manager, "_menuFromMiniGame")).AddListener(() =>
+            ((UnityEvent)Read(manager, "_menuFromMiniGame")).AddListener(() =>
             {
                 banner.gameObject.SetActive(false);
                 selector.SetActive(true);
             });
-            ((UnityEvent)MiniField(manager, "_menuFromBonusStage")).AddListener(() =>
+            ((UnityEvent)Read(manager, "_menuFromBonusStage")).AddListener(() =>
             {
                 banner.gameObject.SetActive(false);
                 LevelSelector levels = Get<LevelSelector>();
@@ -690,14 +679,14 @@ namespace ixvito
                 _miniFill.Add(Add<TrailManager>("TrailManager", _miniGames));
             // The gifts are listed by EMiniGame value; Wanted's comes after the six named games.
             GiftManager gifts = Get<GiftManager>();
-            List<GiftManager.MiniGamesGiftToken> tokens = gifts != null ? (List<GiftManager.MiniGamesGiftToken>)MiniField(gifts, "_miniGameGifts") : null;
+            List<GiftManager.MiniGamesGiftToken> tokens = gifts != null ? (List<GiftManager.MiniGamesGiftToken>)Read(gifts, "_miniGameGifts") : null;
             if (tokens != null && tokens.Count == 6)
                 tokens.Add(new GiftManager.MiniGamesGiftToken { MiniGame = (EMiniGame)6, Score = 20, SkinToUnlock = ESkinName.Lion });
             InGameBackground background = Get<InGameBackground>();
             Shaker shaker = Get<Shaker>("Main Camera") ?? Get<Shaker>();
             foreach (Component c in _miniFill)
             {
-                if (MiniField(c, "_background") == null && background != null && c.GetType().GetField("_background", BindingFlags.Instance | BindingFlags.NonPublic) != null)
+                if (Read(c, "_background") == null && background != null && c.GetType().GetField("_background", BindingFlags.Instance | BindingFlags.NonPublic) != null)
                     Set(c, "_background", background);
                 if (c is STU_EnnemyManager)
                     Set(c, "_inGameCanvas", Get<InGameCanvas>());

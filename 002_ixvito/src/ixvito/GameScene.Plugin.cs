@@ -53,9 +53,9 @@ namespace ixvito
             MiniGameManager miniGames = Get<MiniGameManager>();
             if (miniGames != null)
             {
-                foreach (object game in (IList)PlugRead(miniGames, "_miniGameActivations"))
+                foreach (object game in (IList)Read(miniGames, "_miniGameActivations"))
                 {
-                    MiniGameData data = (MiniGameData)PlugRead(game, "Data");
+                    MiniGameData data = (MiniGameData)Read(game, "Data");
                     if (data == null)
                         continue;
                     if (string.IsNullOrEmpty(data.Leaderboard))
@@ -64,7 +64,7 @@ namespace ixvito
                 }
 
                 // The mini-games' banner layout holds the square or the banner, by screen size.
-                Pan layout = (Pan)PlugRead(miniGames, "_bannerLayout");
+                Pan layout = (Pan)Read(miniGames, "_bannerLayout");
                 if (layout != null)
                 {
                     CustomSquare ads = Add<CustomSquare>("Ads", layout.transform);
@@ -108,9 +108,9 @@ namespace ixvito
             if (toast != null)
             {
                 VideoHandle video = _plugin.GetComponent<VideoHandle>();
-                ((UnityEvent)PlugRead(video, "_onNoVideo")).AddListener(toast.DisplayOnNoVideo);
-                ((UnityEvent)PlugRead(video, "_onSkip")).AddListener(toast.DisplayOnSkipVideo);
-                ((UnityEvent)PlugRead(video, "_onFailed")).AddListener(toast.DisplayOnVideoFailed);
+                ((UnityEvent)Read(video, "_onNoVideo")).AddListener(toast.DisplayOnNoVideo);
+                ((UnityEvent)Read(video, "_onSkip")).AddListener(toast.DisplayOnSkipVideo);
+                ((UnityEvent)Read(video, "_onFailed")).AddListener(toast.DisplayOnVideoFailed);
             }
 
             // The classic progression joins the cloud save once the scene is awake.
@@ -155,23 +155,12 @@ namespace ixvito
         {
             if (holder == null)
                 return;
-            string named = (string)PlugRead(holder, field);
+            string named = (string)Read(holder, field);
             if (string.IsNullOrEmpty(named))
                 Set(holder, field, id);
             else
                 id = named;
             _plugin.listAchievements.Add(new Achievement { idIOS = id, idAndroid = id });
-        }
-
-        static object PlugRead(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                    return f.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }
