@@ -1,6 +1,7 @@
 // The host's part of a Unity player: sets the data folder, loads the scene (ixvito.GameScene),
 // runs frames and turns typed commands, one a line, into input: tap X Y, drag X1 Y1 X2 Y2,
-// click NAME, key Escape, wait SECONDS, dump, quit. Positions are screen pixels.
+// click NAME, key Escape, wait SECONDS, dump, quit. Positions are screen pixels. GAME_DATE
+// (yyyy-mm-dd) stands for the device's date that the special events read.
 using System;
 using System.Globalization;
 using System.Text;
@@ -18,6 +19,8 @@ static class Program
             Application.persistentDataPath = saved;
         Application.dataPath = args.Length > 0 ? args[0] : "Assets";
         ixvito.GameScene.Load();
+        if (Environment.GetEnvironmentVariable("GAME_DATE") is string date)
+            ixvito.SpecialEventManager.instance.Buffer(DateTime.Parse(date, CultureInfo.InvariantCulture));
         Run(1f);
 
         string line;

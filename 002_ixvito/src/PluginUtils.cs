@@ -31,11 +31,6 @@ public class PluginUtils
         plugin.rate();
     }
 
-    public void Ask4ShareNo()
-    {
-        CommonAnalytics.Ask4ShareNo();
-    }
-
     public void OnShare()
     {
         plugin.track("Ask4Share/Yes");

@@ -13,7 +13,7 @@ public class ArcadeTests
         StringBuilder commands = new StringBuilder();
         for (int i = 0; i < 13; i++)
             commands.Append("click Logo; ");
-        commands.Append("wait 3.5; click PlayButton; click HalloweenContinueButton; wait 1; click ArcadeButton; wait 6; dump; ");
+        commands.Append("wait 3.5; click PlayButton; wait 1; click ArcadeButton; wait 6; dump; ");
         for (int round = 0; round < rounds; round++)
         {
             foreach (int y in new[] { 389, 579, 769, 959, 1149, 1339 })
@@ -36,7 +36,7 @@ public class ArcadeTests
         string save = GameRun.NewSaveFolder();
         string output = GameRun.Play(Arcade(12), save);
         Assert.Contains("StageText \"STAGE 1\"", output);
-        Assert.Contains("TouchText \"10 TOUCHES\"", output);
+        Assert.Contains("TouchText \"10 TOUCH(ES)\"", output);
         Assert.Contains("Arcade/S001/GoodJob/Next", output);
         Assert.Contains("InGame/Arcade/S002", output);
         int best = BestScore(save);

@@ -9,7 +9,7 @@ using Xunit;
 
 public class ChallengeTests
 {
-    const string ToFirstLevel = "click PlayButton; click HalloweenContinueButton; wait 1; click ChallengeButton; wait 1; click PackButton; wait 1; click LevelButton; wait 4";
+    const string ToFirstLevel = "click PlayButton; wait 1; click ChallengeButton; wait 1; click PackButton; wait 1; click LevelButton; wait 4";
 
     [Fact]
     public void FirstLevelIsPausedResumedAndWonByTappingAndUnlocksTheNext()

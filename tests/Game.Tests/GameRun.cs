@@ -1,6 +1,7 @@
 // Runs the game from its start (the host with GameScene) in a process of its own, with typed
 // commands, and gives back what it printed. Each run has its own saved-preferences folder unless
-// one is handed in, so a later run can read what an earlier one saved.
+// one is handed in, so a later run can read what an earlier one saved, and the same date, outside the
+// special events, unless one is handed in.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -25,7 +26,7 @@ static class GameRun
         return dir;
     }
 
-    public static string Play(string commands, string saveFolder = null)
+    public static string Play(string commands, string saveFolder = null, string date = "2026-12-18")
     {
         ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
@@ -35,6 +36,7 @@ static class GameRun
             RedirectStandardError = true,
         };
         info.Environment["GAME_PERSISTENT_DATA"] = saveFolder ?? NewSaveFolder();
+        info.Environment["GAME_DATE"] = date;
         using (Process p = Process.Start(info))
         {
             p.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");

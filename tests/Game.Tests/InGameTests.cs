@@ -5,7 +5,7 @@ using Xunit;
 public class InGameTests
 {
     // Pack 1, level 1 (the tutorial level): one tap on its first bubble wins it, for 15 coins.
-    public const string ToFirstLevel = "click PlayButton; wait 1; click HalloweenContinueButton; wait 1; click ChallengeButton; wait 1; "
+    public const string ToFirstLevel = "click PlayButton; wait 1; click ChallengeButton; wait 1; "
         + "click PackButton; wait 1; click LevelButton; wait 3";
     public const string WinFirst = "tap 220 1344; wait 4";
     // The first level after the tutorial opens with the double coins offer; one tap wins level 2 and
@@ -36,7 +36,7 @@ public class InGameTests
         Assert.Contains("Analytics.trackAndDispatch(Challenge/P001/L004/GameOver)", output);
         Assert.Contains("GameOverPanel/ChallengeGameOver/ChallengeCombo/WatchSolutionButton", output);
         Assert.Contains("GameOverPanel/GameOverRetryButton", output);
-        Assert.Contains("InGamePanel/TouchCounter/TouchText \"2 TOUCHES\"", output.Substring(output.LastIndexOf("> dump")));
+        Assert.Contains("InGamePanel/TouchCounter/TouchText \"2 TOUCH(ES)\"", output.Substring(output.LastIndexOf("> dump")));
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 public class MenuTests
 {
-    const string ToPacks = "click PlayButton; wait 1; click HalloweenContinueButton; wait 1; click ChallengeButton; wait 1";
+    const string ToPacks = "click PlayButton; wait 1; click ChallengeButton; wait 1";
 
     static string Taps(string name, int count)
     {
@@ -74,36 +74,36 @@ public class MenuTests
     [Fact]
     public void ArcadeIsLockedUntilThePacksAreDoneOrTheCheatIsOn()
     {
-        string locked = GameRun.Play("click PlayButton; wait 1; click HalloweenContinueButton; wait 1; click ArcadeButton; wait 1; dump");
+        string locked = GameRun.Play("click PlayButton; wait 1; click ArcadeButton; wait 1; dump");
         Assert.Contains("ToastText \"FINISH MORE PACKS TO UNLOCK THE ARCADE MODE\"", locked);
-        string cheat = GameRun.Play(Taps("Logo", 13) + "; wait 4; click PlayButton; wait 1; click HalloweenContinueButton; wait 1; click ArcadeButton; wait 1");
+        string cheat = GameRun.Play(Taps("Logo", 13) + "; wait 4; click PlayButton; wait 1; click ArcadeButton; wait 1");
         Assert.Contains("InGame/Arcade/S001", cheat);
     }
 
     [Fact]
-    public void HalloweenPopupShowsOnceUntilTheCheatButtonResetsIt()
+    public void HalloweenPopupShowsOnceInsideItsEventUntilTheCheatButtonResetsIt()
     {
         string save = GameRun.NewSaveFolder();
-        string first = GameRun.Play("click PlayButton; wait 1; dump", save);
+        string outside = GameRun.Play("click PlayButton; wait 1; dump", save, "2026-11-06");
+        Assert.DoesNotContain("HalloweenPopup/", outside);
+        Assert.Contains("Canvas/GameModePanel/ChallengeButton", outside);
+        string first = GameRun.Play("click PlayButton; wait 1; dump", save, "2026-10-20");
         Assert.Contains("HalloweenPopup/HalloweenSkins \"6 HALLOWEEN SKINS\"", first);
         Assert.Contains("HalloweenPopup/HalloweenLevels \"300 HALLOWEEN LEVELS\"", first);
-        string second = GameRun.Play("click PlayButton; wait 1; dump", save);
+        string second = GameRun.Play("click PlayButton; wait 1; dump", save, "2026-10-20");
         Assert.DoesNotContain("HalloweenPopup/", second);
         Assert.Contains("Canvas/GameModePanel/ChallengeButton", second);
-        string reset = GameRun.Play("click SettingsButton; wait 1; click CheatButton; key Escape; wait 1; click PlayButton; wait 1; dump", save);
+        string reset = GameRun.Play("click SettingsButton; wait 1; click CheatButton; key Escape; wait 1; click PlayButton; wait 1; dump", save, "2026-11-05");
         Assert.Contains("HalloweenPopup/HalloweenSkins", reset);
     }
 
-    // SpecialEventManager reads the machine's date, which a test cannot set: the rule it applies to
-    // that date is checked here on events like the scene's (Halloween, 20 October to 5 November).
+    // The rule on other dates, such as an event that runs across the new year.
     [Fact]
     public void SpecialEventIsCurrentInsideItsDatesOnly()
     {
         SpecialEventManager.SpecialEvent halloween = Event(10, 20, 11, 5);
-        Assert.True(halloween.IsCurrent(10, 31));
-        Assert.True(halloween.IsCurrent(11, 5));
         Assert.False(halloween.IsCurrent(10, 19));
-        Assert.False(halloween.IsCurrent(11, 6));
+        Assert.True(halloween.IsCurrent(10, 31));
         Assert.False(halloween.IsCurrent(12, 18));
         SpecialEventManager.SpecialEvent winter = Event(12, 20, 1, 10);
         Assert.True(winter.IsCurrent(1, 2));
@@ -133,6 +133,18 @@ public class MenuTests
         Assert.Contains("Ask4Rate/Yes", output);
         Assert.Equal(1, Count(output, "Ask4Rate/Show"));
         Assert.Contains("SharePanel/ShareTitle \"Share our game with your friends!\"", output);
+    }
+
+    [Fact]
+    public void RatePromptAnsweredNoOffersTheFeedbackMail()
+    {
+        string win = "; click LevelButton; wait 3; tap 220 383; wait 8";
+        string menu = "; click GoodJobMenuButton; wait 2";
+        string output = GameRun.Play(ToPacks + "; click PackButton; wait 1" + win + menu + win + menu + win + "; click RateNoButton; wait 1; dump; click FeedbackYesButton; wait 1");
+        Assert.Contains("Ask4Rate/No", output);
+        Assert.DoesNotContain("Ask4Share/No", output);
+        Assert.Contains("Ask4Rate/FeedbackPanel/FeedbackYesButton", output);
+        Assert.Contains("OpenURL mailto:support@feedback.example?subject=Feedback%20for%20our%20game", output);
     }
 
     static int Count(string text, string part)

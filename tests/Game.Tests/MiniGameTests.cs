@@ -8,7 +8,7 @@ using Xunit;
 
 public class MiniGameTests
 {
-    const string ToSelector = "click PlayButton; wait 1; click HalloweenContinueButton; wait 1; click MiniGamesButton; wait 1";
+    const string ToSelector = "click PlayButton; wait 1; click MiniGamesButton; wait 1";
 
     // The later games unlock with challenge progress; the home logo's unlock cheat opens them.
     static readonly string UnlockAll = Repeat("click Logo", 13) + "; wait 3.5; ";
@@ -102,7 +102,7 @@ public class MiniGameTests
     [Fact]
     public void MiniGamePausesResumesAndGoesBackToTheSelector()
     {
-        string output = GameRun.Play(ToSelector + "; click MiniGame_FlappyBubble; wait 1; tap 540 900; wait 1; key Escape; wait 1; click ResumeButton; wait 1; key Escape; wait 1; click PauseMenuButton; wait 1; dump");
+        string output = GameRun.Play(ToSelector + "; click MiniGame_FlappyBubble; wait 1; tap 540 900; wait 1; key Escape; wait 1; click ResumeButton; tap 540 900; key Escape; wait 1; click PauseMenuButton; wait 1; dump");
         Assert.Contains("MiniGame/Flappy Bubble/Pause/Resume", output);
         Assert.Contains("MiniGame/Flappy Bubble/Pause/Menu", output);
         Assert.Contains("MiniGameGrid/UIMiniGame(Clone)/MiniGame_Wanted", output);
@@ -113,7 +113,7 @@ public class MiniGameTests
     {
         // Pack 1 levels 1 to 5 are won (the double coins offer opens level 2, a gift comes before its good
         // job, the rate prompt before level 3's); level 5's good job leads to the bonus stage.
-        string output = GameRun.Play("click PlayButton; click HalloweenContinueButton; wait 1; click ChallengeButton; wait 1; click PackButton; wait 1; click LevelButton; wait 4; "
+        string output = GameRun.Play("click PlayButton; wait 1; click ChallengeButton; wait 1; click PackButton; wait 1; click LevelButton; wait 4; "
             + "tap 220 1344; wait 4; click NextLevelButton; wait 3; "
             + "click DoubleCoinsNoButton; wait 1; tap 220 1184; wait 4; click GiftScreenButton; wait 3; click GiftScreenButton; wait 3; click NextLevelButton; wait 3; "
             + "tap 180 744; wait 2; tap 180 504; wait 4; click RateLaterButton; wait 3; click NextLevelButton; wait 3; "

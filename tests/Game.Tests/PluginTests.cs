@@ -12,7 +12,7 @@ using Xunit;
 public class PluginTests
 {
     // Pack 1, level 1: one tap on its first bubble wins it.
-    const string ToFirstLevel = "click PlayButton; wait 1; click HalloweenContinueButton; wait 1; click ChallengeButton; wait 1; "
+    const string ToFirstLevel = "click PlayButton; wait 1; click ChallengeButton; wait 1; "
         + "click PackButton; wait 1; click LevelButton; wait 3";
 
     [Fact]

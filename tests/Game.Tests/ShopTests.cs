@@ -7,7 +7,7 @@ using Xunit;
 public class ShopTests
 {
     // Pack 1, level 1: one tap on its first bubble wins it, for 15 coins.
-    const string WinFirstLevel = "click PlayButton; wait 1; click HalloweenContinueButton; wait 2; click ChallengeButton; wait 1; "
+    const string WinFirstLevel = "click PlayButton; wait 1; click ChallengeButton; wait 1; "
         + "click PackButton; wait 1; click LevelButton; wait 3; tap 220 1344; wait 3";
 
     [Fact]

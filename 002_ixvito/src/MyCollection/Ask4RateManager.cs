@@ -79,7 +79,7 @@ namespace MyCollection
         public void OnNo()
         {
             pass.val = true;
-            PluginUtils.shared.Ask4ShareNo();
+            HandleTracking.instance.Custom("Ask4Rate/No");
             _sendFeedback.gameObject.SetActive(true);
         }
 

@@ -78,7 +78,7 @@ namespace ixvito
 
             HandleTracking.instance.Home_Play();
 
-            if(!_halloweenPopup.HaveSeenHalloweenEvent())
+            if(SpecialEventManager.instance.GetCurrent() == EEventName.Halloween && !_halloweenPopup.HaveSeenHalloweenEvent())
             {
                 _halloweenPopup.Display(_onClassic.Invoke);
             }

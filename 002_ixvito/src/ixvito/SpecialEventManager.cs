@@ -72,15 +72,14 @@ namespace ixvito
 		{
 			if( _checked == false )
 			{
-				Buffer();
+				Buffer( DateTime.Now );
 			}
 			return _current;
 		}
 		
-		private void Buffer()
+		public void Buffer( DateTime time )
 		{
 			_checked = true;
-			DateTime time = DateTime.Now;
 			int month = time.Month;
 			int day = time.Day;
 			
