@@ -126,13 +126,15 @@ public class MenuTests
         string win = "; click LevelButton; wait 3; tap 220 383; wait 8";
         string menu = "; click GoodJobMenuButton; wait 2";
         string output = GameRun.Play(ToPacks + "; click PackButton; wait 1" + win + menu + win + menu + win + "; dump; click RateYesButton; wait 1"
-            + menu + win + menu + win + menu + win + menu + win + menu + win + "; dump");
+            + menu + win + menu + win + menu + win + menu + win + menu + win + "; dump; click ShareYesButton; wait 1");
         int shown = output.IndexOf("Ask4Rate/Show");
         Assert.Equal(2, Count(output.Substring(0, shown), "/L001/GoodJob)"));
         Assert.Contains("RatePanel/RateTitle \"Do you like our game?\"", output);
         Assert.Contains("Ask4Rate/Yes", output);
         Assert.Equal(1, Count(output, "Ask4Rate/Show"));
         Assert.Contains("SharePanel/ShareTitle \"Share our game with your friends!\"", output);
+        Assert.Contains("Ask4Share/Yes", output);
+        Assert.Contains("Core.share(our game", output);
     }
 
     [Fact]
