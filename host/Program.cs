@@ -1,6 +1,6 @@
 // The host's part of a Unity player: sets the data folder, loads the scene (ixvito.GameScene),
 // runs frames and turns typed commands, one a line, into input: tap X Y, drag X1 Y1 X2 Y2,
-// click NAME, key Escape, wait SECONDS, dump, quit. Positions are screen pixels. GAME_DATE
+// click NAME, key Escape, wait SECONDS, dump, quit; it ends when the game quits. Positions are screen pixels. GAME_DATE
 // (yyyy-mm-dd) stands for the device's date that the special events read.
 using System;
 using System.Globalization;
@@ -58,6 +58,8 @@ static class Program
                     Console.WriteLine("unknown command: " + w[0]);
                     break;
             }
+            if (Application.isQuitting)
+                return;
         }
         Application.Quit();
     }

@@ -165,8 +165,9 @@ public class MenuTests
     [Fact]
     public void BackAtHomeQuits()
     {
-        string output = GameRun.Play("key Escape");
+        string output = GameRun.Play("key Escape; click PlayButton");
         Assert.Contains("> key Escape\n[Application] Quit", output.Replace("\r", ""));
         Assert.Contains("Analytics.trackAndDispatch(Home/Quit)", output);
+        Assert.DoesNotContain("> click PlayButton", output);
     }
 }

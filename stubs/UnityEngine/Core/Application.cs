@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Application. dataPath and persistentDataPath can be set
-// by the host and by tests; calls that would leave the game are printed instead.
+// by the host and by tests; calls that would leave the game are printed instead, and Quit marks
+// isQuitting so that the host ends as a player would.
 using System;
 using System.IO;
 
@@ -10,6 +11,7 @@ namespace UnityEngine
         public static string dataPath = Path.Combine(Directory.GetCurrentDirectory(), "Assets");
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "UnityPersistentData");
         public static bool runInBackground;
+        public static bool isQuitting;
 
         public static string version
         {
@@ -29,6 +31,7 @@ namespace UnityEngine
         public static void Quit()
         {
             Console.WriteLine("[Application] Quit");
+            isQuitting = true;
             PlayerPrefs.Save();
         }
 
