@@ -82,6 +82,10 @@ namespace ixvito
                     Set(e, "_deadPoolEntry", Pool(dead));
                 bubbles.Add(e);
             }
+            List<Texture2D> stoneLooks = new List<Texture2D>();
+            for (int life = 1; life <= 4; life++)
+                stoneLooks.Add(new Texture2D(1, 1, TextureFormat.RGB24, false, false));
+            Set(Get<BubbleStone>(), "_textures", stoneLooks);
             BubbleLibrary library = Add<BubbleLibrary>("BubbleLibrary", core);
             Set(library, "_entries", bubbles);
             Set(library, "_defaultEyes", new Texture2D(1, 1, TextureFormat.RGB24, false, false));
