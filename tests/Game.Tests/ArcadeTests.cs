@@ -45,4 +45,13 @@ public class ArcadeTests
         GameRun.Play(Arcade(1), save);
         Assert.Equal(best, BestScore(save));
     }
+
+    [Fact]
+    public void MenuFromThePauseGoesBackToTheGameModes()
+    {
+        string output = GameRun.Play(Arcade(0) + "; click PauseButton; wait 1; click PauseMenuButton; wait 2; dump");
+        Assert.Contains("Arcade/S001/Pause/Menu", output);
+        Assert.Contains("Canvas/GameModePanel/ArcadeButton", output);
+        Assert.DoesNotContain("Exception", output);
+    }
 }

@@ -566,7 +566,7 @@ namespace ixvito
                 IgSetIfNull(manager, "_pause", _igPans["PausePanel"]);
                 IgSetIfNull(manager, "_hint", _igPans["HintPopup"]);
                 IgSetIfNull(manager, "_inGame", _igPans["InGamePanel"]);
-                IgSetIfNull(manager, "_backMenu", backMenu);
+                IgSetIfNull(manager, "_backMenu", manager is ArcadeGameManager ? Get<Pan>("GameModePanel") : backMenu);
             }
         }
 
