@@ -2,7 +2,7 @@
  * Put on a panel that answers the back key. While the panel is shown it sits on stack, the panel
  * shown last on top. The back key acts on the top one only: onBack runs (the scene points it at the
  * panel's back action, such as GoodJobPanel.OnBack or MainManager.HandleInGameBack), then the panel
- * is hidden unless hideOnBack is off.
+ * is hidden unless hideOnBack is off. PressBack does the same for an on-screen back button.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -52,6 +52,20 @@ public class BackButton : MonoBehaviour
         {
             return;
         }
+        Back();
+    }
+
+    // The back key's action on the panel on top; on-screen back buttons call it too.
+    public static void PressBack()
+    {
+        if (_stack.Count > 0)
+        {
+            _stack[_stack.Count - 1].Back();
+        }
+    }
+
+    void Back()
+    {
         _handledBy = this;
         _handledFrame = Time.frameCount;
         _onBack.Invoke();

@@ -74,15 +74,15 @@ namespace ixvito
             Set(wallet, "_addCoinsBox", IgRect("AddCoinsBox", coins.transform).gameObject);
             Set(wallet, "_addCrystalBox", IgRect("AddCrystalBox", crystals.transform).gameObject);
 
-            Set(player, "_settings", IgArrive("TopSettings", bar));
+            Set(player, "_settings", IgArrive("TopSettings", bar, "TopSettingsButton", () => PlayerPanel.instance.OnSettings()));
             Set(player, "_skinSelector", IgArrive("TopSkins", bar, "TopSkinsButton", () => PlayerPanel.instance.ShowOnlySkinSelector()));
             Set(player, "_discovery", IgArrive("TopDiscovery", bar, "TopDiscoveryButton", () => PlayerPanel.instance.ShowOnlyDiscovery()));
-            Set(player, "_back", IgArrive("TopBack", bar));
-            Set(player, "_backSquare", IgArrive("TopBackSquare", bar));
+            Set(player, "_back", IgArrive("TopBack", bar, "TopBackButton", BackButton.PressBack));
+            Set(player, "_backSquare", IgArrive("TopBackSquare", bar, "TopBackSquareButton", BackButton.PressBack));
             Set(player, "_home", IgArrive("TopHome", bar, "TopHomeButton", () => PlayerPanel.instance.ShowOnlyHome()));
             Set(player, "_levelSelector", IgArrive("TopLevelSelector", bar, "TopLevelSelectorButton", () => PlayerPanel.instance.ShowLevelSelector()));
-            Set(player, "_backMiniGame", IgArrive("TopMiniGameBack", bar));
-            Set(player, "_pauseMiniGame", IgArrive("TopMiniGamePause", bar));
+            Set(player, "_backMiniGame", IgArrive("TopMiniGameBack", bar, "TopMiniGameBackButton", () => MiniGameManager.instance.OnBack()));
+            Set(player, "_pauseMiniGame", IgArrive("TopMiniGamePause", bar, "TopMiniGamePauseButton", () => MiniGameManager.instance.PauseGame()));
             Set(player, "_topBannerPan", _igPans["TopBannerPanel"]);
             Set(player, "_screenGroup", _igPans["ScreenGroup"]);
         }
@@ -199,6 +199,7 @@ namespace ixvito
             Set(pointer, "_config", IgAnim(0.5f, new[] { 1f, 1f }, new[] { 1.2f, 1.2f }));
             Set(hint, "_pointer", pointer);
             Set(hint, "_shadow", Add<ShadowHint>("ShadowHint", _igSys, false));
+            MaskArt(Get<MyMask>("ShadowHint"));
             Tutorial tutorial = Add<Tutorial>("Tutorial", _igSys);
             Set(tutorial, "_classicTutorialLevels", IgTutorials(1, 1));
 
@@ -394,6 +395,12 @@ namespace ixvito
             back.onBack.AddListener(toMenu);
             Set(gameOver, "_topBannerLayout", _igPans["TopBannerPanel"]);
             Set(gameOver, "_challenge", IgGameOverView("Challenge", pan.transform, new[] { "WatchSolutionButton", "CrystalSolutionButton" }, new UnityAction[] { gameOver.OnCombo, gameOver.OnCrystalHint }));
+            Text crystalCost = IgText("Label", Get<AdvancedButton>("CrystalSolutionButton").transform, "");
+            WatchSolutionTranslate cost = crystalCost.gameObject.AddComponent<WatchSolutionTranslate>();
+            Set(cost, "_text", crystalCost);
+            Set(cost, "_sentenceTemplate", new TranslatedString("crystal_solution"));
+            Set(cost, "_singleValue", new TranslatedString("crystal_one"));
+            Set(cost, "_multipleValues", new TranslatedString("crystal_many"));
             Set(gameOver, "_arcade", IgGameOverView("Arcade", pan.transform, new[] { "ArcadeVideoButton" }, new UnityAction[] { gameOver.OnComboArcade }));
             Set(gameOver, "_watchVideoArcadeText", IgText("ArcadeVideoText", pan.transform, ""));
             Set(gameOver, "_template", new TranslatedString("watch_video_touches"));
@@ -602,6 +609,13 @@ namespace ixvito
             Pan pan = IgUi<Pan>(name, parent, false);
             _igPans[name] = pan;
             return pan;
+        }
+
+        // A mask's blank art: a placeholder texture, and the material its renderer draws with.
+        static void MaskArt(MyMask mask)
+        {
+            Set(mask, "_texture", new Texture2D(1, 1, TextureFormat.RGB24, false, false));
+            mask.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("UI/Default"));
         }
 
         static AdvancedButton IgButton(string name, Transform parent, UnityAction onClick)

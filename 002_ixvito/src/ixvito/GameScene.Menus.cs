@@ -145,12 +145,15 @@ namespace ixvito
             MenuToggle<MusicButton>("MusicButton", settingsPan.transform);
             MenuToggle<NotifButton>("NotifButton", settingsPan.transform);
             MenuButton("RemoveCloudButton", settingsPan.transform, settings.RemoveCloud, "remove_cloud");
-            MenuButton("RestoreButton", settingsPan.transform, null, "restore");
+            MenuButton("UnlockAllButton", settingsPan.transform, settings.UnlockAll, "unlock_all");
+            MenuButton("RestoreButton", settingsPan.transform, () => HandleTracking.instance.Settings_RestorePurchase(), "restore");
             MenuButton("SettingsBackButton", settingsPan.transform, settings.BackToHome, "back");
             MenuUi("CheatButton", settingsPan.transform).AddComponent<Image>().gameObject.AddComponent<CheatButton>();
             GameCenterPanel center = MenuUi("GameCenter", settingsPan.transform).AddComponent<GameCenterPanel>();
             Set(center, "_gameCenterIcon", center.gameObject.AddComponent<Image>());
-            Set(center, "_connectionButton", MenuButton("ConnectButton", center.transform, center.OnConnection, "connect"));
+            AdvancedButton connect = MenuButton("ConnectButton", center.transform, center.OnConnection, "connect");
+            connect.onClick.AddListener(() => HandleTracking.instance.Settings_GameServices());
+            Set(center, "_connectionButton", connect);
             Set(center, "_disconnectionButton", MenuButton("DisconnectButton", center.transform, center.OnDeconnection, "disconnect"));
             Set(center, "_leaderboardButton", MenuButton("LeaderboardButton", center.transform, null, "leaderboards"));
             Set(center, "_achievementButton", MenuButton("AchievementButton", center.transform, null, "achievements"));

@@ -330,8 +330,13 @@ namespace ixvito
             Set(game, "_viewportPosition", new Vector2(0.5f, 0.5f));
             MovePointer pointer = Make("FruitPointer", ((Pan)Read(game, "_inGame")).transform).AddComponent<MovePointer>();
             ManualMoveAnim move = Add<ManualMoveAnim>("FruitPointerMove", pointer.transform);
-            Set(move, "_start", Make("FruitPointerStart", pointer.transform).transform);
-            Set(move, "_end", Make("FruitPointerEnd", pointer.transform).transform);
+            // A cut across the tutorial bubble, which sits at the screen's centre, as the pointer does.
+            Transform cutStart = Make("FruitPointerStart", pointer.transform).transform;
+            Transform cutEnd = Make("FruitPointerEnd", pointer.transform).transform;
+            cutStart.localPosition = new Vector3(-300f, 0f, 0f);
+            cutEnd.localPosition = new Vector3(300f, 0f, 0f);
+            Set(move, "_start", cutStart);
+            Set(move, "_end", cutEnd);
             Set(move, "_duration", 1f);
             Set(move, "_anim", move.gameObject.AddComponent<AnimComponentUI>());
             Set(pointer, "_move", move);
@@ -604,6 +609,7 @@ namespace ixvito
             Set(main, "_shadow", shadow);
             Set(main, "_startingDelay", 1f);
             Set(shadow, "_mask", Add<MyMask>("WantedMask", shadow.transform));
+            MaskArt((MyMask)Read(shadow, "_mask"));
             Set(characters, "_startElementCount", 4);
             Set(characters, "_stepByLevel", 2);
             Set(characters, "_maxElementCount", 20);
