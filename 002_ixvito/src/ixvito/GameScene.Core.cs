@@ -21,9 +21,10 @@ namespace ixvito
     {
         static Transform _corePrefabs;
 
-        static partial void BuildCore()
+        // The in-game world that the game and the level tools share: camera, board, specs, level, engine,
+        // pools, tokens, bubble and state libraries, input and loader.
+        static GameLevel BuildWorld(Transform core)
         {
-            Transform core = Make("Core", null).transform;
             _corePrefabs = Make("CorePrefabs", core, false).transform;
 
             Camera cam = Add<Camera>("MainCamera", core);
@@ -107,6 +108,14 @@ namespace ixvito
 
             InputManager input = Add<InputManager>("InputManager", core);
             Set(input, "_forbiddenInputEntry", Pool(typeof(ForbiddenInputParticle)));
+            Add<Loader>("Loader", core);
+            return level;
+        }
+
+        static partial void BuildCore()
+        {
+            Transform core = Make("Core", null).transform;
+            GameLevel level = BuildWorld(core);
             Add<AnimationManager>("AnimationManager", core);
             CurveManager curves = Add<CurveManager>("CurveManager", core);
             IList curveList = (IList)typeof(CurveManager).GetField("_curves", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(curves);
@@ -164,7 +173,6 @@ namespace ixvito
                 Set(m, "_background", background);
             }
 
-            Add<Loader>("Loader", core);
             Add<ClassicProgression>("ClassicProgression", core);
             Set(Add<ClassicReward>("ClassicReward", core), "_baseReward", 10);
             Set(Get<ClassicReward>(), "_bonusPackIndex", 5);
