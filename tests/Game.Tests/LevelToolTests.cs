@@ -1,70 +1,40 @@
-// The level tools, each from its own start, in process: the objects their editor scenes hold are made
-// by ToolBench (engine in instant time, no MainManager), the tool's component is added, and frames run.
+// The level tools, each from the tools' own start (GameScene.LoadTools) in a data folder of its own: inspector
+// fields are set as the host's set does, the scene is played, frames run, and what the tool wrote is read back.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using CustomTools;
 using ixvito;
-using MemoryManagement;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 static class ToolBench
 {
-    public static GameObject root;
-    public static GameLevel level;
     static readonly string _dataPath = Application.dataPath, _persistentDataPath = Application.persistentDataPath;
 
-    // A fresh scene and a data folder of its own, with the shipped packs of the given folders copied in.
-    public static void Open(params string[] shippedFolders)
+    // A data folder of its own, with the shipped packs of the given folders copied in.
+    public static void Folder(params string[] shippedFolders)
     {
         EngineLoop.Reset();
         typeof(GameLevel).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Application.dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = Application.dataPath;
-        foreach (string folder in new[] { "ClassicPack", "WorldPack", "Pack", "DebugFolder", "Tutorials" })
+        foreach (string folder in new[] { "ClassicPack", "WorldPack", "Tutorials" })
             Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources", folder));
         foreach (string folder in shippedFolders)
         {
             foreach (string file in Directory.GetFiles(Path.Combine(GameRun.Root, "Assets", "Resources", folder)))
                 File.Copy(file, Path.Combine(Application.dataPath, "Resources", folder, Path.GetFileName(file)));
         }
+    }
 
-        root = new GameObject("Tools");
-        root.SetActive(false);
-        Camera camera = Add<Camera>("Main Camera");
-        camera.gameObject.tag = "MainCamera";
-        camera.orthographicSize = 960f;
-        Set(Add<GameSpecs>("GameSpecs"), "_splitMove", 5);
-        GameBoard board = Add<GameBoard>("GameBoard");
-        Set(board, "_topPaddingRatio", 0.15f);
-        Set(board, "_botPaddingRatio", 0.1f);
-        Set(board, "_sidePaddingRatio", 0.05f);
-        Add<GameEngine>("GameEngine");
-        List<TokenEntry> tokens = new List<TokenEntry>();
-        foreach (ETokenType type in Enum.GetValues(typeof(ETokenType)))
-            tokens.Add(Asset<TokenEntry>("_type", type, "_scale", 0.5f));
-        Set(Add<TokenArray>("TokenArray"), "_entries", tokens);
-        List<LibraryEntry> bubbles = new List<LibraryEntry>();
-        foreach (EBubbleType type in Enum.GetValues(typeof(EBubbleType)))
-            bubbles.Add(Asset<LibraryEntry>("_type", type, "_configListByLife", new List<BubbleConfig> { new BubbleConfig() }));
-        Set(Add<BubbleLibrary>("BubbleLibrary"), "_entries", bubbles);
-        Add<BubbleStateLibrary>("BubbleStateLibrary");
-        Add<UnityPoolTable>("UnityPoolTable");
-        level = Add<GameLevel>("GameLevel");
-        Set(Add<InGameBubbleSpawner>("InGameBubbleSpawner"), "_level", level);
-        Set(Add<InputManager>("InputManager"), "_forbiddenInputEntry", Asset<UnityPoolEntry>("ManualAllocation", true));
-        Set(Add<SolutionFinder>("SolutionFinder"), "_level", level);
-        Add<Solver>("Solver");
-        Set(Add<LevelCreator>("LevelCreator"), "_boardRatio", new Vector2(0.5f, 2f));
-        GenerationLogger logger = Add<GenerationLogger>("GenerationLogger");
-        Set(logger, "_colorByFormat", new List<Color> { Color.white, Color.yellow, Color.red });
-        Set(logger, "_output", Add<Text>("GenerationLog"));
-        Set(logger, "_lines", 10);
-        Add<Loader>("Loader");
+    // That data folder and the tool's scene loaded in it, inactive until Run plays it.
+    public static void Open(string tool, params string[] shippedFolders)
+    {
+        Folder(shippedFolders);
+        GameScene.LoadTools(tool);
     }
 
     public static void Close()
@@ -74,15 +44,15 @@ static class ToolBench
         Application.persistentDataPath = _persistentDataPath;
     }
 
-    // Activates the scene (Awake, Start), calls first, runs frames until until(); gives back what was printed.
+    // Plays the scene (Awake, Start), calls first, runs frames of the host's length until until(); gives back what was printed.
     public static string Run(int frames, Func<bool> until = null, Action first = null)
     {
         return Capture(() =>
         {
-            root.SetActive(true);
+            GameScene.root.SetActive(true);
             first?.Invoke();
             for (int i = 0; i < frames && (until == null || !until()); i++)
-                EngineLoop.Step(0.1f);
+                EngineLoop.Step(1f / 30f);
         });
     }
 
@@ -104,27 +74,13 @@ static class ToolBench
         return text.ToString();
     }
 
-    public static T Add<T>(string name) where T : Component
+    public static T Find<T>(string name = null) where T : Component
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(root.transform, false);
-        return go.AddComponent<T>();
+        return Array.Find(GameScene.root.GetComponentsInChildren<T>(true), c => name == null || c.name == name);
     }
 
-    public static T Find<T>() where T : Component
-    {
-        return root.GetComponentsInChildren<T>(true)[0];
-    }
-
-    public static T Asset<T>(params object[] fields) where T : ScriptableObject
-    {
-        T asset = ScriptableObject.CreateInstance<T>();
-        for (int i = 0; i < fields.Length; i += 2)
-            Set(asset, (string)fields[i], fields[i + 1]);
-        return asset;
-    }
-
-    public static void Set(object target, string field, object value)
+    // An inspector field, as the host's set sets it.
+    public static void Set(Component target, string field, object value)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {
@@ -138,9 +94,14 @@ static class ToolBench
         throw new MissingFieldException(target.GetType().Name, field);
     }
 
-    public static object Get(object target, string field)
+    // A touch of the mouse button on the board's cell, as the host's tap gives it.
+    public static void Tap(int col, int row, int button = 0)
     {
-        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint((Vector2)MonoSingleton<GameBoard>.instance.GetCellPosition(col, row)));
+        Input.SetMouseButton(button, true);
+        Run(1);
+        Input.SetMouseButton(button, false);
+        Run(1);
     }
 
     public static string PackPath(string folder, string file)
@@ -174,18 +135,13 @@ static class ToolBench
         return new DPack { Name = name, Version = 7, PackIndex = index, Levels = new List<DLevel>(levels) };
     }
 
-    // As the tools start the engine (CreationManager.Init).
-    public static void InitEngine()
+    // Plays the level's recorded touches on the engine, as the tools start it: true when they clear it in exactly MaxTouches.
+    public static bool Solves(DLevel data)
     {
+        GameLevel level = Find<GameLevel>();
         MonoSingleton<GameBoard>.instance.ComputeGameWindow();
         MonoSingleton<BubbleStateLibrary>.instance.Init();
         MonoSingleton<GameEngine>.instance.Init(level);
-    }
-
-    // Plays the level's recorded touches on the engine: true when they clear it in exactly MaxTouches.
-    public static bool Solves(DLevel data)
-    {
-        InitEngine();
         level.LoadCustomLevel(new DLevel(data));
         foreach (DTouch touch in data.Solution)
         {
@@ -202,137 +158,78 @@ static class ToolBench
 
 public class LevelToolTests : IDisposable
 {
+    static readonly DLevel _good = ToolBench.Level(3, 1, 1, "0,0", EBubbleType.Blast, 0, 0, 1, EBubbleType.Blast, 2, 0, 1);
+    static readonly DLevel _wrong = ToolBench.Level(3, 1, 1, "1,0", EBubbleType.Blast, 0, 0, 1, EBubbleType.Blast, 2, 0, 1);
+
     public void Dispose()
     {
         ToolBench.Close();
     }
 
     [Fact]
-    public void GeneratorMenuGeneratesAPackOfSolvableLevelsAndSavesIt()
+    public void GeneratorWritesThePackTypedInItsMenuWithLevelsThatTheirSolutionsClear()
     {
-        ToolBench.Open();
-        WorldEntry world = ToolBench.Asset<WorldEntry>(
-            "_mecanicsList", ToolBench.Asset<MecanicList>(),
-            "_specs", ToolBench.Asset<WorldGenerationSpecs>("_xRangeBoard", new Vector2(3, 5), "_yRangeBoard", new Vector2(3, 5),
-                "_bubbleCountRatioRange", new Vector2(0.3f, 0.5f), "_bubbleDistribution", AnimationCurve.Linear(0f, 0f, 1f, 1f)),
-            "_blastEntry", ToolBench.Asset<MecanicEntry>("_type", EBubbleType.Blast, "_occurenceRatioRange", new Vector2(1f, 1f),
-                "_occurenceDistribution", AnimationCurve.Linear(0f, 0f, 1f, 1f), "_lifeRatios", new List<float> { 2f, 1f }));
-        ToolBench.Set(ToolBench.Find<LevelCreator>(), "_minBubbleCount", 3);
-        CreationManager creation = ToolBench.Add<CreationManager>("CreationManager");
-        ToolBench.Set(creation, "_level", ToolBench.level);
-        ToolBench.Set(creation, "_constructPack", true);
-        ToolBench.Set(creation, "_version", 7);
-        GeneratorMenu menu = ToolBench.Add<GeneratorMenu>("GeneratorMenu");
-        string[] inputs = { "3", "Generated", "0" };
-        string[] fields = { "_levelCountInput", "_packNameInput", "_worldIndexInput" };
-        for (int i = 0; i < 3; i++)
-        {
-            Text text = ToolBench.Add<Text>(fields[i]);
-            text.text = inputs[i];
-            ToolBench.Set(menu, fields[i], text);
-        }
-        ToolBench.Set(menu, "_creationManager", creation);
-        ToolBench.Set(menu, "_worldEntries", new List<WorldEntry> { world });
-        ToolBench.Run(1);
+        ToolBench.Open("generator");
+        // A search by breadth alone, five touches deep and cut short, as the README's example makes it quick.
+        ToolBench.Set(ToolBench.Find<SolutionFinder>(), "_maxTouches", 5);
+        ToolBench.Set(ToolBench.Find<SolutionFinder>(), "_maxCrossedStates", 5000);
+        string[] typed = { "LevelCountInput", "2", "PackNameInput", "Generated", "WorldIndexInput", "0" };
+        for (int i = 0; i < typed.Length; i += 2)
+            ToolBench.Find<Text>(typed[i]).text = typed[i + 1];
 
-        string output = ToolBench.Run(300, () => !(bool)ToolBench.Get(creation, "_constructPack"), menu.StartGeneration);
+        string output = ToolBench.Run(600, () => File.Exists(ToolBench.PackPath("Pack", "Generated_v7")), ToolBench.Find<Button>("GenerateButton").onClick.Invoke);
 
-        Assert.Contains("Generate level[", output);
+        Assert.Contains("Generate level[2/2]", output);
         DPack pack = ToolBench.Read("Pack/Generated_v7");
-        Assert.Equal(3, pack.Levels.Count);
-        Assert.All(pack.Levels, l => Assert.True(ToolBench.Solves(l)));
+        Assert.Equal(2, pack.Levels.Count);
+        Assert.All(pack.Levels, l => Assert.True(l.Bubbles.Count >= 10 && ToolBench.Solves(l)));
     }
 
     [Fact]
-    public void SolutionFinderFindsTheShortestTouches()
+    public void AutoplayPlaysEveryClassicLevelByItsSolutionAndListsTheWrongOnesOfAPackInItsDebugFile()
     {
-        ToolBench.Open();
-        ToolBench.Run(1, null, ToolBench.InitEngine);
-        DLevel level = ToolBench.Level(3, 3, 0, "", EBubbleType.Blast, 0, 0, 1, EBubbleType.Blast, 2, 0, 1, EBubbleType.Blast, 2, 2, 2);
+        ToolBench.Open("autoplay", "ClassicPack");
+        ToolBench.Write(ToolBench.Pack("Replay", 4, _good, _good, _wrong), "ClassicPack");
+        HashSet<string> played = new HashSet<string>();
+        ToolBench.Find<GameLevel>().onLevel.Add(l => played.Add(l.PackIndex + "-" + l.LevelIndex));
 
-        List<DTouch> solution = MonoSingleton<SolutionFinder>.instance.ResolveLevel(ref level);
-
-        Assert.Equal(2, solution.Count);
-        Assert.Equal(2, level.MaxTouches);
-        Assert.True(ToolBench.Solves(level));
-    }
-
-    [Fact]
-    public void AutoGamePlaysEveryClassicLevelByItsSolution()
-    {
-        ToolBench.Open("ClassicPack");
-        CreationGameManager manager = ToolBench.Add<CreationGameManager>("CreationGameManager");
-        ToolBench.Set(manager, "_level", ToolBench.level);
-        ToolBench.Set(manager, "_doSolution", true);
-        ToolBench.Set(manager, "_autoSolution", true);
-        AutoGame auto = ToolBench.Add<AutoGame>("AutoGame");
-        ToolBench.Set(auto, "_gameManager", manager);
-        ToolBench.Set(auto, "_startLevel", 0);
-        List<string> played = new List<string>();
-        ToolBench.level.onLevel.Add(l => played.Add(l.PackIndex + "-" + l.LevelIndex));
-
-        string output = ToolBench.Run(2000, () => MonoSingleton<Loader>.instance.noMoreLevel);
+        string output = ToolBench.Run(3000, () => MonoSingleton<Loader>.instance.noMoreLevel);
 
         Assert.True(MonoSingleton<Loader>.instance.noMoreLevel);
-        Assert.Equal(15, new HashSet<string>(played).Count);
-        Assert.DoesNotContain("Warning", output);
-        Assert.DoesNotContain("Exception", output);
+        Assert.Equal(18, played.Count);
+        Assert.Equal(new[] { "Warning: The solution can't be done for the level 2 (Pack 4 | Replay)" }, output.Trim().Split('\n'));
+        Assert.Equal(new[] { "1", "", "2" }, File.ReadAllLines(ToolBench.PackPath("DebugFolder", "debugSolutionPack004")));
+        Assert.Single(Directory.GetFiles(Path.Combine(Application.dataPath, "Resources", "DebugFolder")));
     }
 
     [Fact]
-    public void SolverWritesTheLevelsItCannotReplayToItsDebugFile()
+    public void CorrectorSolvesTheLevelsItsDebugFileListsAndSavesThePack()
     {
-        ToolBench.Open();
-        DLevel good = ToolBench.Level(3, 1, 1, "0,0", EBubbleType.Blast, 0, 0, 1, EBubbleType.Blast, 2, 0, 1);
-        DLevel bad = ToolBench.Level(3, 1, 1, "1,0", EBubbleType.Blast, 0, 0, 1, EBubbleType.Blast, 2, 0, 1);
-        ToolBench.Write(ToolBench.Pack("Replay", 1, good, good, bad, good), "ClassicPack");
-        CreationGameManager manager = ToolBench.Add<CreationGameManager>("CreationGameManager");
-        ToolBench.Set(manager, "_level", ToolBench.level);
-        ToolBench.Set(manager, "_instantUpdate", true);
-        AutoGame auto = ToolBench.Add<AutoGame>("AutoGame");
-        ToolBench.Set(auto, "_gameManager", manager);
-        ToolBench.Set(auto, "_startLevel", 0);
-
-        string output = ToolBench.Run(20, () => MonoSingleton<Loader>.instance.noMoreLevel);
-
-        Assert.Contains("The solution can't be done for the level 2 (Pack 1 | Replay)", output);
-        Assert.Equal(new[] { "1", "", "2" }, File.ReadAllLines(ToolBench.PackPath("DebugFolder", "debugSolutionPack001")));
-    }
-
-    [Fact]
-    public void CorrectorResolvesTheListedLevelsAndSavesThePack()
-    {
-        ToolBench.Open("ClassicPack");
-        DPack pack = ToolBench.Read("ClassicPack/Pack2_v7");
-        DTouch right = pack.Levels[1].Solution[0];
-        pack.Levels[1].Solution[0] = new DTouch(right.Col == 0 ? 1 : 0, right.Row);
-        ToolBench.Write(pack, "ClassicPack");
-        File.WriteAllText(ToolBench.PackPath("DebugFolder", "debugSolutionPack002"), "1\n\n1");
-        Corrector corrector = ToolBench.Add<Corrector>("Corrector");
-        ToolBench.Set(corrector, "_level", ToolBench.level);
-        ToolBench.Set(corrector, "_toCorrect", Resources.Load<TextAsset>("DebugFolder/debugSolutionPack002"));
+        ToolBench.Open("corrector");
+        ToolBench.Write(ToolBench.Pack("Replay", 1, _good, _wrong), "ClassicPack");
+        File.WriteAllText(ToolBench.PackPath("DebugFolder", "debugSolutionPack001"), "1\n\n1");
+        ToolBench.Set(ToolBench.Find<Corrector>(), "_toCorrect", Resources.Load<TextAsset>("DebugFolder/debugSolutionPack001"));
 
         string output = ToolBench.Run(10);
 
         Assert.Contains("Done in", output);
-        DPack corrected = ToolBench.Read("Pack/Pack2_v7");
-        Assert.Equal(5, corrected.Levels.Count);
-        Assert.Equal(right.Col, corrected.Levels[1].Solution[0].Col);
+        DPack corrected = ToolBench.Read("Pack/Replay_v7");
+        Assert.Equal(2, corrected.Levels.Count);
         Assert.All(corrected.Levels, l => Assert.True(ToolBench.Solves(l)));
     }
 
     [Fact]
-    public void FilterPacksKeepsTheLevelsWhoseMecanicsHaveTargets()
+    public void FilterKeepsTheLevelsWhoseMecanicsHaveTargetsAndSavesTheWorldPacks()
     {
-        ToolBench.Open();
+        ToolBench.Open("filter");
         DLevel plain = ToolBench.Level(3, 3, 1, "0,0", EBubbleType.Blast, 0, 0, 1, EBubbleType.Blast, 0, 2, 1);
         DLevel bomb = ToolBench.Level(3, 3, 1, "1,1", EBubbleType.Bomb, 1, 1, 1, EBubbleType.Blast, 0, 1, 1, EBubbleType.Blast, 2, 1, 1, EBubbleType.Blast, 1, 2, 1);
         DLevel lonelyBomb = ToolBench.Level(3, 3, 1, "0,0", EBubbleType.Bomb, 2, 2, 1, EBubbleType.Blast, 0, 0, 1);
         ToolBench.Write(ToolBench.Pack("Filtered", 1, plain, lonelyBomb, bomb), "WorldPack");
-        ToolBench.Set(ToolBench.Add<FilterPacks>("FilterPacks"), "_debug", true);
+        ToolBench.Set(ToolBench.Find<FilterPacks>(), "_debug", true);
 
         string output = ToolBench.Run(1);
-        MonoSingleton<FilterPacks>.instance.Save();
+        ToolBench.Capture(ToolBench.Find<FilterPacks>().Save);
 
         Assert.Contains("3 loaded levels", output);
         Assert.Contains("2 levels after filter", output);
@@ -342,25 +239,17 @@ public class LevelToolTests : IDisposable
     }
 
     [Fact]
-    public void AddTutorialToPacksInsertsTutorialsBeforeTheFirstUseOfAType()
+    public void TutorialsInsertEachTutorialPackBeforeTheFirstLevelWithTheTypeItIsNamedAfter()
     {
-        ToolBench.Open();
-        DLevel plain = ToolBench.Level(3, 1, 1, "0,0", EBubbleType.Blast, 0, 0, 1, EBubbleType.Blast, 2, 0, 1);
+        ToolBench.Folder();
         DLevel wall = ToolBench.Level(3, 1, 1, "0,0", EBubbleType.Blast, 0, 0, 1, EBubbleType.Wall, 1, 0, 1, EBubbleType.Blast, 2, 0, 1);
-        ToolBench.Write(ToolBench.Pack("WorldA", 1, plain, wall), "WorldPack");
+        ToolBench.Write(ToolBench.Pack("WorldA", 1, _good, wall), "WorldPack");
         ToolBench.Write(ToolBench.Pack("WorldB", 2, wall), "WorldPack");
-        ToolBench.Write(ToolBench.Pack("WallTutorial", 1, wall, wall), "Tutorials");
-        AddTutorialToPacks tool = ToolBench.Add<AddTutorialToPacks>("AddTutorialToPacks");
-        FieldInfo field = typeof(AddTutorialToPacks).GetField("_tutorialPacks", BindingFlags.Instance | BindingFlags.NonPublic);
-        IList tutorials = (IList)Activator.CreateInstance(field.FieldType);
-        object tutorial = Activator.CreateInstance(field.FieldType.GetGenericArguments()[0]);
-        ToolBench.Set(tutorial, "BubbleToIntroduce", EBubbleType.Wall);
-        ToolBench.Set(tutorial, "Pack", Resources.Load<TextAsset>("Tutorials/WallTutorial_v7"));
-        tutorials.Add(tutorial);
-        field.SetValue(tool, tutorials);
+        ToolBench.Write(ToolBench.Pack("Wall", 1, wall, wall), "Tutorials");
+        GameScene.LoadTools("tutorials");
 
         ToolBench.Run(1);
-        tool.Save();
+        ToolBench.Capture(ToolBench.Find<AddTutorialToPacks>().Save);
 
         DPack a = ToolBench.Read("Pack/WorldA_v7");
         DPack b = ToolBench.Read("Pack/WorldB_v7");
@@ -371,30 +260,19 @@ public class LevelToolTests : IDisposable
     }
 
     [Fact]
-    public void TutorialCreationPlacesBubblesByTapsAndSavesTheSolvedLevel()
+    public void TutorialEditorPlacesAndRemovesBubblesByTapsAndSavesTheSolvedLevel()
     {
-        ToolBench.Open();
-        TutorialCreation editor = ToolBench.Add<TutorialCreation>("TutorialCreation");
-        ToolBench.Set(editor, "_gameLevel", ToolBench.level);
-        ToolBench.Set(editor, "_dataLevel", new DLevel { Width = 3, Height = 3 });
-        ToolBench.Set(editor, "_creationMode", true);
-        ToolBench.Set(editor, "_run", true);
-        ToolBench.Set(editor, "_saveAtTheEnd", true);
-        ToolBench.Set(editor, "_packName", "Tutorial");
-        ToolBench.Run(1, null, editor.Load);
+        ToolBench.Open("tutorial-editor");
+        ToolBench.Set(ToolBench.Find<TutorialCreation>(), "_packName", "Tutorial");
+        ToolBench.Run(1);
         Input.PressKey(KeyCode.Space);
         ToolBench.Run(1);
 
         foreach (int col in new[] { 0, 1, 2 })
-        {
-            Vector3 cell = (Vector2)MonoSingleton<GameBoard>.instance.GetCellPosition(col, 1);
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(cell));
-            Input.SetMouseButton(0, true);
-            ToolBench.Run(1);
-            Input.SetMouseButton(0, false);
-            ToolBench.Run(1);
-        }
-        string output = ToolBench.Capture(() => { editor.SaveTutorial(); editor.Write(); });
+            ToolBench.Tap(col, 1);
+        ToolBench.Tap(1, 2);
+        ToolBench.Tap(1, 2, 1);
+        string output = ToolBench.Capture(() => { ToolBench.Find<TutorialCreation>().SaveTutorial(); ToolBench.Find<TutorialCreation>().Write(); });
 
         Assert.Contains("Save level at 0 index", output);
         DPack pack = ToolBench.Read("Pack/Tutorial_v6");

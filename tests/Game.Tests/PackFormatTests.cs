@@ -52,7 +52,7 @@ public class PackFormatTests : IDisposable
     [InlineData(7)]
     public void EveryVersionReadsWhatItsWriterWrote(int version)
     {
-        ToolBench.Open();
+        ToolBench.Open("generator");
         DPack written = Sample(version);
         ToolBench.Write(written, "ClassicPack");
         Loader loader = ToolBench.Find<Loader>();
@@ -69,7 +69,7 @@ public class PackFormatTests : IDisposable
     [Fact]
     public void AFileNameWithoutVersionReadsAsVersion0()
     {
-        ToolBench.Open();
+        ToolBench.Open("generator");
         DPack written = Sample(0);
         written.Write(ToolBench.PackPath("ClassicPack", "Classic"));
 
@@ -82,7 +82,7 @@ public class PackFormatTests : IDisposable
     [Fact]
     public void APackSavedByLoaderLoadsBackAndWritesTheSameBytes()
     {
-        ToolBench.Open();
+        ToolBench.Open("generator");
         DPack written = Sample(7);
         Loader loader = ToolBench.Find<Loader>();
 
@@ -97,7 +97,7 @@ public class PackFormatTests : IDisposable
     [Fact]
     public void ShippedPacksLoadTheirTouchesClearEveryLevelAndTheyWriteBack()
     {
-        ToolBench.Open("ClassicPack", "WorldPack");
+        ToolBench.Open("generator", "ClassicPack", "WorldPack");
         ToolBench.Run(1);
         Loader loader = MonoSingleton<Loader>.instance;
 
