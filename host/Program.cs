@@ -1,11 +1,11 @@
 // The host's part of a Unity player: sets the data folder, loads the scene (ixvito.GameScene),
 // runs frames and turns typed commands, one a line, into input: tap X Y, drag X1 Y1 X2 Y2,
-// click NAME, key Escape, wait SECONDS, dump, quit; it ends when the game quits. Positions are screen pixels. GAME_DATE
-// (yyyy-mm-dd) stands for the device's date that the special events read.
-// With a tool's name after the data folder it loads the level tools' scene instead (GameScene.LoadTools) and plays the
-// editor's part: play (the Play button: activates the scene), set OBJECT FIELD VALUE (an inspector field of a component
-// on that GameObject), call OBJECT METHOD (an inspector button), type OBJECT TEXT (into its Text), tap X Y BUTTON (a
-// mouse button, 1 the right one).
+// click NAME, key Escape, wait SECONDS, dump, quit; it ends when the game quits. Positions are
+// screen pixels. GAME_DATE (yyyy-mm-dd) stands for the device's date that the special events read.
+// With a tool's name after the data folder it loads the level tools' scene instead
+// (GameScene.LoadTools) and plays the editor's part: play (the Play button: activates the scene),
+// set OBJECT FIELD VALUE (an inspector field of a component on that GameObject), call OBJECT METHOD
+// (an inspector button), type OBJECT TEXT (into its Text), tap X Y BUTTON (1 the right button).
 using System;
 using System.Globalization;
 using System.Reflection;
