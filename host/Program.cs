@@ -133,16 +133,13 @@ static class Program
     {
         foreach (Component c in Find(name)?.GetComponents<Component>() ?? new Component[0])
         {
-            for (Type t = c.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f == null)
-                    continue;
-                Type ft = f.FieldType;
-                f.SetValue(c, ft == typeof(TextAsset) ? Resources.Load<TextAsset>(value) : ft.IsEnum ? Enum.Parse(ft, value)
-                    : Convert.ChangeType(value, ft, CultureInfo.InvariantCulture));
-                return;
-            }
+            FieldInfo f = ixvito.GameScene.Field(c, field);
+            if (f == null)
+                continue;
+            Type ft = f.FieldType;
+            f.SetValue(c, ft == typeof(TextAsset) ? Resources.Load<TextAsset>(value) : ft.IsEnum ? Enum.Parse(ft, value)
+                : Convert.ChangeType(value, ft, CultureInfo.InvariantCulture));
+            return;
         }
         Console.WriteLine("no field " + field + " on " + name);
     }

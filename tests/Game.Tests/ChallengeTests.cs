@@ -26,8 +26,7 @@ public class ChallengeTests
     [Fact]
     public void PackThreeLoadsItsStoneAndBombAndItsSolutionWinsIt()
     {
-        string cheat = string.Join("; ", System.Linq.Enumerable.Repeat("click Logo", 13));
-        string output = GameRun.Play(cheat + "; wait 4; click PlayButton; wait 1; click ChallengeButton; wait 1; click PackButton3; wait 1; click LevelButton; wait 8; dump; "
+        string output = GameRun.Play(MiniGameTests.UnlockAll + "click PlayButton; wait 1; click ChallengeButton; wait 1; click PackButton3; wait 1; click LevelButton; wait 8; dump; "
             + "click DoubleCoinsNoButton; wait 1; tap 870 1194; wait 3; tap 430 314; wait 4; click GiftScreenButton; wait 3; click GiftScreenButton; wait 3; dump");
         Assert.Contains("GameLevel/BubbleStone(Clone)", output);
         Assert.Contains("GameLevel/BubbleBomb(Clone)", output);

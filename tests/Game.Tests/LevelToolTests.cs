@@ -79,21 +79,6 @@ static class ToolBench
         return Array.Find(GameScene.root.GetComponentsInChildren<T>(true), c => name == null || c.name == name);
     }
 
-    // An inspector field, as the host's set sets it.
-    public static void Set(Component target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
     // A touch of the mouse button on the board's cell, as the host's tap gives it.
     public static void Tap(int col, int row, int button = 0)
     {
@@ -171,8 +156,8 @@ public class LevelToolTests : IDisposable
     {
         ToolBench.Open("generator");
         // A search by breadth alone, five touches deep and cut short, as the README's example makes it quick.
-        ToolBench.Set(ToolBench.Find<SolutionFinder>(), "_maxTouches", 5);
-        ToolBench.Set(ToolBench.Find<SolutionFinder>(), "_maxCrossedStates", 5000);
+        LibraryTests.Set(ToolBench.Find<SolutionFinder>(), "_maxTouches", 5);
+        LibraryTests.Set(ToolBench.Find<SolutionFinder>(), "_maxCrossedStates", 5000);
         string[] typed = { "LevelCountInput", "2", "PackNameInput", "Generated", "WorldIndexInput", "0" };
         for (int i = 0; i < typed.Length; i += 2)
             ToolBench.Find<Text>(typed[i]).text = typed[i + 1];
@@ -208,7 +193,7 @@ public class LevelToolTests : IDisposable
         ToolBench.Open("corrector");
         ToolBench.Write(ToolBench.Pack("Replay", 1, _good, _wrong), "ClassicPack");
         File.WriteAllText(ToolBench.PackPath("DebugFolder", "debugSolutionPack001"), "1\n\n1");
-        ToolBench.Set(ToolBench.Find<Corrector>(), "_toCorrect", Resources.Load<TextAsset>("DebugFolder/debugSolutionPack001"));
+        LibraryTests.Set(ToolBench.Find<Corrector>(), "_toCorrect", Resources.Load<TextAsset>("DebugFolder/debugSolutionPack001"));
 
         string output = ToolBench.Run(10);
 
@@ -226,7 +211,7 @@ public class LevelToolTests : IDisposable
         DLevel bomb = ToolBench.Level(3, 3, 1, "1,1", EBubbleType.Bomb, 1, 1, 1, EBubbleType.Blast, 0, 1, 1, EBubbleType.Blast, 2, 1, 1, EBubbleType.Blast, 1, 2, 1);
         DLevel lonelyBomb = ToolBench.Level(3, 3, 1, "0,0", EBubbleType.Bomb, 2, 2, 1, EBubbleType.Blast, 0, 0, 1);
         ToolBench.Write(ToolBench.Pack("Filtered", 1, plain, lonelyBomb, bomb), "WorldPack");
-        ToolBench.Set(ToolBench.Find<FilterPacks>(), "_debug", true);
+        LibraryTests.Set(ToolBench.Find<FilterPacks>(), "_debug", true);
 
         string output = ToolBench.Run(1);
         ToolBench.Capture(ToolBench.Find<FilterPacks>().Save);
@@ -263,7 +248,7 @@ public class LevelToolTests : IDisposable
     public void TutorialEditorPlacesAndRemovesBubblesByTapsAndSavesTheSolvedLevel()
     {
         ToolBench.Open("tutorial-editor");
-        ToolBench.Set(ToolBench.Find<TutorialCreation>(), "_packName", "Tutorial");
+        LibraryTests.Set(ToolBench.Find<TutorialCreation>(), "_packName", "Tutorial");
         ToolBench.Run(1);
         Input.PressKey(KeyCode.Space);
         ToolBench.Run(1);

@@ -11,7 +11,7 @@ public class MiniGameTests
     const string ToSelector = "click PlayButton; wait 1; click MiniGamesButton; wait 1";
 
     // The later games unlock with challenge progress; the home logo's unlock cheat opens them.
-    static readonly string UnlockAll = Repeat("click Logo", 13) + "; wait 3.5; ";
+    internal static readonly string UnlockAll = Repeat("click Logo", 13) + "; wait 3.5; ";
 
     static string Repeat(string commands, int count)
     {

@@ -66,8 +66,8 @@ public class PluginTests
         GameObject holder = new GameObject("Ads");
         holder.SetActive(false);
         ixvito.CustomSquare ads = holder.AddComponent<ixvito.CustomSquare>();
-        Set(ads, "_square", AdSlot(holder, 1));
-        Set(ads, "_banner", AdSlot(holder, 2));
+        LibraryTests.Set(ads, "_square", AdSlot(holder, 1));
+        LibraryTests.Set(ads, "_banner", AdSlot(holder, 2));
         holder.SetActive(true);
 
         ads.DisplayAds();
@@ -84,7 +84,7 @@ public class PluginTests
         bool? bought = null;
         plugin.InAppTransaction += (buy, type, id) => bought = buy;
         InAppRef mysteryBubble = new InAppRef();
-        Set(mysteryBubble, "_identifier", "MisteryBubble");
+        LibraryTests.Set(mysteryBubble, "_identifier", "MisteryBubble");
 
         mysteryBubble.BuyFeature("MisteryBubble");
 
@@ -141,13 +141,8 @@ public class PluginTests
     {
         AdsSprite slot = new GameObject("Slot" + index).AddComponent<AdsSprite>();
         slot.transform.SetParent(parent.transform, false);
-        Set(slot, "_indexPubPluginScript", index);
+        LibraryTests.Set(slot, "_indexPubPluginScript", index);
         return slot;
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
 
     // The native plugin's "Plugin" object, set as the scene sets it, before it wakes.
