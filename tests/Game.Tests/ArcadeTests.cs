@@ -49,7 +49,7 @@ public class ArcadeTests
     [Fact]
     public void MenuFromThePauseGoesBackToTheGameModes()
     {
-        string output = GameRun.Play(Arcade(0) + "; click PauseButton; wait 1; click PauseMenuButton; wait 2; dump");
+        string output = GameRun.Play(Arcade(0) + "; wait 3; click PauseButton; wait 1; click PauseMenuButton; wait 2; dump");
         Assert.Contains("Arcade/S001/Pause/Menu", output);
         Assert.Contains("Canvas/GameModePanel/ArcadeButton", output);
         Assert.DoesNotContain("Exception", output);
