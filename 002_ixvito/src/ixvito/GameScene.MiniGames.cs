@@ -608,8 +608,9 @@ namespace ixvito
             Set(main, "_levelDisplay", MiniCount("WantedLevel", game));
             Set(main, "_shadow", shadow);
             Set(main, "_startingDelay", 1f);
-            Set(shadow, "_mask", Add<MyMask>("WantedMask", shadow.transform));
-            MaskArt((MyMask)Read(shadow, "_mask"));
+            MyMask mask = Add<MyMask>("WantedMask", shadow.transform);
+            Set(shadow, "_mask", mask);
+            MaskArt(mask);
             Set(characters, "_startElementCount", 4);
             Set(characters, "_stepByLevel", 2);
             Set(characters, "_maxElementCount", 20);
