@@ -10,10 +10,8 @@ public class ArcadeTests
 {
     static string Arcade(int rounds)
     {
-        StringBuilder commands = new StringBuilder();
-        for (int i = 0; i < 13; i++)
-            commands.Append("click Logo; ");
-        commands.Append("wait 3.5; click PlayButton; wait 1; click ArcadeButton; wait 6; dump; ");
+        StringBuilder commands = new StringBuilder(MiniGameTests.UnlockAll);
+        commands.Append("click PlayButton; wait 1; click ArcadeButton; wait 6; dump; ");
         for (int round = 0; round < rounds; round++)
         {
             foreach (int y in new[] { 389, 579, 769, 959, 1149, 1339 })
