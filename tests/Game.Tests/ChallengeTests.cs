@@ -2,6 +2,7 @@
 // run in-process on the game's engine classes (GameLevel, GameEngine, TokenArray) in instant time,
 // as the solver runs them.
 using System.Collections.Generic;
+using System.IO;
 using CustomTools;
 using ixvito;
 using UnityEngine;
@@ -27,11 +28,37 @@ public class ChallengeTests
     public void PackThreeLoadsItsStoneAndBombAndItsSolutionWinsIt()
     {
         string output = GameRun.Play(MiniGameTests.UnlockAll + "click PlayButton; wait 1; click ChallengeButton; wait 1; click PackButton3; wait 1; click LevelButton; wait 8; dump; "
-            + "click DoubleCoinsNoButton; wait 1; tap 870 1194; wait 3; tap 430 314; wait 4; click GiftScreenButton; wait 3; click GiftScreenButton; wait 3; dump");
+            + "click DoubleCoinsNoButton; wait 1; click ToastFilter; wait 1; tap 870 1194; wait 3; tap 430 314; wait 4; click GiftScreenButton; wait 3; click GiftScreenButton; wait 3; dump");
+        Assert.Contains("ToastText \"NEW BUBBLE: THE STONE. YOU CAN'T TAP IT: HIT IT WITH BLASTS, ONCE FOR EACH OF ITS LAYERS\"", output);
+        Assert.DoesNotContain("ToastBubble", output.Substring(output.IndexOf("> click ToastFilter")));
         Assert.Contains("GameLevel/BubbleStone(Clone)", output);
         Assert.Contains("GameLevel/BubbleBomb(Clone)", output);
         Assert.Contains("Challenge/P003/L001/GoodJob", output);
         Assert.Contains("GoodJobLevel \"LEVEL 1\"", output);
+    }
+
+    [Fact]
+    public void NextAfterTheLastLevelShowsTheEndScreenThenATapShowsTheLevelSelector()
+    {
+        // A data folder whose only pack is Pack1, saved at its level 5; the bonus stage after it is lost at once.
+        string data = GameRun.NewSaveFolder(), save = GameRun.NewSaveFolder(), assets = Path.Combine(GameRun.Root, "Assets");
+        foreach (string file in Directory.GetFiles(assets, "*", SearchOption.AllDirectories))
+        {
+            if (file.Contains("Pack2") || file.Contains("Pack3"))
+                continue;
+            Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(assets, data)));
+            File.Copy(file, file.Replace(assets, data));
+        }
+        File.WriteAllText(Path.Combine(save, "PlayerPrefs.txt"), "i\tClassicPackProgression\t1\ni\tClassicLevelProgression\t5\n");
+        string output = GameRun.Play("click PlayButton; wait 1; click ChallengeButton; wait 1; click PackButton; wait 1; click LevelButton5; wait 4; "
+            + "click DoubleCoinsNoButton; wait 1; tap 180 1224; wait 2; tap 420 984; wait 2; tap 420 984; wait 4; click GiftScreenButton; wait 3; click GiftScreenButton; wait 3; "
+            + "click NextBonusStageButton; wait 3; tap 540 700; wait 0.5; drag 540 300 1080 300; wait 6; click NextLevelButton; wait 2; dump; tap 540 960; wait 2; dump", save, dataFolder: data);
+        string afterTap = output.Substring(output.LastIndexOf("> tap"));
+        Assert.DoesNotContain("Exception", output);
+        Assert.Contains("EndLevelPanel/EndLevelText \"You have finished every level\"", output);
+        Assert.DoesNotContain("EndLevelPanel", afterTap);
+        Assert.Contains("ClassicPanel/LevelGrid/Content/UiLevel(Clone)/LevelButton5", afterTap);
+        Assert.Contains("InGameUi/TopBannerPanel", afterTap);
     }
 }
 

@@ -1,7 +1,7 @@
 // Runs the game from its start (the host with GameScene) in a process of its own, with typed
 // commands, and gives back what it printed. Each run has its own saved-preferences folder unless
 // one is handed in, so a later run can read what an earlier one saved, and the same date, outside the
-// special events, unless one is handed in.
+// special events, unless one is handed in; the data folder is the shipped Assets unless one is handed in.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -26,9 +26,9 @@ static class GameRun
         return dir;
     }
 
-    public static string Play(string commands, string saveFolder = null, string date = "2026-12-18")
+    public static string Play(string commands, string saveFolder = null, string date = "2026-12-18", string dataFolder = null)
     {
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + (dataFolder == null ? "" : " " + dataFolder))
         {
             WorkingDirectory = Root,
             RedirectStandardInput = true,

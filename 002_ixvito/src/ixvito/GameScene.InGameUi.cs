@@ -50,6 +50,7 @@ namespace ixvito
             BuildIgGameOver();
             BuildIgGift();
             BuildIgDoubleCoins();
+            BuildIgEndLevel();
         }
 
         static void BuildIgPlayerPanel()
@@ -82,7 +83,7 @@ namespace ixvito
             Set(player, "_home", IgArrive("TopHome", bar, "TopHomeButton", () => PlayerPanel.instance.ShowOnlyHome()));
             Set(player, "_levelSelector", IgArrive("TopLevelSelector", bar, "TopLevelSelectorButton", () => PlayerPanel.instance.ShowLevelSelector()));
             Set(player, "_backMiniGame", IgArrive("TopMiniGameBack", bar, "TopMiniGameBackButton", () => MiniGameManager.instance.OnBack()));
-            Set(player, "_pauseMiniGame", IgArrive("TopMiniGamePause", bar, "TopMiniGamePauseButton", () => MiniGameManager.instance.PauseGame()));
+            Set(player, "_pauseMiniGame", IgArrive("TopMiniGamePause", bar, "TopMiniGamePauseButton", () => MiniGameManager.instance.OnBack()));
             Set(player, "_topBannerPan", _igPans["TopBannerPanel"]);
             Set(player, "_screenGroup", _igPans["ScreenGroup"]);
         }
@@ -201,7 +202,8 @@ namespace ixvito
             Set(hint, "_shadow", Add<ShadowHint>("ShadowHint", _igSys, false));
             MaskArt(Get<MyMask>("ShadowHint"));
             Tutorial tutorial = Add<Tutorial>("Tutorial", _igSys);
-            Set(tutorial, "_classicTutorialLevels", IgTutorials(1, 1));
+            IgTutorials(tutorial, "_classicTutorialLevels", "PackIndex", 1, "LevelCount", 1);
+            IgTutorials(tutorial, "_discoverLevels", "PackIndex", 3, "LevelIndex", 0, "BubbleType", EBubbleType.Stone, "Text", new TranslatedString("tuto_stone"));
 
             Transform hud = _igPans["InGamePanel"].transform;
             InGameHintButton button = IgRect("InGameHint", hud).gameObject.AddComponent<InGameHintButton>();
@@ -228,15 +230,18 @@ namespace ixvito
             Set(hintTimer, "_onNotReady", IgEvent(button.OnNotReady));
         }
 
-        static IList IgTutorials(int pack, int count)
+        // Sets one of the tutorial's lists to a single entry, given as field names and values.
+        static void IgTutorials(Tutorial tutorial, string listField, params object[] namesAndValues)
         {
-            FieldInfo field = typeof(Tutorial).GetField("_classicTutorialLevels", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo field = typeof(Tutorial).GetField(listField, BindingFlags.Instance | BindingFlags.NonPublic);
             IList list = (IList)Activator.CreateInstance(field.FieldType);
             object entry = Activator.CreateInstance(field.FieldType.GetGenericArguments()[0], true);
-            Set(entry, "PackIndex", pack);
-            Set(entry, "LevelCount", count);
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+            {
+                Set(entry, (string)namesAndValues[i], namesAndValues[i + 1]);
+            }
             list.Add(entry);
-            return list;
+            Set(tutorial, listField, list);
         }
 
         static void BuildIgPause()
@@ -378,6 +383,14 @@ namespace ixvito
             MultipleParent parent = IgUi<MultipleParent>(name, panel.Find(name + "_default"));
             Set(parent, "_parent", entries);
             return parent;
+        }
+
+        // The screen after the last level of the last pack; a tap goes back to the level selector.
+        static void BuildIgEndLevel()
+        {
+            Pan pan = IgPan("EndLevelPanel", _igUi);
+            pan.gameObject.AddComponent<EndLevel>();
+            IgText("EndLevelText", pan.transform, "").gameObject.AddComponent<TextTranslation>().key = "end_level";
         }
 
         static void BuildIgGameOver()
@@ -566,6 +579,12 @@ namespace ixvito
                 Set(main, "_doubleCoinsPan", _igPans["DoubleCoinsPanel"]);
             }
             Pan backMenu = Get<Pan>("ClassicPanel");
+            Pan endLevel = _igPans["EndLevelPanel"];
+            EndLevel endScreen = endLevel.GetComponent<EndLevel>();
+            Set(endScreen, "_endLevel", endLevel);
+            Set(endScreen, "_levelSelector", backMenu);
+            Set(endScreen, "_banner", _igPans["TopBannerPanel"]);
+            Set(Get<ClassicGameManager>(), "_endLevel", endLevel);
             foreach (InGameManager manager in _root.GetComponentsInChildren<InGameManager>(true))
             {
                 IgSetIfNull(manager, "_goodJob", _igPans["GoodJobPanel"]);
