@@ -389,7 +389,9 @@ namespace ixvito
         static void BuildIgEndLevel()
         {
             Pan pan = IgPan("EndLevelPanel", _igUi);
-            pan.gameObject.AddComponent<EndLevel>();
+            EndLevel endLevel = pan.gameObject.AddComponent<EndLevel>();
+            Set(endLevel, "_endLevel", pan);
+            Set(endLevel, "_banner", _igPans["TopBannerPanel"]);
             IgText("EndLevelText", pan.transform, "").gameObject.AddComponent<TextTranslation>().key = "end_level";
         }
 
@@ -579,12 +581,8 @@ namespace ixvito
                 Set(main, "_doubleCoinsPan", _igPans["DoubleCoinsPanel"]);
             }
             Pan backMenu = Get<Pan>("ClassicPanel");
-            Pan endLevel = _igPans["EndLevelPanel"];
-            EndLevel endScreen = endLevel.GetComponent<EndLevel>();
-            Set(endScreen, "_endLevel", endLevel);
-            Set(endScreen, "_levelSelector", backMenu);
-            Set(endScreen, "_banner", _igPans["TopBannerPanel"]);
-            Set(Get<ClassicGameManager>(), "_endLevel", endLevel);
+            Set(_igPans["EndLevelPanel"].GetComponent<EndLevel>(), "_levelSelector", backMenu);
+            Set(Get<ClassicGameManager>(), "_endLevel", _igPans["EndLevelPanel"]);
             foreach (InGameManager manager in _root.GetComponentsInChildren<InGameManager>(true))
             {
                 IgSetIfNull(manager, "_goodJob", _igPans["GoodJobPanel"]);
