@@ -169,5 +169,10 @@ public class BubbleRuleTests : System.IDisposable
         Assert.Equal(new[] { "Blast 1 Frozen 0,2" }, Play(new[] { B(2, 2, 1, EBubbleType.Snow), B(2, 4, 1), B(0, 2, 1) }, (2, 4)));
         Assert.Equal(new[] { "Blast 1 None 2,2" }, Play(new[] { B(2, 2, 1, EBubbleType.Blast, EBubbleStateType.Frozen) }, (2, 2)));
         Assert.Empty(Play(new[] { B(2, 2, 1, EBubbleType.Blast, EBubbleStateType.Frozen) }, (2, 2), (2, 2)));
+        // A bubble copied from a frozen one is frozen too: a touch thaws it and it keeps its life.
+        Play(new[] { B(2, 2, 1, EBubbleType.Blast, EBubbleStateType.Frozen) });
+        IBubble copy = new EBubbleBlast(_level.FindAtColRow(2, 2));
+        copy.OnHitFromTouch();
+        Assert.Equal("1 None True", copy.life + " " + copy.state.type + " " + copy.alive);
     }
 }

@@ -39,6 +39,8 @@ namespace ixvito
             _bounds = bb.bounds;
 
             _data = new DBubble(bb.coord.x, bb.coord.y, bb.life, bb.type, bb.state.type);
+
+            _state = MonoSingleton<BubbleStateLibrary>.instance.GetState(bb.state.type, MonoSingleton<GameSpecs>.instance.realTime);
         }
 
         #endregion
