@@ -175,4 +175,12 @@ public class BubbleRuleTests : System.IDisposable
         copy.OnHitFromTouch();
         Assert.Equal("1 None True", copy.life + " " + copy.state.type + " " + copy.alive);
     }
+
+    [Fact]
+    public void PositioningWeighsTheCellsOfABoardOneCellWide()
+    {
+        DLevel column = new DLevel { Width = 1, Height = 3 };
+        Assert.Equal(0.5f, ScriptableObject.CreateInstance<XYPositioning>().GetWeightFromCoord(column, new Vector2i(0, 1)));
+        Assert.Equal(0.5f, ScriptableObject.CreateInstance<CenterPositioning>().GetWeightFromCoord(column, new Vector2i(0, 1)));
+    }
 }

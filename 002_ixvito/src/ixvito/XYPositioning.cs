@@ -64,7 +64,7 @@ namespace ixvito
             bool isLeft = shift < 0;
 
             shift = Mathf.Abs(shift);
-            float ratioToDestination = 1f - (shift / medium);
+            float ratioToDestination = medium > 0f ? 1f - (shift / medium) : 1f;
 
             float borderRatio = isLeft ? minRatio : maxRatio;
 
