@@ -3,6 +3,7 @@
 // as the solver runs them.
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using CustomTools;
 using ixvito;
 using UnityEngine;
@@ -182,5 +183,51 @@ public class BubbleRuleTests : System.IDisposable
         DLevel column = new DLevel { Width = 1, Height = 3 };
         Assert.Equal(0.5f, ScriptableObject.CreateInstance<XYPositioning>().GetWeightFromCoord(column, new Vector2i(0, 1)));
         Assert.Equal(0.5f, ScriptableObject.CreateInstance<CenterPositioning>().GetWeightFromCoord(column, new Vector2i(0, 1)));
+    }
+}
+
+// Bubble views in the game's own scene (GameScene.Load) run in-process, in a data folder of its own.
+public class BubbleViewTests : System.IDisposable
+{
+    public BubbleViewTests()
+    {
+        ToolBench.Folder("ClassicPack", "WorldPack");
+        GameScene.Load();
+        EngineLoop.Step(1f / 30f);
+    }
+
+    public void Dispose()
+    {
+        ToolBench.Close();
+    }
+
+    [Fact]
+    public void BombDeathRaisesItsEyesFromTheBubbleItLeaves()
+    {
+        BubbleBombDeath death = MonoSingleton<BubbleLibrary>.instance.GetDeadBubble<BubbleBombDeath>(EBubbleType.Bomb);
+        death.StartDeath(new Vector3(300f, 700f, 0f), 40f);
+        Assert.Equal(740f, ((MyRenderer)GameScene.Field(death, "_eyesRenderer").GetValue(death)).transform.position.y);
+    }
+
+    [Fact]
+    public void ABlastThatScoresSpawnsAScoreParticle()
+    {
+        // The spawner and its particle pool, their parts made as the scene makes them.
+        MethodInfo pool = typeof(GameScene).GetMethod("Pool", BindingFlags.NonPublic | BindingFlags.Static);
+        MethodInfo part = typeof(GameScene).GetMethod("Part", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(typeof(Component));
+        UiParticleEntry entry = ScriptableObject.CreateInstance<UiParticleEntry>();
+        entry.Type = EUiParticle.Score;
+        entry.Prefab = ((MemoryManagement.UnityPoolEntry)pool.Invoke(null, new object[] { typeof(ScoreParticle) })).Prefab;
+        entry.Prefab.gameObject.AddComponent<RectTransform>();
+        entry.PoolSize = 1;
+        GameObject spawner = new GameObject("ScoreParticleSpawner");
+        spawner.transform.SetParent(GameScene.root.transform, false);
+        spawner.AddComponent<ScoreParticleSpawner>();
+        part.Invoke(null, new object[] { spawner.AddComponent<UiParticleManager>(), 0 });
+        LibraryTests.Set(spawner.GetComponent<UiParticleManager>(), "_entries", new List<UiParticleEntry> { entry });
+        EngineLoop.Step(1f / 30f);
+
+        ((CallbackList<IBubble>)MonoSingleton<TokenArray>.instance.onBlast).Call(new EBubbleBlast(new DBubble(1, 1, 1, EBubbleType.Blast, EBubbleStateType.None)));
+        Assert.Contains(Object.FindObjectsOfType<ScoreParticle>(), p => p.gameObject.activeInHierarchy);
     }
 }

@@ -26,7 +26,7 @@ namespace ixvito
             transform.position = bubbleCenter;
             
             Vector3 pos = _eyesRenderer.transform.position;
-            pos.y = offsetEyes;
+            pos.y = bubbleCenter.y + offsetEyes;
             _eyesRenderer.transform.position = pos;
 
             StartParticles();

@@ -19,6 +19,7 @@ namespace ixvito
 		
 		private void Start()
 		{
+			Init();
 		}
 
 		private void Init()
