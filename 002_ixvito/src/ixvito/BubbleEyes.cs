@@ -15,6 +15,7 @@ namespace ixvito
 		
 		private bool _blinkOn = false;
 		private DelayedActionAnim _onHitAnim = new DelayedActionAnim();
+		private Texture2D _eyesBeforeHit;
         #endregion
 
 		#region properties
@@ -84,7 +85,8 @@ namespace ixvito
 		public void OnHit()
 		{
 			if(!_blinkAnim.gameObject.activeSelf) return;
-			Texture2D previous = _eyesRenderer.Texture;
+			if(_eyesRenderer.Texture != BubbleLibrary.instance.hitEyes) _eyesBeforeHit = _eyesRenderer.Texture;
+			Texture2D previous = _eyesBeforeHit;
 			float duration = BubbleLibrary.instance.hitAnimDuration;
 			System.Action onEnd = () =>
 			{
