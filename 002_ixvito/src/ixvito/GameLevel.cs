@@ -372,7 +372,7 @@ namespace ixvito
                 int u = i;
                 Action _onStart = action;
                 Action _onEnd = onEnd;
-                float delay = i >= mecas.Count - 1 ? blast[0].minApparitionDuration + _delayBetweenMecaAndBlast : mecas[i + 1].minApparitionDuration;
+                float delay = i >= mecas.Count - 1 ? (blast.Count > 0 ? blast[0].minApparitionDuration : 0f) + _delayBetweenMecaAndBlast : mecas[i + 1].minApparitionDuration;
                 action = () =>
                 {
                     mecas[u].StartDisplayAnim(delay, _onEnd, _onStart);
