@@ -60,6 +60,7 @@ namespace ixvito
         {
             _start = false;
             MonoSingleton<InputManager>.instance.Desactivate();
+            OnPause();
         }
 
         public void Resume()
