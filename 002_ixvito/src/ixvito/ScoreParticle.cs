@@ -73,7 +73,7 @@ namespace ixvito
 		public override void OnRelease ()
 		{
 			_fadeAnim.fade.Stop(false);
-			_moveAnim.sizeDelta.y.Stop(false);
+			_moveAnim.anchoredPosition.Stop(false);
 			_scaleAnim.scale.Stop(false);
 			base.OnRelease ();
 		}
