@@ -1,9 +1,13 @@
 // The mini-games from the start: each is chosen in the mini-game selector, played with typed input
 // until it ends, and its good-job screen shows the score and best score; the coins it paid are in
 // the wallet, and the best score is shown again in the selector on the next run. The bonus stage
-// starts after the fifth challenge level.
+// starts after the fifth challenge level. Where the host's input would rest on chance, a game's
+// pieces are driven in-process on the scene the start builds.
+using System;
 using System.Linq;
 using System.Text.RegularExpressions;
+using ixvito;
+using UnityEngine;
 using Xunit;
 
 public class MiniGameTests
@@ -44,6 +48,22 @@ public class MiniGameTests
         Assert.Contains("UIMiniGame(Clone)/BestScore \"" + score + "\"", again);
     }
 
+    // Loads the game's scene in-process in a data folder of its own, runs its first frame, then play.
+    static void InScene(Action play)
+    {
+        ToolBench.Folder("ClassicPack", "WorldPack");
+        try
+        {
+            GameScene.Load();
+            EngineLoop.Step(1f / 30f);
+            play();
+        }
+        finally
+        {
+            ToolBench.Close();
+        }
+    }
+
     [Fact]
     public void FlappyBubbleIsFlownThroughWalls()
     {
@@ -56,6 +76,33 @@ public class MiniGameTests
         // The bubbles need up to four taps each; the six holes of the 2 by 3 grid are tapped in turn.
         string holes = string.Join("; ", from x in new[] { 375, 705 } from y in new[] { 699, 1029, 1359 } select Repeat("tap " + x + " " + y, 4));
         PlaysScoresPaysAndKeepsBest("MiniGame_WhackAMole", "Whack a Bubble", "tap 705 1029; wait 0.5; " + Repeat(holes, 13) + "; wait 2", plays: 15);
+    }
+
+    [Fact]
+    public void WhackAMoleShowsTheCrystalOnceAndNeverAsABomb()
+    {
+        InScene(() =>
+        {
+            WAM_UiManager game = ToolBench.Find<WAM_UiManager>();
+            WAM_Main main = ToolBench.Find<WAM_Main>();
+            // Bubbles only, the second spawn's crystal due while the score is that index too.
+            LibraryTests.Set(main, "_bombRatio", 0f);
+            LibraryTests.Set(main, "_coinRatio", 0f);
+            LibraryTests.Set(main, "_crystalIndex", 2);
+            game.StartGame();
+            main.AfterHome();
+            LibraryTests.Set(main, "_score", 2);
+            for (int i = 0; i < 5; i++)
+                main.Actualize(1.1f);
+            Assert.Equal(1, main.GetComponentsInChildren<WAM_Mole>().Count(m => m.isCoin));
+            // Bombs only: the one spawned at the crystal's index stays a bomb, not a coin without money.
+            LibraryTests.Set(main, "_bombRatio", 1f);
+            game.StartGame();
+            main.AfterHome();
+            for (int i = 0; i < 3; i++)
+                main.Actualize(1.1f);
+            Assert.Equal(3, main.GetComponentsInChildren<WAM_Mole>().Count(m => m.isBomb && !m.isCoin));
+        });
     }
 
     [Fact]

@@ -314,7 +314,7 @@ namespace ixvito {
             wamMole.transform.parent = transform;
             
             var color = _moleColor;
-            bool isCrystal = _crystalIndex == _score;
+            bool isCrystal = !isBomb && _crystalIndex == _spawned;
             wamMole.Init(coord, ReleaseMole, color, isBomb, isCoin || isCrystal, isCrystal);
             _moles.Add(wamMole);
             SoundEventManager.I.PlayLocked(_showUpSound);
