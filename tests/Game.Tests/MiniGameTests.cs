@@ -112,6 +112,29 @@ public class MiniGameTests
     }
 
     [Fact]
+    public void FruitSlicerLastLifeIsLostByTwoBubblesAtOnce()
+    {
+        InScene(() =>
+        {
+            FruitSpawner spawner = ToolBench.Find<FruitSpawner>();
+            ToolBench.Find<UiFruitManager>().StartGame();
+            LibraryTests.Set(spawner, "_life", 1);
+            LibraryTests.Set(spawner, "_previousLife", 1);
+            // Two bubbles that were in the window have left it in the same frame.
+            for (int i = 0; i < 2; i++)
+            {
+                Fruit fruit = UnityEngine.Object.Instantiate(ToolBench.Find<Fruit>("Fruit"));
+                fruit.Init(0f);
+                fruit.SetInGame();
+                fruit.transform.position = new Vector3(0f, -100000f, 0f);
+                spawner.fruits.Add(fruit);
+            }
+            spawner.Actualize();
+            Assert.Equal(0, spawner.life);
+        });
+    }
+
+    [Fact]
     public void JumperBubbleBouncesOnTheDraggedPlatform()
     {
         PlaysScoresPaysAndKeepsBest("MiniGame_Jumper", "Bubble Jump", "tap 540 700; wait 14; drag 540 300 1000 300; wait 4", UnlockAll, 6);

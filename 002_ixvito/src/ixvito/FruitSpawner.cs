@@ -175,19 +175,21 @@ namespace ixvito
                     _fruits[i].Release();
                     Destroy(_fruits[i].gameObject);
                     _fruits.RemoveAt(i);
+                    --i;
                 }
                 else {
                     bool inGame = MonoSingleton<GameBoard>.instance.IsInGameWindow(fruit.bounds);
                     // lose a life
                     // check first pass of fruit
                     if (fruit.isInGame && !inGame) {
-                        if (!fruit.isBomb && !fruit.isCoin) {
+                        if (!fruit.isBomb && !fruit.isCoin && _life > 0) {
                             _life--;
                             ActualizeLife();
                         }
                         _fruits[i].Release();
                         Destroy(_fruits[i].gameObject);
                         _fruits.RemoveAt(i);
+                        --i;
                     }
                     else if (!fruit.isInGame && inGame) {
                         fruit.SetInGame();
