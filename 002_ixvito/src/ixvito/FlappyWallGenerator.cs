@@ -152,6 +152,7 @@ namespace ixvito
                     _money[i].Gain();
                     _money[i].Release();
                     _money.RemoveAt(i);
+                    i--;
                 }
             }
 
@@ -175,7 +176,7 @@ namespace ixvito
             AddCoin(middle);
             _last = go;
             _walls.Add(go);
-            return _model;
+            return go;
         }
 
         void AddCoin(Vector2 middle)

@@ -93,6 +93,7 @@ namespace ixvito {
                     _coinSpawner.money[i].Gain();
                     _coinSpawner.money[i].Release();
                     _coinSpawner.money.RemoveAt(i);
+                    i--;
                 }
             }
         }

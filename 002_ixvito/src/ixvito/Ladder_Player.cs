@@ -186,7 +186,7 @@ namespace ixvito
                     }
                     _left.SetActiveLast(!isLeft);
                     _right.SetActiveLast(isLeft);
-                    _currentHoleCooldown = Random.Range(_minHoleCooldown, _maxHoleCooldown);
+                    _currentHoleCooldown = Random.Range(_minHoleCooldown, _maxHoleCooldown + 1);
 
                     if(isLeft == _lastIsLeft)
                     {
@@ -258,6 +258,7 @@ namespace ixvito
                     _coinSpawner.money[i].Gain();
                     _coinSpawner.money[i].Release();
                     _coinSpawner.money.RemoveAt(i);
+                    i--;
                 }
             }
         }

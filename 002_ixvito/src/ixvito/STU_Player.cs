@@ -127,6 +127,7 @@ namespace ixvito
                     money[i].Gain();
                     money[i].Release();
                     money.RemoveAt(i);
+                    i--;
                 }
             }
         }
@@ -174,7 +175,7 @@ namespace ixvito
         }
         private void Fire(float timeAdjustement)
         {
-            _projectileManager.FireProjectile(_fireOutputs[_lastFireOutputIndex].transform.position, 0);
+            _projectileManager.FireProjectile(_fireOutputs[_lastFireOutputIndex].transform.position, timeAdjustement);
             _lastFireOutputIndex++;
             if (_lastFireOutputIndex >= _fireOutputs.Count)
             {
