@@ -75,7 +75,7 @@ namespace ixvito
 
             float size = _rectSizeRatio * GameBoard.instance.gameWindow.size.y / GameBoard.instance.columns;
             Vector2 bubbleSize = Vector2.one * size;
-            Vector2 c = _collider.size / 2;
+            Vector2 c = bubbleSize / 2;
             _collider = new Rect(position - c, bubbleSize);
             _radius = _radiusRatio * size / 2;
 
