@@ -65,7 +65,7 @@ namespace ixvito
             if (Input.GetMouseButtonDown(0)) {
                 StartCutting();
             }
-            else if (Input.GetMouseButtonUp(0)) {
+            if (Input.GetMouseButtonUp(0)) {
                 StopCutting();
             }
             if(_isCutting) {
@@ -119,6 +119,9 @@ namespace ixvito
         /// Starts cut.
         /// </summary>
         private void StartCutting() {
+            if (_isCutting) {
+                StopCutting();
+            }
             _isCutting = true;
             _startCutPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             Vector3 newPlayerPos = new Vector3(_startCutPos.x, _startCutPos.y, _depth);
