@@ -191,16 +191,34 @@ public class LevelToolTests : IDisposable
     public void CorrectorSolvesTheLevelsItsDebugFileListsAndSavesThePack()
     {
         ToolBench.Open("corrector");
-        ToolBench.Write(ToolBench.Pack("Replay", 1, _good, _wrong), "ClassicPack");
-        File.WriteAllText(ToolBench.PackPath("DebugFolder", "debugSolutionPack001"), "1\n\n1");
+        // A lone stone can't be hit: the solver finds nothing, not even on its second try, and the corrector goes on.
+        DLevel stone = ToolBench.Level(1, 1, 1, "", EBubbleType.Stone, 0, 0, 1);
+        ToolBench.Write(ToolBench.Pack("Replay", 1, _good, _wrong, stone), "ClassicPack");
+        File.WriteAllText(ToolBench.PackPath("DebugFolder", "debugSolutionPack001"), "1\n\n2\n1");
         LibraryTests.Set(ToolBench.Find<Corrector>(), "_toCorrect", Resources.Load<TextAsset>("DebugFolder/debugSolutionPack001"));
+        LibraryTests.Set(ToolBench.Find<SolutionFinder>(), "_useSecondTry", true);
+
+        string output = ToolBench.Run(10);
+
+        Assert.Contains("No solution found for level 2 in pack 1", output);
+        Assert.Contains("Done in", output);
+        DPack corrected = ToolBench.Read("Pack/Replay_v7");
+        Assert.Equal(3, corrected.Levels.Count);
+        Assert.All(corrected.Levels.GetRange(0, 2), l => Assert.True(ToolBench.Solves(l)));
+    }
+
+    [Fact]
+    public void CorrectorRunningAllSolvesEveryLevelOfItsPackAndSavesIt()
+    {
+        ToolBench.Open("corrector");
+        ToolBench.Write(ToolBench.Pack("Replay", 1, _good, _wrong), "ClassicPack");
+        LibraryTests.Set(ToolBench.Find<Corrector>(), "_runAll", true);
+        LibraryTests.Set(ToolBench.Find<Corrector>(), "_packIndex", 1);
 
         string output = ToolBench.Run(10);
 
         Assert.Contains("Done in", output);
-        DPack corrected = ToolBench.Read("Pack/Replay_v7");
-        Assert.Equal(2, corrected.Levels.Count);
-        Assert.All(corrected.Levels, l => Assert.True(ToolBench.Solves(l)));
+        Assert.All(ToolBench.Read("Pack/Replay_v7").Levels, l => Assert.True(ToolBench.Solves(l)));
     }
 
     [Fact]

@@ -47,6 +47,7 @@ namespace ixvito
 			HandleAsset();
 
 			LoadPack(_packIndex);
+			_levelIndices.RemoveAll(i => i >= _pack.Levels.Count);
 
 			if(_levelIndices.Count > 0)
 			{
@@ -128,10 +129,11 @@ namespace ixvito
 			if(solution == null)
 			{
 				Debug.LogError("No solution found for level " + clone.LevelIndex + " in pack " + clone.PackIndex);
-				return;
 			}
-
-			ChangeSolution(_levelIndices[_currentLevel], solution);
+			else
+			{
+				ChangeSolution(_levelIndices[_currentLevel], solution);
+			}
 
 			MonoSingleton<GameEngine>.instance.ClearGame();
 			_currentLevel ++;

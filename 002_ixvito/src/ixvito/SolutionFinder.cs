@@ -98,7 +98,7 @@ namespace ixvito
       DisplaySolution (solution, "First try : ");
 
       if (solution == null) {
-        if (_useSecondTry) {
+        if (_useSecondTry && states.Count > 0) {
           var nearest = FindBestUnclearLevel (states);
           level = ClearLevel (level, nearest);
           _level.LoadCustomLevel (new DLevel (level));
