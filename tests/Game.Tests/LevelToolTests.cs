@@ -283,4 +283,26 @@ public class LevelToolTests : IDisposable
         Assert.Equal(1, pack.Levels[0].MaxTouches);
         Assert.True(ToolBench.Solves(pack.Levels[0]));
     }
+
+    [Fact]
+    public void TutorialEditorKeepsTheLevelsOfALoadedPackWhenItSavesAtTheEndOrInPlace()
+    {
+        ToolBench.Open("tutorial-editor");
+        ToolBench.Write(ToolBench.Pack("Loaded", 1, _good, _wrong), "Tutorials");
+        TutorialCreation editor = ToolBench.Find<TutorialCreation>();
+        LibraryTests.Set(editor, "_packToModify", Resources.Load<TextAsset>("Tutorials/Loaded_v7"));
+        LibraryTests.Set(editor, "_levelIndex", 1);
+        ToolBench.Run(1);
+
+        LibraryTests.Set(editor, "_packName", "AtTheEnd");
+        ToolBench.Capture(() => { editor.Load(); editor.SaveTutorial(); editor.Write(); });
+        LibraryTests.Set(editor, "_packName", "InPlace");
+        LibraryTests.Set(editor, "_saveAtTheEnd", false);
+        ToolBench.Capture(() => { editor.Load(); editor.SaveTutorial(); editor.Write(); });
+
+        Assert.Equal(new[] { 2, 2, 2 }, ToolBench.Read("Pack/AtTheEnd_v6").Levels.ConvertAll(l => l.Bubbles.Count).ToArray());
+        DPack inPlace = ToolBench.Read("Pack/InPlace_v6");
+        Assert.Equal(new[] { 2, 2 }, inPlace.Levels.ConvertAll(l => l.Bubbles.Count).ToArray());
+        Assert.True(ToolBench.Solves(inPlace.Levels[1]));
+    }
 }

@@ -63,7 +63,7 @@ namespace ixvito {
             {
 				_pack = Loader.instance.ManualLoadAsset(_packToModify, 1);
 				// _levelIndex must be within the loaded pack's levels, or this indexing throws.
-				_dataLevel = _pack.Levels[_levelIndex];
+				_dataLevel = new DLevel(_pack.Levels[_levelIndex]);
 			}
 			else
             {
@@ -98,7 +98,7 @@ namespace ixvito {
 			else
             {
 				Debug.Log("Save level at " + _levelIndex + " index");
-				_pack.Levels[_levelIndex] = _dataLevel;
+				_pack.Levels[_levelIndex] = new DLevel(_dataLevel);
 			}
 
 			Clear();
