@@ -25,7 +25,7 @@ namespace ixvito
       allMecanicsList.Add (_ld);
       allMecanicsList.Add (_bonus);
 
-      int nextMecanicToRetrieve = rand.Next (1, allMecanicsList.Count);
+      int nextMecanicToRetrieve = rand.Next (1, allMecanicsList.Count + 1);
 
       for (int i = 0; i < _mecanics.Count; i++)
         _mecanicsList.Add (_mecanics [i]);

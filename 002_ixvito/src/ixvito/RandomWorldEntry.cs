@@ -72,7 +72,7 @@ namespace ixvito
                 }
             }
 
-            return (_ratioMecanicCount.Count - 1);
+            return (_ratioMecanicCount.Count - 1 + _startMecanicCount);
         }
     }
 }
