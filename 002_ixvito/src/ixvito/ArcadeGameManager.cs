@@ -8,7 +8,7 @@ namespace ixvito
     public class ArcadeGameManager : InGameManager,IArcadeManager{
 
 		//singleton implementation
-		private static IArcadeManager _instance;
+		private static ArcadeGameManager _instance;
 		
 		[SerializeField] int _startTouches = 10;
         [SerializeField] int _maxTouchesEndGame = 10;
@@ -93,7 +93,7 @@ namespace ixvito
             int nextTouch = actualTouch + _touchGainAtTheEnd;
 			if(nextTouch > _maxTouchesEndGame)
 			{
-				_touchGainAtTheEnd = _maxTouchesEndGame - actualTouch;
+				_touchGainAtTheEnd = Mathf.Max(0, _maxTouchesEndGame - actualTouch);
 			}
 
 			MonoSingleton<InputManager>.instance.AddTouches(_touchGainAtTheEnd);

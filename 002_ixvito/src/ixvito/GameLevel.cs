@@ -12,7 +12,7 @@ namespace ixvito
     /// </summary>
 	public class GameLevel : MonoBehaviour, ILevelListener 
 	{
-        private static ILevelListener _instance;
+        private static GameLevel _instance;
 
 
         #region IntroAnim

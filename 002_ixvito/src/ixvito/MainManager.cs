@@ -7,7 +7,7 @@ namespace ixvito
 {
     public class MainManager : MonoBehaviour, IMainManager
     {
-        private static IMainManager _instance;
+        private static MainManager _instance;
 
         [SerializeField] private Pan _doubleCoinsPan;
 
