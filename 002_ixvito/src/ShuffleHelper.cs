@@ -1,6 +1,6 @@
 /*
  * Extension methods that reorder collections in place. The IList overloads walk the list from the
- * end and swap each slot with a randomly chosen earlier one, drawing from UnityEngine.Random or
+ * end and swap each slot with a randomly chosen one at or before it, drawing from UnityEngine.Random or
  * from a RandomGenerator. The Stack overload sorts a copy by random keys and pushes it back.
  */
 using System.Collections.Generic;
@@ -12,7 +12,7 @@ public static class ShuffleHelper {
         var n = list.Count;
         while (n > 1) {
             n--;
-            var k = UnityEngine.Random.Range(0,n);
+            var k = UnityEngine.Random.Range(0,n + 1);
             var value = list[k];
             list[k] = list[n];
             list[n] = value;
@@ -23,7 +23,7 @@ public static class ShuffleHelper {
 		var n = list.Count;
 		while (n > 1) {
 			n--;
-			var k = random.Next(0,n);
+			var k = random.Next(0,n + 1);
 			var value = list[k];
 			list[k] = list[n];
 			list[n] = value;
