@@ -2,7 +2,7 @@
  * Loads images stored as TextAssets in Resources without blocking. LoadTextureFromTextAsset is
  * queued as the finish action of a Resources.LoadAsync request. Update polls the queue each frame,
  * runs finished requests in list order and drops them, so the decoded Texture2D reaches the caller
- * through setTexture on the main thread.
+ * through setTexture on the main thread (null when no such TextAsset is in Resources).
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -45,6 +45,11 @@ namespace CustomTools
 
 		private void LoadTextureFromTextAsset(TextAsset asset, Action<Texture2D> setTexture)
         {
+			if (asset == null)
+			{
+				setTexture(null);
+				return;
+			}
 			Texture2D tex = new Texture2D(1, 1, TextureFormat.RGB24, false, true);
 			// LoadImage resizes the 1x1 placeholder to the image's own size. The TextAsset is then
 			// unloaded, since only the texture is kept.
