@@ -155,21 +155,21 @@ namespace CustomAnim {
         public float RandomStartAnimList(AnimListData list, Action onEnd = null) {
             Binder binder = _overwriteBinder == null ? _binder : _overwriteBinder;
 
-            PrepareForAnim();
+            PrepareForAnim(list);
             return AnimationManager.instance.RandomStartAnimList(list, binder, _handle, onEnd);           
         }
 
         public void StartAnimListAtSpecificTime(AnimListData list, float specificTime, Action onEnd = null) {
             Binder binder = _overwriteBinder == null ? _binder : _overwriteBinder;
 
-            PrepareForAnim();
+            PrepareForAnim(list);
             AnimationManager.instance.StartAnimListAtSpecificTime(list, binder, specificTime, _handle, onEnd);
         }
 
         public void StartAnimList(AnimListData list, Action onEnd = null, Action onStart = null) {
             Binder binder = _overwriteBinder == null ? _binder : _overwriteBinder;
 
-            PrepareForAnim();
+            PrepareForAnim(list);
             AnimationManager.instance.StartAnimList(list, binder, _handle, onEnd, onStart);
         }
 
