@@ -231,6 +231,12 @@ namespace CustomTools {
                         intersection = c + d;
                         return true;
                     }
+                    else if ((t0 < 0) != (t1 < 0))
+                    {
+                        // The second segment covers the whole first one.
+                        intersection = a;
+                        return true;
+                    }
                     else
                     {
                         intersection = new Vector2();
