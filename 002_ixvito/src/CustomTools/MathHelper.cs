@@ -353,13 +353,12 @@ namespace CustomTools {
 
 
         /// <summary>
-        /// start is the signed angle at origin from the direction towards the point (1,0) to the
-        /// direction towards from. When origin is (0,0) this equals from's polar angle, so adding
+        /// start is the signed angle from +x to the direction from origin towards from, so adding
         /// half the from-to angle aims at the bisector.
         /// </summary>
         public static Vector2 ProjetMiddlePoint(Vector2 origin,Vector2 from, Vector2 to, float distance) {
             float angle = MathHelper.Bissectrix(origin, from, to);
-            float start = MathHelper.Angle(origin, Vector2.right,from);
+            float start = MathHelper.Angle(Vector2.right, from - origin);
             return MathHelper.ProjectPoint(origin, start + angle, distance);
         }
 
