@@ -32,6 +32,8 @@ namespace CustomTools
 		public void ModifyVertices(List<UIVertex> vertexList)
 		{
 			int count = vertexList.Count;
+			if (count == 0)
+				return;
 
 			float bottomY = vertexList[0].position.y;
 			float topY = vertexList[0].position.y;
