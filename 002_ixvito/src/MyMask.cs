@@ -262,6 +262,9 @@ public sealed class MyMask : MonoBehaviour
 		{
 			bc.size = new Vector3(_InnerWidth, _InnerHeight, 1);
 		}
+		bc.center = new Vector3(
+			_alignHorizontal == AlignHorizontalEnum.AlignCenter ? 0f : (_alignHorizontal == AlignHorizontalEnum.AlignRight ? -0.5f : 0.5f) * bc.size.x,
+			_alignVertical == AlignVerticalEnum.AlignMiddle ? 0f : (_alignVertical == AlignVerticalEnum.AlignTop ? 0.5f : -0.5f) * bc.size.y, 0f);
 
 		bc.isTrigger = true;
 	}

@@ -84,11 +84,18 @@ namespace UnityEngine
     public sealed class BoxCollider : Collider
     {
         [SerializeField] private Vector3 _size = Vector3.one;
+        [SerializeField] private Vector3 _center;
 
         public Vector3 size
         {
             get { return _size; }
             set { _size = value; }
+        }
+
+        public Vector3 center
+        {
+            get { return _center; }
+            set { _center = value; }
         }
     }
 }
