@@ -63,6 +63,7 @@ namespace CustomTools {
         void Register() {
             if(TrailManager.instance == null) {
                 Debug.LogWarning("No TrailManager was found in the scene");
+                return;
             }
             // Releases any earlier mesh first, so a repeated Register or Listen(true) hands back
             // the old handle before _mesh is replaced.
