@@ -127,12 +127,14 @@ namespace MyCollection
         {
             if (transform.parent == null) // If we have no parentless parent due to parenting. this instance is unique. 
             {
-                // If there is already an instance, we want to afficher an error in CLOSE SOURCE ONLY.
-                if (MonoSingleton < PlayerPrefData >.instance)
+                // If there is already an instance, this copy is a duplicate: it logs an error (DEBUG_MODE only) and is destroyed.
+                if (MonoSingleton < PlayerPrefData >.instance != this)
                 {
 #if DEBUG_MODE
 	                Debug.Log("Une instance de "+ typeof (PlayerPrefData) + "  existe déjà");
 #endif
+                    Destroy(gameObject);
+                    return;
                 }
                 DontDestroyOnLoad(this);
             }
