@@ -1,5 +1,7 @@
 // The shop from the start: a skin bought with coins won in a level, the mystery bubble left unpaid,
-// and a rocket trip of the discovery paid for with coins and ended with its chest.
+// a rocket trip of the discovery paid for with coins and ended with its chest, and the chests of a
+// trip across a restart.
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
@@ -56,5 +58,24 @@ public class ShopTests
         Assert.Contains("ChestValueText \"20\"", opened);
         Assert.Contains("CoinsText \"25\"", opened);
         Assert.Contains("RocketButtonText \"DONATE\"", opened);
+    }
+
+    // The chests of a trip are drawn from its level alone: after a restart in their middle, just
+    // as the crystal chest filled the wallet to its cap (set to 3 here), the one left is the trip's
+    // own coins. The rocket is set to come back at once.
+    [Fact]
+    public void ChestLeftAfterARestartIsTheTripsOwn()
+    {
+        string save = GameRun.NewSaveFolder();
+        string specs = "set DiscoveryManager _rocketTravelTimeInSecs 0; set DiscoveryManager _maxCrystals 3; click TopDiscoveryButton; wait 1; ";
+        string trip = "click RocketButton; wait 1; click MaxDonationButton; wait 1; click RocketButton; wait 2; click RocketButton; wait 1; "
+            + string.Join("; ", Enumerable.Repeat("click ChestButton; wait 1", 6));
+        string first = GameRun.Play(WinFirstLevel + "; " + specs + trip + "; " + trip + "; dump", save);
+        Assert.Contains("Discovery/Launch/002", first);
+        Assert.Contains("ChestNameText \"CRYSTALS\"", first);
+
+        string second = GameRun.Play(specs + "click RocketButton; wait 1; dump", save);
+        Assert.Contains("ChestNameText \"COINS\"", second);
+        Assert.Contains("ChestValueText \"20\"", second);
     }
 }

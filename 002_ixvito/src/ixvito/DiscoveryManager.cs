@@ -717,7 +717,7 @@ namespace ixvito
 
             var id = string.Empty;
             id = Core.deviceUniqueIdentifier;
-            var seed = (level.ToString() + id).GetHashCode();
+            var seed = (int)RalmeNia.Crc32.ComputeString(level.ToString() + id);
 
             _random = new RandomGenerator(seed);
 
@@ -725,15 +725,17 @@ namespace ixvito
 
             FillSpecificObjects(objects);
 
-            int crystalsCount = 0;
-            if (Wallet.instance.crystals < _maxCrystals)
-            {
-                crystalsCount = GetCrystalCount();
-            }
+            // Drawn whatever the wallet holds, so the list is rebuilt the same while its chests are
+            // opened; at the cap the crystals give way to junk, as an unlocked skin does.
+            int crystalsCount = GetCrystalCount();
             if (crystalsCount > 0)
             {
                 var crystalsModel = new DiscoveryObject(_crystalModel);
                 crystalsModel.CrystalPrice = crystalsCount;
+                if (Wallet.instance.crystals >= _maxCrystals)
+                {
+                    crystalsModel = new DiscoveryObject(_junkModels[UnityEngine.Random.Range(0, _junkModels.Count)]);
+                }
 
                 objects.Add(crystalsModel);
             }
