@@ -1,9 +1,13 @@
 // The shop from the start: a skin bought with coins won in a level, the mystery bubble left unpaid,
-// a rocket trip of the discovery paid for with coins and ended with its chest, and the chests of a
-// trip across a restart.
+// a rocket trip of the discovery paid for with coins and ended with its chest, the chests of a trip
+// across a restart, and a skin's scale on its bubble.
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using ixvito;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ShopTests
@@ -77,5 +81,28 @@ public class ShopTests
         string second = GameRun.Play(specs + "click RocketButton; wait 1; dump", save);
         Assert.Contains("ChestNameText \"COINS\"", second);
         Assert.Contains("ChestValueText \"20\"", second);
+    }
+
+    // A pooled skin given under a parent of another scale takes the library's scale on its anchor.
+    [Fact]
+    public void SkinTakesTheLibrarysScaleOnItsAnchor()
+    {
+        EngineLoop.Reset();
+        Skin cat = new GameObject("SkinCat").AddComponent<Skin>();
+        LibraryTests.Set(cat, "_anchor", ESkinAnchor.Eyes);
+        LibraryTests.Set(cat, "_scaleRatio", 0.5f);
+        LibraryTests.Set(cat, "_renderer", cat.gameObject.AddComponent<MyRenderer>());
+        LibraryTests.Set(new GameObject("Skins").AddComponent<SkinLibrary>(), "_skinMap", new Dictionary<ESkinName, Skin> { { ESkinName.Cat, cat } });
+        GameObject pool = new GameObject("Pool");
+        pool.transform.localScale = Vector3.one * 2f;
+        UiSkin skin = new GameObject("Skin", typeof(RectTransform)).AddComponent<UiSkin>();
+        skin.transform.SetParent(pool.transform, false);
+        LibraryTests.Set(skin, "_image", skin.gameObject.AddComponent<RawImage>());
+        RectTransform bubble = new GameObject("UiBubble", typeof(RectTransform)).GetComponent<RectTransform>();
+
+        skin.Init(ESkinName.Cat, null, null, 1, bubble, bubble, bubble);
+
+        Assert.Same(bubble, skin.transform.parent);
+        Assert.Equal(Vector3.one * 0.5f, skin.transform.localScale);
     }
 }

@@ -36,10 +36,10 @@ namespace ixvito {
                 _image.texture = SkinLibrary.instance.GetSkinTexture(_skinName);
                 gameObject.SetActive(_image.texture != null);
                 float scale = SkinLibrary.instance.GetSkinScale(_skinName);
-                transform.localScale = Vector2.one * scale;
                 ESkinAnchor anchor = SkinLibrary.instance.GetSkinAnchor(_skinName);
                 ESkinDepth depth = SkinLibrary.instance.GetSkinDepth(_skinName);
                 SetTransformPosition(anchor, depth, outAnchor, bodyAnchor, eyesAnchor);
+                transform.localScale = Vector3.one * scale;
             }
 
             RefreshLife(body, eyes, life);
