@@ -188,6 +188,10 @@ namespace ixvito
         {
             _during = null;
             bool unlocked = SkinProgression.instance.IsUnlock(_skin, _life);
+            for (int i = 1; _allLife && i <= 4; i++)
+            {
+                unlocked &= SkinProgression.instance.IsUnlock(_skin, i);
+            }
             if (unlocked)
             {
                 _after();
