@@ -1,7 +1,7 @@
-// The plugin bridge: tracking, banners, purchases, the cloud save and the PlayerPrefs save. What a
-// typed command reaches runs the game from its start; what only the native side starts (a cloud
-// payload, a store answer) runs in this process on the game's own plugin object, called as the
-// native side would call it.
+// The plugin bridge: tracking, banners, purchases, the cloud save, the PlayerPrefs save and the game
+// services panel. What a typed command reaches runs the game from its start; what only the native side
+// starts (a cloud payload, a store answer, a sign-in answer) runs in this process on the game's own plugin
+// object, called as the native side would call it.
 using System;
 using System.IO;
 using MyCollection;
@@ -135,6 +135,29 @@ public class PluginTests
 
         Assert.Contains("Flagged", File.ReadAllText(file));
         Assert.False(plugin.toSavePlayerPrefs);
+    }
+
+    // The game services panel, once the settings are closed, no longer answers the sign-in events.
+    [Fact]
+    public void ClosedGameServicesPanelNoLongerAnswersTheSignIn()
+    {
+        NewPlugin();
+        GameObject holder = new GameObject("GameCenter");
+        holder.SetActive(false);
+        ixvito.GameCenterPanel panel = holder.AddComponent<ixvito.GameCenterPanel>();
+        LibraryTests.Set(panel, "_autoConnect", true);
+        LibraryTests.Set(panel, "_gameCenterIcon", holder.AddComponent<UnityEngine.UI.Image>());
+        AdvancedButton button = null;
+        foreach (string field in new[] { "_connectionButton", "_leaderboardButton", "_achievementButton", "_disconnectionButton" })
+        {
+            LibraryTests.Set(panel, field, button = new GameObject(field).AddComponent<AdvancedButton>());
+        }
+        holder.SetActive(true);
+        holder.SetActive(false);
+
+        new CollectionEventManager().GameServices_onSignInSucceeded();
+
+        Assert.False(button.gameObject.activeSelf);
     }
 
     static AdsSprite AdSlot(GameObject parent, int index)

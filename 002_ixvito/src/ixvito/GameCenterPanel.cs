@@ -48,6 +48,13 @@ namespace ixvito
             }
         }
 
+        private void OnDisable()
+        {
+            CollectionEventManager.eventGameServices_onSignInSucceeded -= OnSignInSucceeded;
+            CollectionEventManager.eventGameServices_onSignInCanceled -= OnSignInCanceled;
+            CollectionEventManager.eventGameServices_onSignInFailed -= OnSignInFailed;
+        }
+
         public void OnIOS()
         {
             PluginUtils.shared.GameCenter();
