@@ -1,8 +1,12 @@
 // The menus from the start: the home screen, the way to a challenge level through the game mode,
 // pack and level selectors, the settings kept across runs, the unlock cheat, the special-event
-// popup, the toasts and quitting.
+// popup, the toasts and quitting; in-process, the pieces they lay out with: a horizontal grid, a
+// move started by hand and the world list's drag.
+using System.Collections.Generic;
 using System.Reflection;
 using ixvito;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests
@@ -169,5 +173,84 @@ public class MenuTests
         Assert.Contains("> key Escape\n[Application] Quit", output.Replace("\r", ""));
         Assert.Contains("Analytics.trackAndDispatch(Home/Quit)", output);
         Assert.DoesNotContain("> click PlayButton", output);
+    }
+
+    // Pack buttons in a horizontal grid, three lines of them taller than its content: they shrink to
+    // its height with no space between them, and the content is as wide as they are.
+    [Fact]
+    public void HorizontalGridTallerThanItsContentLeavesNoNegativeSpace()
+    {
+        EngineLoop.Reset();
+        GameObject grid = new GameObject("PackGrid", typeof(RectTransform));
+        RectTransform content = new GameObject("Content", typeof(RectTransform)).GetComponent<RectTransform>();
+        content.SetParent(grid.transform, false);
+        content.sizeDelta = new Vector2(400f, 100f);
+        GridSizer sizer = grid.AddComponent<GridSizer>();
+        LibraryTests.Set(sizer, "_isVertical", false);
+        LibraryTests.Set(sizer, "_sizeRatio", 0.5f);
+        LibraryTests.Set(sizer, "_enable", true);
+        LibraryTests.Set(sizer, "_content", content);
+        List<Image> packs = null;
+        sizer.Init(2, 3, i => new GameObject("PackButton" + i, typeof(RectTransform)).AddComponent<Image>(), built => packs = built);
+        for (int i = 0; i < 3; i++)
+            EngineLoop.Step(0.1f);
+
+        Assert.Equal(6, packs.Count);
+        Assert.Equal(200f / 3f, content.sizeDelta.x, 3);
+        Assert.Equal(100f / 3f, packs[1].GetComponent<RectTransform>().anchoredPosition.x, 3);
+    }
+
+    // A move whose auto start is off, started by hand a while after the screen opened, runs from
+    // where it stands to its target over its duration.
+    [Fact]
+    public void MoveStartedByHandRunsFromWhereItStands()
+    {
+        EngineLoop.Reset();
+        RectTransform start = new GameObject("Start", typeof(RectTransform)).GetComponent<RectTransform>();
+        start.anchoredPosition = new Vector2(100f, 0f);
+        GameObject moving = new GameObject("Title", typeof(RectTransform));
+        moving.SetActive(false);
+        MoveAnim move = moving.AddComponent<MoveAnim>();
+        LibraryTests.Set(move, "_start", start);
+        LibraryTests.Set(move, "_target", new GameObject("Target", typeof(RectTransform)).GetComponent<RectTransform>());
+        LibraryTests.Set(move, "_auto", false);
+        LibraryTests.Set(move, "_duration", 1f);
+        LibraryTests.Set(move, "_curve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+        moving.SetActive(true);
+        EngineLoop.Step(2f);
+
+        move.StartAnim();
+        EngineLoop.Step(0.5f);
+
+        Assert.Equal(50f, moving.GetComponent<RectTransform>().anchoredPosition.x, 3);
+    }
+
+    // A drag on the world list moves its background as far as the finger went in the world, not by
+    // the screen pixels.
+    [Fact]
+    public void WorldListFollowsTheDragInTheWorld()
+    {
+        EngineLoop.Reset();
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        LibraryTests.Set(new GameObject("Board").AddComponent<GameBoard>(), "_gameWindow", new Rect(-2.5f, -5f, 5f, 10f));
+        MyRenderer background = new GameObject("WorldBackground").AddComponent<MyRenderer>();
+        WorldSelector selector = new GameObject("WorldSelector").AddComponent<WorldSelector>();
+        LibraryTests.Set(selector, "_background", background);
+        LibraryTests.Set(selector, "_backgroundRatio", new Vector2(1f, 4f));
+        LibraryTests.Set(selector, "_buttons", new List<WorldButton>());
+        selector.Init();
+
+        // 192 pixels of the 1920-pixel screen are one of the camera's ten world units.
+        Input.SetMousePosition(new Vector3(540f, 960f, 0f));
+        Input.SetMouseButton(0, true);
+        EngineLoop.Step(0.1f);
+        Input.SetMousePosition(new Vector3(540f, 768f, 0f));
+        EngineLoop.Step(0.1f);
+        Input.SetMouseButton(0, false);
+        EngineLoop.Step(0.1f);
+
+        Assert.Equal(-6f, background.transform.position.y, 3);
     }
 }

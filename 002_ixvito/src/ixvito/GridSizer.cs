@@ -124,7 +124,7 @@ namespace ixvito
                     float ratio = h / sizeWithoutSpace;
                     _objectWidth *= ratio;
                     _objectHeight *= ratio;
-                    _spaceColumn = 0;
+                    _spaceLine = 0;
                 }
 
                 _spaceColumn = _spaceLine;

@@ -49,7 +49,9 @@ namespace ixvito
         {
             if (_rectTransform.parent != _target)
                 _rectTransform.SetParent(_target, true);
+            _startTime = Time.time;
             _started = true;
+            _startingAnchoredPos = _rectTransform.anchoredPosition;
         }
 
         private void InitPosition()

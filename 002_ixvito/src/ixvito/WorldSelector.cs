@@ -54,7 +54,7 @@ namespace ixvito {
 
         void Update() {
             if (_isActive) {
-                if (Input.GetMouseButton(0)) {
+                if (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0)) {
                     HandleInputs();
                 } else {
                     _selected = null;
@@ -75,7 +75,7 @@ namespace ixvito {
                         break;
                     }
                 }
-                _originPressure = Input.mousePosition.y;
+                _originPressure = inputPosition.y;
 
                 _backgroundPos = _background.transform.position.y;
 
@@ -88,7 +88,7 @@ namespace ixvito {
             }
 
             if (_selected == null) {
-                Vector2 inputPos = Input.mousePosition;
+                Vector2 inputPos = inputPosition;
                 float frameScroll = inputPos.y - _originPressure;
                 Vector3 pos = _background.transform.position;
                 pos.y = _backgroundPos + frameScroll;
