@@ -79,7 +79,7 @@ namespace ixvito {
 
 			_nameText.text = obj.Name.str.ToUpper();
 
-			int count = _objects.Count;
+			int count = _objects.Count - 1;
 			if (count == 0) {
 				_leftText.gameObject.SetActive(false);
 			} else {

@@ -371,6 +371,7 @@ namespace ixvito
                     case Phase.Donation:
                         text = _donateString.str;
                         buttonAction = OpenDonationPopup;
+                        _buttonImage.material = _defaultMaterial;
                         break;
                     case Phase.Launch:
                         text = _launchString.str;
