@@ -235,11 +235,11 @@ public class PluginScript : MonoBehaviour
     void Awake()
     {
         // This runs before the duplicate check below. Every PluginScript that wakes therefore sets
-        // the key and, with interstitiel on, subscribes listeners, even one that is destroyed a
-        // moment later.
+        // the key; only the one kept, with interstitiel on, subscribes listeners, so a duplicate
+        // destroyed a moment later leaves none behind.
         AdinCube.SetAndroidAppKey(adincube_android_key);
 
-        if (this.interstitiel)
+        if (this.interstitiel && (instance == null || instance == this))
         {
 
             AdinCube.Interstitial.Init();
@@ -944,9 +944,13 @@ public class PluginScript : MonoBehaviour
     /// param name="i">Index that refers to the item in the Leaderboards array.
     public void showLeaderboard(string id)
     {
-        // Precondition: id must match an idIOS in listLeaderboards, because the index is used
-        // without a -1 test.
+        // An id that matches no idIOS in listLeaderboards is logged and nothing is shown.
         int i = leaderboardExist(id);
+        if (i == -1)
+        {
+            Debug.LogError("leaderboard -" + id + "- not found");
+            return;
+        }
         AndroidPlugin.GameServices.Leaderboards.show(listLeaderboards[i].idAndroid);
     }
 
