@@ -27,7 +27,7 @@ namespace ixvito
 
         private void Update()
         {
-            if (_counter != 13) return;
+            if (_counter < 13) return;
 
             _delay -= Time.deltaTime;
 

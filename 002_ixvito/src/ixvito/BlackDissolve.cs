@@ -20,7 +20,7 @@ namespace ixvito
             StartShowUp(onMiddle);
 
             MonoSingleton<MenuManager>.instance.HideAllAds();
-            MonoSingleton<MenuManager>.instance.UiAnimatedFor(_timeShowAnim + _timeHideAnim);
+            MonoSingleton<MenuManager>.instance.UiAnimatedFor(_timeShowAnim + _delayOnMiddle + _timeHideAnim);
         }
 
         void StartShowUp(System.Action onMiddle)

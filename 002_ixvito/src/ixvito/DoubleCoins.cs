@@ -52,7 +52,7 @@ namespace ixvito
         }
         public int TotalBonusTimeInSeconds
         {
-            get { return (int)_bonusTimeInMinutes * 60; }
+            get { return (int)(_bonusTimeInMinutes * 60); }
         }
 
         public int totalBonusInHours

@@ -97,6 +97,11 @@ namespace ixvito
                 }
             }
 
+            if (unreadUsedMusic.Count == 0)
+            {
+                return;
+            }
+
             int random = UnityEngine.Random.Range(0, unreadUsedMusic.Count);
 
             ChangeMusic(unreadUsedMusic[random].Clip, delay);

@@ -29,7 +29,7 @@ namespace ixvito
 		public ESkinName GetSkinNameFromLife(int life)
 		{
 			int index = life - 1;
-			return GetPrefSkin(index);
+			return _usePlayerPref ? GetPrefSkin(index) : GetEditorSkin(index);
 		}
 
 		ESkinName GetEditorSkin(int index)
@@ -95,7 +95,10 @@ namespace ixvito
 		public void SetSkin(int life, ESkinName name)
 		{
 			int index = life - 1;
-			SetPrefSkin(index, name);
+			if (_usePlayerPref)
+				SetPrefSkin(index, name);
+			else
+				SetEditorSkin(index, name);
 		}
 	}
 }
