@@ -1,7 +1,13 @@
 // The shop from the start: a skin bought with coins won in a level, the mystery bubble left unpaid,
-// and a rocket trip of the discovery paid for with coins and ended with its chest.
+// a rocket trip of the discovery paid for with coins and ended with its chest, the chests of a trip
+// across a restart, and a skin's scale on its bubble.
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using ixvito;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ShopTests
@@ -56,5 +62,47 @@ public class ShopTests
         Assert.Contains("ChestValueText \"20\"", opened);
         Assert.Contains("CoinsText \"25\"", opened);
         Assert.Contains("RocketButtonText \"DONATE\"", opened);
+    }
+
+    // The chests of a trip are drawn from its level alone: after a restart in their middle, just
+    // as the crystal chest filled the wallet to its cap (set to 3 here), the one left is the trip's
+    // own coins. The rocket is set to come back at once.
+    [Fact]
+    public void ChestLeftAfterARestartIsTheTripsOwn()
+    {
+        string save = GameRun.NewSaveFolder();
+        string specs = "set DiscoveryManager _rocketTravelTimeInSecs 0; set DiscoveryManager _maxCrystals 3; click TopDiscoveryButton; wait 1; ";
+        string trip = "click RocketButton; wait 1; click MaxDonationButton; wait 1; click RocketButton; wait 2; click RocketButton; wait 1; "
+            + string.Join("; ", Enumerable.Repeat("click ChestButton; wait 1", 6));
+        string first = GameRun.Play(WinFirstLevel + "; " + specs + trip + "; " + trip + "; dump", save);
+        Assert.Contains("Discovery/Launch/002", first);
+        Assert.Contains("ChestNameText \"CRYSTALS\"", first);
+
+        string second = GameRun.Play(specs + "click RocketButton; wait 1; dump", save);
+        Assert.Contains("ChestNameText \"COINS\"", second);
+        Assert.Contains("ChestValueText \"20\"", second);
+    }
+
+    // A pooled skin given under a parent of another scale takes the library's scale on its anchor.
+    [Fact]
+    public void SkinTakesTheLibrarysScaleOnItsAnchor()
+    {
+        EngineLoop.Reset();
+        Skin cat = new GameObject("SkinCat").AddComponent<Skin>();
+        LibraryTests.Set(cat, "_anchor", ESkinAnchor.Eyes);
+        LibraryTests.Set(cat, "_scaleRatio", 0.5f);
+        LibraryTests.Set(cat, "_renderer", cat.gameObject.AddComponent<MyRenderer>());
+        LibraryTests.Set(new GameObject("Skins").AddComponent<SkinLibrary>(), "_skinMap", new Dictionary<ESkinName, Skin> { { ESkinName.Cat, cat } });
+        GameObject pool = new GameObject("Pool");
+        pool.transform.localScale = Vector3.one * 2f;
+        UiSkin skin = new GameObject("Skin", typeof(RectTransform)).AddComponent<UiSkin>();
+        skin.transform.SetParent(pool.transform, false);
+        LibraryTests.Set(skin, "_image", skin.gameObject.AddComponent<RawImage>());
+        RectTransform bubble = new GameObject("UiBubble", typeof(RectTransform)).GetComponent<RectTransform>();
+
+        skin.Init(ESkinName.Cat, null, null, 1, bubble, bubble, bubble);
+
+        Assert.Same(bubble, skin.transform.parent);
+        Assert.Equal(Vector3.one * 0.5f, skin.transform.localScale);
     }
 }
