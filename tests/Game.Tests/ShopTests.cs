@@ -64,23 +64,51 @@ public class ShopTests
         Assert.Contains("RocketButtonText \"DONATE\"", opened);
     }
 
-    // The chests of a trip are drawn from its level alone: after a restart in their middle, just
-    // as the crystal chest filled the wallet to its cap (set to 3 here), the one left is the trip's
-    // own coins. The rocket is set to come back at once.
+    // The chests of a trip are drawn from its level alone: after a restart in their middle, the
+    // ones left are the trip's own. The rocket is set to come back at once.
     [Fact]
     public void ChestLeftAfterARestartIsTheTripsOwn()
     {
         string save = GameRun.NewSaveFolder();
-        string specs = "set DiscoveryManager _rocketTravelTimeInSecs 0; set DiscoveryManager _maxCrystals 3; click TopDiscoveryButton; wait 1; ";
-        string trip = "click RocketButton; wait 1; click MaxDonationButton; wait 1; click RocketButton; wait 2; click RocketButton; wait 1; "
-            + string.Join("; ", Enumerable.Repeat("click ChestButton; wait 1", 6));
-        string first = GameRun.Play(WinFirstLevel + "; " + specs + trip + "; " + trip + "; dump", save);
+        string specs = "set DiscoveryManager _rocketTravelTimeInSecs 0; click TopDiscoveryButton; wait 1; ";
+        string trip = "click RocketButton; wait 1; click MaxDonationButton; wait 1; click RocketButton; wait 2; click RocketButton; wait 1; ";
+        string first = GameRun.Play(WinFirstLevel + "; " + specs + trip + string.Join("; ", Enumerable.Repeat("click ChestButton; wait 1", 6)) + "; "
+            + trip + string.Join("; ", Enumerable.Repeat("click ChestButton; wait 1", 4)) + "; dump", save);
         Assert.Contains("Discovery/Launch/002", first);
-        Assert.Contains("ChestNameText \"CRYSTALS\"", first);
+        Assert.Contains("ChestLeftText \"2 LEFT\"", first);
 
-        string second = GameRun.Play(specs + "click RocketButton; wait 1; dump", save);
-        Assert.Contains("ChestNameText \"COINS\"", second);
-        Assert.Contains("ChestValueText \"20\"", second);
+        string second = GameRun.Play(specs + "click RocketButton; wait 1; dump; click ChestButton; wait 1; click ChestButton; wait 1; dump", save);
+        Assert.Matches("ChestNameText \"CRYSTALS\"(.|\n)*ChestValueText \"1\"(.|\n)*ChestNameText \"MOON ROCK\"", second);
+    }
+
+    // The chests are rebuilt from the trip's level when a collect is entered again: a crystal chest
+    // that filled the wallet to its cap leaves every other chest of the trip where it was.
+    [Fact]
+    public void ChestsOfATripStayInPlaceWhenTheCrystalsReachTheirCap()
+    {
+        ToolBench.Folder("ClassicPack", "WorldPack");
+        try
+        {
+            GameScene.Load();
+            EngineLoop.Step(1f / 30f);
+            DiscoveryManager discovery = Object.FindObjectOfType<DiscoveryManager>();
+            LibraryTests.Set(discovery, "_maxCrystals", 3);
+            MyCollection.PlayerPrefData.instance.DiscoveryLevel.val = 2;
+            System.Reflection.MethodInfo build = typeof(DiscoveryManager).GetMethod("ConstructObjectLists", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            List<DiscoveryObject> below = (List<DiscoveryObject>)build.Invoke(discovery, null);
+            MyCollection.PlayerPrefData.instance.Crystals.val = 3;
+            List<DiscoveryObject> atCap = (List<DiscoveryObject>)build.Invoke(discovery, null);
+
+            Assert.Equal(below.Count, atCap.Count);
+            for (int i = 0; i < below.Count; i++)
+            {
+                Assert.True(below[i].CrystalPrice > 0 || below[i].Name.str == atCap[i].Name.str, below[i].Name.str + " / " + atCap[i].Name.str);
+            }
+        }
+        finally
+        {
+            ToolBench.Close();
+        }
     }
 
     // A pooled skin given under a parent of another scale takes the library's scale on its anchor.

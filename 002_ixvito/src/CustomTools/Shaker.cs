@@ -49,10 +49,9 @@ namespace CustomTools {
 			if(_duration == 0) {
 				return 0;
 			}
-			// x is zero when Shake is called and grows more negative as time passes. progress is x
-			// divided by _duration, and both the curve sample and the sine are taken from these
-			// values.
-			float x = _startTime - Time.time;
+			// x is zero when Shake is called and grows as time passes. progress is x divided by
+			// _duration, and both the curve sample and the sine are taken from these values.
+			float x = Time.time - _startTime;
 			float progress = x/_duration;
 			float animationProgres = _moveCurve.Evaluate(progress);
 
