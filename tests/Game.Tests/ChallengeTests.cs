@@ -191,9 +191,7 @@ public class BubbleViewTests : System.IDisposable
 {
     public BubbleViewTests()
     {
-        ToolBench.Folder("ClassicPack", "WorldPack");
-        GameScene.Load();
-        EngineLoop.Step(1f / 30f);
+        ToolBench.OpenGame();
     }
 
     public void Dispose()

@@ -37,6 +37,14 @@ static class ToolBench
         GameScene.LoadTools(tool);
     }
 
+    // That data folder with the shipped packs, and the game's own scene loaded in it past its first frame.
+    public static void OpenGame()
+    {
+        Folder("ClassicPack", "WorldPack");
+        GameScene.Load();
+        EngineLoop.Step(1f / 30f);
+    }
+
     public static void Close()
     {
         EngineLoop.Reset();

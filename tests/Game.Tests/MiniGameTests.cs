@@ -51,11 +51,9 @@ public class MiniGameTests
     // Loads the game's scene in-process in a data folder of its own, runs its first frame, then play.
     static void InScene(Action play)
     {
-        ToolBench.Folder("ClassicPack", "WorldPack");
         try
         {
-            GameScene.Load();
-            EngineLoop.Step(1f / 30f);
+            ToolBench.OpenGame();
             play();
         }
         finally

@@ -86,11 +86,9 @@ public class ShopTests
     [Fact]
     public void ChestsOfATripStayInPlaceWhenTheCrystalsReachTheirCap()
     {
-        ToolBench.Folder("ClassicPack", "WorldPack");
         try
         {
-            GameScene.Load();
-            EngineLoop.Step(1f / 30f);
+            ToolBench.OpenGame();
             DiscoveryManager discovery = Object.FindObjectOfType<DiscoveryManager>();
             LibraryTests.Set(discovery, "_maxCrystals", 3);
             MyCollection.PlayerPrefData.instance.DiscoveryLevel.val = 2;
