@@ -1,33 +1,30 @@
 public static class Interpolation {
-    static Interpolators.Interpolator _i0 = new Interpolators.LinearInterpolator();
-    static Interpolators.Interpolator _i1 = new Interpolators.AnticipateInterpolator();
-    static Interpolators.Interpolator _i2 = new Interpolators.OvershootInterpolator();
-    static Interpolators.Interpolator _i3 = new Interpolators.AnticipateOvershootInterpolator();
-    static Interpolators.Interpolator _i4 = new Interpolators.AccelerateInterpolator();
-    static Interpolators.Interpolator _i5 = new Interpolators.DecelerateInterpolator();
-    static Interpolators.Interpolator _i6 = new Interpolators.CycleInterpolator();
-    static Interpolators.Interpolator _i7 = new Interpolators.BounceInterpolator();
-    static Interpolators.Interpolator _i8 = new Interpolators.FlipFlapInterpolator();
+    static Interpolators.Interpolator _linear = new Interpolators.LinearInterpolator();
+    static Interpolators.Interpolator _anticipate = new Interpolators.AnticipateInterpolator();
+    static Interpolators.Interpolator _overshoot = new Interpolators.OvershootInterpolator();
+    static Interpolators.Interpolator _anticipateOvershoot = new Interpolators.AnticipateOvershootInterpolator();
+    static Interpolators.Interpolator _accelerate = new Interpolators.AccelerateInterpolator();
+    static Interpolators.Interpolator _decelerate = new Interpolators.DecelerateInterpolator();
+    static Interpolators.Interpolator _cycle = new Interpolators.CycleInterpolator();
+    static Interpolators.Interpolator _bounce = new Interpolators.BounceInterpolator();
+    static Interpolators.Interpolator _flipFlap = new Interpolators.FlipFlapInterpolator();
 
     public static float LerpAnticipate(float a, float b, float f) {
-        return (a + (((b - a)) * _i1.Interpolate(f)));
+        return a + (b - a) * _anticipate.Interpolate(f);
     }
 
     public static float LerpOvershoot(float a, float b, float f) {
-        return (a + (((b - a)) * _i2.Interpolate(f)));
+        return a + (b - a) * _overshoot.Interpolate(f);
     }
 
     public static float LerpDecelerate(float a, float b, float f) {
-        return (a + (((b - a)) * _i5.Interpolate(f)));
+        return a + (b - a) * _decelerate.Interpolate(f);
     }
 }
 
 namespace Interpolators {
     public sealed class AccelerateInterpolator : Interpolator {
         public float factor = 1f;
-
-        public AccelerateInterpolator() {
-        }
 
         public override float Interpolate(float input) {
             if (this.factor == 1f) {
@@ -40,9 +37,6 @@ namespace Interpolators {
     public sealed class AnticipateInterpolator : Interpolator {
         public float tension = 2f;
 
-        public AnticipateInterpolator() {
-        }
-
         public override float Interpolate(float input) {
             return input * input * ((this.tension + 1f) * input - this.tension);
         }
@@ -50,9 +44,6 @@ namespace Interpolators {
 
     public sealed class AnticipateOvershootInterpolator : Interpolator {
         public float tension = 3f;
-
-        public AnticipateOvershootInterpolator() {
-        }
 
         static float AnticipateCurve(float t, float s) {
             return t * t * ((s + 1f) * t - s);
@@ -77,11 +68,8 @@ namespace Interpolators {
         public float mass = 0.09f;
         public float stiffness = 12f;
 
-        public BounceInterpolator() {
-        }
-
         public override float Interpolate(float input) {
-            float offset = -UnityEngine.Mathf.Cos(UnityEngine.Mathf.Sqrt(this.stiffness / this.mass) * input + this.phase + 3.1415927f) * (1f - input) * this.amplitude;
+            float offset = -UnityEngine.Mathf.Cos(UnityEngine.Mathf.Sqrt(this.stiffness / this.mass) * input + this.phase + UnityEngine.Mathf.PI) * (1f - input) * this.amplitude;
             if (this.bounce) {
                 return 1f - UnityEngine.Mathf.Abs(offset);
             }
@@ -92,19 +80,13 @@ namespace Interpolators {
     public sealed class CycleInterpolator : Interpolator {
         public float cycles = 2f;
 
-        public CycleInterpolator() {
-        }
-
         public override float Interpolate(float input) {
-            return UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(this.cycles * 3.1415927f * input));
+            return UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(this.cycles * UnityEngine.Mathf.PI * input));
         }
     }
 
     public sealed class DecelerateInterpolator : Interpolator {
         public float factor = 1f;
-
-        public DecelerateInterpolator() {
-        }
 
         public override float Interpolate(float input) {
             if (this.factor == 1f) {
@@ -117,11 +99,8 @@ namespace Interpolators {
     public sealed class FlipFlapInterpolator : Interpolator {
         public float cycles = 1f;
 
-        public FlipFlapInterpolator() {
-        }
-
         public override float Interpolate(float input) {
-            return UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(this.cycles * 3.1415927f * input));
+            return UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(this.cycles * UnityEngine.Mathf.PI * input));
         }
     }
 
@@ -145,9 +124,6 @@ namespace Interpolators {
 
     public sealed class OvershootInterpolator : Interpolator {
         public float tension = 2f;
-
-        public OvershootInterpolator() {
-        }
 
         public override float Interpolate(float input) {
             input -= 1f;
