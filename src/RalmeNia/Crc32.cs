@@ -42,7 +42,7 @@ namespace RalmeNia
 			uint crc32 = uint.MaxValue;
 
 			// The loop runs size - start times from index start, so size acts as an end index; the
-			// callers shown always pass start 0.
+			// callers always pass start 0.
 			for (int i = (size - start), j = start; i>0; --i, ++j)
 			{
 				byte index = (byte)((crc32 & 0xff) ^ buffer[j]);
