@@ -80,7 +80,7 @@ namespace RalmeNia
                     hasNext = method.MoveNext();
                     sw.Stop();
 
-                    elapsedTime = (float)(sw.Elapsed.TotalSeconds);
+                    elapsedTime = (float)sw.Elapsed.TotalSeconds;
                 }
 
                 if (!hasNext && onEnd != null)
