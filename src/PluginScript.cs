@@ -501,10 +501,10 @@ public class PluginScript : MonoBehaviour
                 w = dpi() * w / 160; // Just an estimation ...
                 h = dpi() * h / 160; // For now we should have only 320x50 or 300x250 banners
 
-                pubOffsetX += (int)offsetX;
+                pubOffsetX += offsetX;
                 // Centres the ad vertically. On a 1920-pixel-high screen with h at 100, 960 - 50
                 // gives 910, plus offsetY. pubOffsetX is simply offsetX, because it starts from 0.
-                pubOffsetY = (int)Mathf.RoundToInt((Screen.height / 2f) - (h / 2f)) + (int)offsetY;
+                pubOffsetY = Mathf.RoundToInt((Screen.height / 2f) - (h / 2f)) + offsetY;
 
                 break;
         }
