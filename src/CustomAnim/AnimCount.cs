@@ -35,8 +35,8 @@ namespace CustomAnim
                 {
                     _text.count = (int)x;
                 };
-                Func<int> GetPos = () => _text.count;
-                _count = new AnimInt(GetPos, SetX);
+                Func<int> GetCount = () => _text.count;
+                _count = new AnimInt(GetCount, SetX);
             }
         }
     }
