@@ -13,7 +13,7 @@ namespace CustomAnim
         [SerializeField] SpriteAnimList _spriteList;
         System.Action _onEnd;
 
-        DelayedActionAnim _textureIterator = new DelayedActionAnim();
+        DelayedActionAnim _spriteIterator = new DelayedActionAnim();
 
         Image _image;
 
@@ -73,7 +73,7 @@ namespace CustomAnim
 
         public void StopAnim(bool doEnd)
         {
-            _textureIterator.Stop(doEnd);
+            _spriteIterator.Stop(doEnd);
         }
 
         void InitRenderer()
@@ -131,7 +131,7 @@ namespace CustomAnim
             _index = index;
             SetSprite(_index);
             float duration = GetSpriteDuration(_index) - startTime;
-            _textureIterator.Start(duration, 0, Next);
+            _spriteIterator.Start(duration, 0, Next);
         }
 
         float GetSpriteDuration(int index)
@@ -145,7 +145,7 @@ namespace CustomAnim
         {
             SetSprite(_index);
             float duration = GetSpriteDuration(_index);
-            _textureIterator.Start(duration, 0, Next);
+            _spriteIterator.Start(duration, 0, Next);
         }
 
         float GetNormalizeTimeRatio(int index)
