@@ -114,63 +114,51 @@ namespace CustomAnim
 
         #region constructors    
         AnimData ConstructAnimData() {
-            AnimData data = new AnimData();
-            return data;
+            return new AnimData();
         }
 
         ActionAnim ConstructAction() {
-            ActionAnim action = new ActionAnim();
-            return action;
+            return new ActionAnim();
         }
 
         CurveAnim ConstructCurveAnim() {
-            CurveAnim curve = new CurveAnim();
-            return curve;
+            return new CurveAnim();
         }
 
         TimerAnim ConstructTimerAnim() {
-            TimerAnim timer = new TimerAnim();
-            return timer;
+            return new TimerAnim();
         }
 
         LinkerAnimF ConstructLinkerF() {
-            LinkerAnimF linkerF = new LinkerAnimF();
-            return linkerF;
+            return new LinkerAnimF();
         }
 
         InternalLerpAnim ConstructInternalLerp() {
-            InternalLerpAnim internalLerp = new InternalLerpAnim();
-            return internalLerp;
+            return new InternalLerpAnim();
         }
 
         LerpAnimList ConstructLerpList() {
-            LerpAnimList lerpList = new LerpAnimList();
-            return lerpList;
+            return new LerpAnimList();
         }
 
         DelayedAction ConstuctDelayedAction() {
-            DelayedAction delayedAction = new DelayedAction();
-            return delayedAction;
+            return new DelayedAction();
         }
 
         LerpAnim ConstructLerpAnim() {
-            LerpAnim lerp = new LerpAnim();
-            return lerp;
+            return new LerpAnim();
         }
 
         LerpAnimF ConstructLerpAnimF() {
-            LerpAnimF lerp = new LerpAnimF();
-            return lerp;
+            return new LerpAnimF();
         }
 
         AnimConfig ConstructAnimConfig() {
-            AnimConfig animConfig = ScriptableObject.CreateInstance<AnimConfig>();
-            return animConfig;
+            return ScriptableObject.CreateInstance<AnimConfig>();
         }
 
         AnimListData ConstructListData() {
-            var listData = new AnimListData();
-            return listData;
+            return new AnimListData();
         }
         #endregion
 
