@@ -137,8 +137,7 @@ namespace CustomAnim
         float GetSpriteDuration(int index)
         {
             float timeRatio = GetNormalizeTimeRatio(index);
-            float duration = timeRatio * _spriteList.duration;
-            return duration;
+            return timeRatio * _spriteList.duration;
         }
 
         void InternalStartAnim()

@@ -145,8 +145,7 @@ namespace CustomAnim
         float GetTextureDuration(int index)
         {
             float timeRatio = GetNormalizeTimeRatio(index);
-            float duration = timeRatio * _textureList.duration;
-            return duration;
+            return timeRatio * _textureList.duration;
         }
 
         void InternalStartAnim()
