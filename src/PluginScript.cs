@@ -1018,8 +1018,7 @@ public class PluginScript : MonoBehaviour
 			// gives mygame. A name without dots is used whole, because LastIndexOf returns -1 and
 			// Substring then starts at 0.
 			string pn = getPName();
-			string url = "http://m.publisher.example/redir.aspx?quid=nl&os=Android&source=" + pn.Substring(pn.LastIndexOf(".") + 1);
-			return url;
+			return "http://m.publisher.example/redir.aspx?quid=nl&os=Android&source=" + pn.Substring(pn.LastIndexOf(".") + 1);
 		}
 	}
 
