@@ -123,21 +123,21 @@ namespace CustomAnim
         {
             Action<float> SetX = (x) =>
             {
-                Vector3 pos = transform.localScale;
-                pos.x = x;
-                transform.localScale = pos;
+                Vector3 scale = transform.localScale;
+                scale.x = x;
+                transform.localScale = scale;
             };
             Action<float> SetY = (y) =>
             {
-                Vector3 pos = transform.localScale;
-                pos.y = y;
-                transform.localScale = pos;
+                Vector3 scale = transform.localScale;
+                scale.y = y;
+                transform.localScale = scale;
             };
             Action<float> SetZ = (z) =>
             {
-                Vector3 pos = transform.localScale;
-                pos.z = z;
-                transform.localScale = pos;
+                Vector3 scale = transform.localScale;
+                scale.z = z;
+                transform.localScale = scale;
             };
             Func<Vector3> GetScale = () => transform.localScale;
             _scale = new AnimVector3(GetScale, SetX, SetY, SetZ);
@@ -147,21 +147,21 @@ namespace CustomAnim
         {
             Action<float> SetX = (x) =>
             {
-                Vector3 pos = transform.eulerAngles;
-                pos.x = x;
-                transform.rotation = Quaternion.Euler(pos);
+                Vector3 rotation = transform.eulerAngles;
+                rotation.x = x;
+                transform.rotation = Quaternion.Euler(rotation);
             };
             Action<float> SetY = (y) =>
             {
-                Vector3 pos = transform.eulerAngles;
-                pos.y = y;
-                transform.rotation = Quaternion.Euler(pos);
+                Vector3 rotation = transform.eulerAngles;
+                rotation.y = y;
+                transform.rotation = Quaternion.Euler(rotation);
             };
             Action<float> SetZ = (z) =>
             {
-                Vector3 pos = transform.eulerAngles;
-                pos.z = z;
-                transform.rotation = Quaternion.Euler(pos);
+                Vector3 rotation = transform.eulerAngles;
+                rotation.z = z;
+                transform.rotation = Quaternion.Euler(rotation);
             };
             Func<Vector3> GetEulerRotation = () => transform.eulerAngles;
             _rotation = new AnimRotation(GetEulerRotation, SetX, SetY, SetZ);
@@ -171,21 +171,21 @@ namespace CustomAnim
         {
             Action<float> SetX = (x) =>
             {
-                Vector3 pos = transform.localEulerAngles;
-                pos.x = x;
-                transform.localRotation = Quaternion.Euler(pos);
+                Vector3 rotation = transform.localEulerAngles;
+                rotation.x = x;
+                transform.localRotation = Quaternion.Euler(rotation);
             };
             Action<float> SetY = (y) =>
             {
-                Vector3 pos = transform.localEulerAngles;
-                pos.y = y;
-                transform.localRotation = Quaternion.Euler(pos);
+                Vector3 rotation = transform.localEulerAngles;
+                rotation.y = y;
+                transform.localRotation = Quaternion.Euler(rotation);
             };
             Action<float> SetZ = (z) =>
             {
-                Vector3 pos = transform.localEulerAngles;
-                pos.z = z;
-                transform.localRotation = Quaternion.Euler(pos);
+                Vector3 rotation = transform.localEulerAngles;
+                rotation.z = z;
+                transform.localRotation = Quaternion.Euler(rotation);
             };
             Func<Vector3> GetEulerRotation = () => transform.localEulerAngles;
             _localRotation = new AnimRotation(GetEulerRotation, SetX, SetY, SetZ);
