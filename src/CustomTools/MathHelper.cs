@@ -63,8 +63,7 @@ namespace CustomTools {
         /// (1,0) to (0,1) gives 90, and the reverse gives -90.
         /// </summary>
         public static float Angle(Vector2 from, Vector2 to) {
-            float angle = Mathf.DeltaAngle(Mathf.Atan2(from.y, from.x) * Mathf.Rad2Deg, Mathf.Atan2(to.y, to.x) * Mathf.Rad2Deg);
-            return angle;
+            return Mathf.DeltaAngle(Mathf.Atan2(from.y, from.x) * Mathf.Rad2Deg, Mathf.Atan2(to.y, to.x) * Mathf.Rad2Deg);
         }
 
         /// <summary>
@@ -171,9 +170,9 @@ namespace CustomTools {
         /// </summary>
         public static bool IntersectSegments(out Vector2 intersection,  Segment first,Segment second)
         {
-            Vector2 a = (Vector2)first.A;
-            Vector2 b = (Vector2) first.delta;
-            Vector2 c = (Vector2) second.A;
+            Vector2 a = first.A;
+            Vector2 b = first.delta;
+            Vector2 c = second.A;
             Vector2 d = second.delta;
 
             Vector2 e = c - a;
@@ -278,7 +277,7 @@ namespace CustomTools {
             Vector2 relative = pointLine - crossing;
             Vector2 perpendicular = new Vector2(-relative.y, relative.x);
 
-            return perpendicular * Mathf.Sign((float)sign);
+            return perpendicular * Mathf.Sign(sign);
         }
 
         /// <summary>
