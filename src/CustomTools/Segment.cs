@@ -40,7 +40,7 @@ namespace CustomTools {
         }
 
         public Vector2 Direction() {
-            return (Vector2)(B - A);
+            return B - A;
         }
     }
 }
