@@ -57,8 +57,7 @@ namespace CustomTools {
 
 			float movePower = Mathf.Lerp(_maxMove, 0, animationProgres);
 
-			float val = Mathf.Sin(x* _frequency) * movePower;
-			return val;
+			return Mathf.Sin(x* _frequency) * movePower;
 		}
 	}
 }
