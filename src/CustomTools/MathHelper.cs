@@ -289,7 +289,7 @@ namespace CustomTools {
         public static float DistanceBetweenPointAndLine(Vector2 point, Vector2 line0, Vector2 line1)
         {
             // Divides the area of the parallelogram by its base. Example: for the line (0,0)-(2,0)
-            // and the point (1,3), temp is -6, giving 6/2 = 3.
+            // and the point (1,3), area is -6, giving 6/2 = 3.
             Vector2 line = line1 - line0;
             float length = Mathf.Sqrt((line.y * line.y) + (line.x * line.x));
 
@@ -299,9 +299,9 @@ namespace CustomTools {
             }
 
             Vector2 lineToPoint = line0 - point;
-            float temp = (line.x * lineToPoint.y) - (lineToPoint.x * line.y);
+            float area = (line.x * lineToPoint.y) - (lineToPoint.x * line.y);
 
-            return Mathf.Abs(temp) / length;
+            return Mathf.Abs(area) / length;
         }
 
         /// <summary>
@@ -366,21 +366,21 @@ namespace CustomTools {
         /// Only with integer precision
         /// </summary>
         public static bool PointIsOnSegment(Vector2 point, Vector2 seg0, Vector2 seg1) {
-            // tmpV is the cross product, zero when the three points are collinear. float.Epsilon
+            // cross is the cross product, zero when the three points are collinear. float.Epsilon
             // is the smallest positive float, so anything but an exact zero fails.
-            var tmpV = (point.y - seg0.y) * (seg1.x - seg0.x) - (point.x - seg0.x) * (seg1.y - seg0.y);
-            if (Mathf.Abs(tmpV) > float.Epsilon) {
+            var cross = (point.y - seg0.y) * (seg1.x - seg0.x) - (point.x - seg0.x) * (seg1.y - seg0.y);
+            if (Mathf.Abs(cross) > float.Epsilon) {
                 return false;
             }
-            // tmpV2 is the dot product of (point - seg0) with the segment vector. A negative value
-            // lies before seg0, and a value above the squared length in tmpV3 lies past seg1. Both
+            // dot is the dot product of (point - seg0) with the segment vector. A negative value
+            // lies before seg0, and a value above the squared length lies past seg1. Both
             // endpoints count as on the segment.
-            var tmpV2 = (point.x - seg0.x) * (seg1.x - seg0.x) + (point.y - seg0.y) * (seg1.y - seg0.y);
-            if (tmpV2 < 0) {
+            var dot = (point.x - seg0.x) * (seg1.x - seg0.x) + (point.y - seg0.y) * (seg1.y - seg0.y);
+            if (dot < 0) {
                 return false;
             }
-            var tmpV3 = (seg1.x - seg0.x) * (seg1.x - seg0.x) + (seg1.y - seg0.y) * (seg1.y - seg0.y);
-            if (tmpV2 > tmpV3) {
+            var squaredLength = (seg1.x - seg0.x) * (seg1.x - seg0.x) + (seg1.y - seg0.y) * (seg1.y - seg0.y);
+            if (dot > squaredLength) {
                 return false;
             }
             return true;
