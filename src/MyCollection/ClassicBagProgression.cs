@@ -14,36 +14,35 @@ using UnityEngine;
 namespace MyCollection {
     public class ClassicBagProgression : DataBag {
 
-        Dictionary<string, OverridableData> d;
+        Dictionary<string, OverridableData> _datas;
         public override Dictionary<string, OverridableData> datas {
             get {
-                if(d == null)
+                if(_datas == null)
                 {
-                    d = new Dictionary<string, OverridableData>();
-                    d.Add("classicLevels", new OverridablePlayerPref(PlayerPrefData.instance.ClassicLevelProgression));
-                    d.Add("classicPacks", new OverridablePlayerPref(PlayerPrefData.instance.ClassicPackProgression));
+                    _datas = new Dictionary<string, OverridableData>();
+                    _datas.Add("classicLevels", new OverridablePlayerPref(PlayerPrefData.instance.ClassicLevelProgression));
+                    _datas.Add("classicPacks", new OverridablePlayerPref(PlayerPrefData.instance.ClassicPackProgression));
                 }
-                return d;
+                return _datas;
             }
 
         }
 
-        public override bool OverrideValues(byte[] datasss, Dictionary<string, int> offsets, Dictionary<string, int> lengths) {
+        public override bool OverrideValues(byte[] data, Dictionary<string, int> offsets, Dictionary<string, int> lengths) {
 
             // If either key is missing, the result is false and local progress is kept.
             if (offsets.ContainsKey("classicPacks") && offsets.ContainsKey("classicLevels")) {
-                int _classicPackProgression = BitConverter.ToInt32(datasss, offsets["classicPacks"]);
+                int cloudPackProgression = BitConverter.ToInt32(data, offsets["classicPacks"]);
                 // For example, cloud packs 3 against local 2 return true without reading levels,
                 // while cloud 2 against local 3 return false.
-                if (_classicPackProgression > PlayerPrefData.instance.ClassicPackProgression.val) {
+                if (cloudPackProgression > PlayerPrefData.instance.ClassicPackProgression.val) {
                     return true;
                 }
-                else if (_classicPackProgression == PlayerPrefData.instance.ClassicPackProgression.val) {
+                else if (cloudPackProgression == PlayerPrefData.instance.ClassicPackProgression.val) {
                     // On equal packs only a strictly higher level wins: 5 against 4 overrides, 4
                     // against 4 keeps local.
-                    int _classicLevelProgression = BitConverter.ToInt32(datasss, offsets["classicLevels"]);
-                    bool overrideValues = (_classicLevelProgression > PlayerPrefData.instance.ClassicLevelProgression.val);
-                    return overrideValues;
+                    int cloudLevelProgression = BitConverter.ToInt32(data, offsets["classicLevels"]);
+                    return cloudLevelProgression > PlayerPrefData.instance.ClassicLevelProgression.val;
                 }
                 return false;
             }
