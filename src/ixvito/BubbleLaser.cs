@@ -21,8 +21,8 @@ namespace ixvito
             if (_bodyAnim != null
                 && CustomTools.MonoSingleton<CustomAnim.AnimationManager>.instance != null)
             {
-                float scale = _bodyAnim.StartAnim();
-                _bubbleEyes.StartAllAnims(scale);
+                float clock = _bodyAnim.StartAnim();
+                _bubbleEyes.StartAllAnims(clock);
             }
         }
 
