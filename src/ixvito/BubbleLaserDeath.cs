@@ -72,21 +72,21 @@ namespace ixvito
 
 		private void SetLaser(float modifier, Quaternion rotation)
 		{
-			GameObject particle1 = CFX_SpawnSystem.GetNextObject(_deathPrefab.gameObject, true);
-			particle1.transform.localRotation = rotation;
-			ParticleSystem ps1 =particle1.GetComponent<ParticleSystem>();
+			GameObject particle = CFX_SpawnSystem.GetNextObject(_deathPrefab.gameObject, true);
+			particle.transform.localRotation = rotation;
+			ParticleSystem ps =particle.GetComponent<ParticleSystem>();
 
 			Vector3 mult = CustomTools.MonoSingleton<ParticleScaler>.instance.GetScaleForOneCase();
-			ps1.transform.localScale = mult * 15f;
+			ps.transform.localScale = mult * 15f;
 
-			ParticleSystemRenderer psr = particle1.GetComponent<ParticleSystemRenderer>();
+			ParticleSystemRenderer psr = particle.GetComponent<ParticleSystemRenderer>();
 			psr.lengthScale = modifier * _laserLengthScaleRatio;
 
-			Vector3 pos2 = transform.position;
-			pos2.z = CustomTools.MonoSingleton<ParticleScaler>.instance.particleDepth;
-			ps1.transform.position = pos2;
+			Vector3 particlePosition = transform.position;
+			particlePosition.z = CustomTools.MonoSingleton<ParticleScaler>.instance.particleDepth;
+			ps.transform.position = particlePosition;
 
-			ParticleSystemRenderer[] particles = particle1.GetComponentsInChildren<ParticleSystemRenderer>();
+			ParticleSystemRenderer[] particles = particle.GetComponentsInChildren<ParticleSystemRenderer>();
 			for (int i = 0; i < particles.Length; i++)
 			{
 				particles [i].lengthScale = modifier * _laserLengthScaleRatio;
