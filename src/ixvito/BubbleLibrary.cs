@@ -152,8 +152,7 @@ namespace ixvito
 
         public T GetDeadBubble<T>(EBubbleType type) where T : UnityPoolObject
         {
-            T bd = (T)_entries[(int)type].deadPool.GetFreeResource();
-            return bd;
+            return (T)_entries[(int)type].deadPool.GetFreeResource();
         }
 
         public Color GetBubbleColor(EBubbleType type, int life)
@@ -210,7 +209,7 @@ namespace ixvito
             {
                 if (_entries[(int)type].touchSound.EnableSound)
                 {
-                    RefAudioClip clip = (_entries[(int)type].touchSound.Sound);
+                    RefAudioClip clip = _entries[(int)type].touchSound.Sound;
                     SoundEventManager.I.PlayLocked(clip);
                 }
             }
@@ -218,7 +217,7 @@ namespace ixvito
             {
                 if (_entries[(int)type].blockedSound.EnableSound)
                 {
-                    RefAudioClip clip = (_entries[(int)type].blockedSound.Sound);
+                    RefAudioClip clip = _entries[(int)type].blockedSound.Sound;
                     SoundEventManager.I.PlayLocked(clip);
                 }
             }
@@ -228,7 +227,7 @@ namespace ixvito
         {
             if (_entries[(int)type].popSound.EnableSound)
             {
-                RefAudioClip clip = (_entries[(int)type].popSound.Sound);
+                RefAudioClip clip = _entries[(int)type].popSound.Sound;
                 SoundEventManager.I.PlayLocked(clip);
             }
         }
