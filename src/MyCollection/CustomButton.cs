@@ -20,7 +20,7 @@ namespace MyCollection {
         }
         
         public override void OnPointerDown(UnityEngine.EventSystems.PointerEventData eventData) {
-            if (!IsInteractable() || !this.IsActive() || (!(ui == null) && ui.inAnim)) {
+            if (!IsInteractable() || !this.IsActive() || (ui != null && ui.inAnim)) {
                 return;
             }
             if(_anim==null){
@@ -31,7 +31,7 @@ namespace MyCollection {
         }
 
         public override void OnPointerUp(UnityEngine.EventSystems.PointerEventData eventData) {
-            if (!IsInteractable() || !this.IsActive() || (!(ui == null) && ui.inAnim)) {
+            if (!IsInteractable() || !this.IsActive() || (ui != null && ui.inAnim)) {
                 return;
             }
             if (_anim == null) {
