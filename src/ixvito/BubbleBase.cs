@@ -123,8 +123,7 @@ namespace ixvito
 		protected virtual Vector2 GetBaseRendererSize()
 		{
 			float cellSize = MonoSingleton<GameBoard>.instance.cellSize;
-			Vector2 cellSizeVec = new Vector2(cellSize, cellSize);
-			return cellSizeVec;
+			return new Vector2(cellSize, cellSize);
 		}
 
 		protected void ApplyLifeChange()
