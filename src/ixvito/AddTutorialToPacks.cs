@@ -88,15 +88,15 @@ namespace ixvito {
 
 		private List<TutorialPacks> ToInsertBeforeThisLevel(DLevel level)
         {
-			var re = new List<TutorialPacks>();
+			var tutorials = new List<TutorialPacks>();
 			for(int j = 0; j < level.Bubbles.Count; j++)
             {
 				var bb = level.Bubbles[j];
-				var tempTuto = FindTutorial(bb);
-				if (tempTuto != null)
-					re.Add(tempTuto);
+				var tutorial = FindTutorial(bb);
+				if (tutorial != null)
+					tutorials.Add(tutorial);
 			}
-			return re;
+			return tutorials;
         }
 
 		private TutorialPacks FindTutorial(DBubble bb)
@@ -107,9 +107,9 @@ namespace ixvito {
             {
 				if(bb.Type == _left[i].BubbleToIntroduce)
                 {
-					var re = _left[i];
+					var tutorial = _left[i];
 					_left.RemoveAt(i);
-					return re;
+					return tutorial;
 				}
             }
 			return null;
