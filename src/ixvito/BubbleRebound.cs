@@ -35,7 +35,7 @@ namespace ixvito
 		{
 			if (_bodyAnim != null && AnimationManager.instance != null)
 			{
-				float clock = _bodyAnim.StartAnim();
+				_bodyAnim.StartAnim();
 
 				_bubbleEyes.StartBlinkAnim();
 
