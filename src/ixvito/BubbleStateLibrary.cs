@@ -53,9 +53,9 @@ namespace ixvito
 
             for (int i = 0; i < _entries.Count; ++i)
             {
-                bool state = Array.Exists(states, (EBubbleStateType x) => { return x == _entries[i].state; });
+                bool toLoad = Array.Exists(states, (EBubbleStateType x) => { return x == _entries[i].state; });
 
-                if (state != _entries[i].loaded)
+                if (toLoad != _entries[i].loaded)
                 {
                     if (_entries[i].loaded)
                     {
@@ -94,9 +94,7 @@ namespace ixvito
                 index = 0;
             }
 
-            IBubbleState s = _states[index];
-
-            return s;
+            return _states[index];
         }
 
         public StateEffect GetStateEffect(EBubbleStateType state)
