@@ -84,21 +84,21 @@ namespace ixvito
         }
 
         T Construct<T>(Func<int, T> constructorByIndex, int index) where T : MonoBehaviour {
-            T dum = constructorByIndex(index);
-            RectTransform d = dum.GetComponent<RectTransform>();
-            d.SetParent(_content.transform);
-            d.localScale = Vector3.one;
+            T item = constructorByIndex(index);
+            RectTransform rect = item.GetComponent<RectTransform>();
+            rect.SetParent(_content.transform);
+            rect.localScale = Vector3.one;
 
-            Vector2 size = d.sizeDelta;
+            Vector2 size = rect.sizeDelta;
             size.x = 0;
             size.y = _objectHeight;
-            d.sizeDelta = size;
+            rect.sizeDelta = size;
 
-            Vector2 position = d.anchoredPosition;
+            Vector2 position = rect.anchoredPosition;
             position.x = 0;
             position.y = -_objectHeight * index - _space * (index + 1);
-            d.anchoredPosition = position;
-            return dum;
+            rect.anchoredPosition = position;
+            return item;
         }
 
     }
