@@ -37,16 +37,16 @@ namespace ixvito
 
 		public int CompareTo(DBubble db)
 		{
-			int bfr = Col - db.Col;
-			if(bfr != 0)	return bfr;
-			bfr = Row - db.Row;
-			if(bfr != 0)	return bfr;
-			bfr = (int)Type - (int)db.Type;
-			if(bfr != 0)	return bfr;
-			bfr = (int)State - (int)db.State;
-			if(bfr != 0)	return bfr;
-			bfr = Life - db.Life;
-			if(bfr != 0)	return bfr;
+			int diff = Col - db.Col;
+			if(diff != 0)	return diff;
+			diff = Row - db.Row;
+			if(diff != 0)	return diff;
+			diff = (int)Type - (int)db.Type;
+			if(diff != 0)	return diff;
+			diff = (int)State - (int)db.State;
+			if(diff != 0)	return diff;
+			diff = Life - db.Life;
+			if(diff != 0)	return diff;
 
 			return 0;
 		}

@@ -51,17 +51,17 @@ namespace ixvito
 
 		public int CompareTo(DLevel dl)
 		{
-			int bfr = Width - dl.Width;
-			if(bfr != 0)	return bfr;
-			bfr = Height - dl.Height;
-			if(bfr != 0)	return bfr;
-			bfr = Bubbles.Count - dl.Bubbles.Count;
-			if(bfr != 0)	return bfr;
+			int diff = Width - dl.Width;
+			if(diff != 0)	return diff;
+			diff = Height - dl.Height;
+			if(diff != 0)	return diff;
+			diff = Bubbles.Count - dl.Bubbles.Count;
+			if(diff != 0)	return diff;
 
 			for(int i = 0 ; i < Bubbles.Count ; i++)
 			{
-				bfr = Bubbles[i].CompareTo(dl.Bubbles[i]);
-				if(bfr != 0) return bfr;
+				diff = Bubbles[i].CompareTo(dl.Bubbles[i]);
+				if(diff != 0) return diff;
 			}
 
 			return 0;
