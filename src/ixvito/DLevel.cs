@@ -432,8 +432,7 @@ namespace ixvito
 			int colMax = Height - 1;
 			for(int index = 0 ; index < cnt ; index++)
 			{
-				byte type = b.ReadByte();
-				int vt = type;
+				int vt = b.ReadByte();
 
 				if(vt > 0)
 				{
@@ -494,7 +493,7 @@ namespace ixvito
 				}
 				else
 				{
-					b.WriteByte((byte)0x00);
+					b.WriteByte(0x00);
 				}
 			}
 
