@@ -41,8 +41,8 @@ namespace ixvito
 
         protected override void OnJustBeforeDisplayGoodJob()
         {
-            int errorCount = MonoSingleton<InputManager>.instance.maxTouches - MonoSingleton<InputManager>.instance.touches;
-            MonoSingleton<ClassicProgression>.instance.Finish(_level.GetDataLevelCopy(), errorCount);
+            int touchCount = MonoSingleton<InputManager>.instance.maxTouches - MonoSingleton<InputManager>.instance.touches;
+            MonoSingleton<ClassicProgression>.instance.Finish(_level.GetDataLevelCopy(), touchCount);
             base.OnJustBeforeDisplayGoodJob();
         }
 
