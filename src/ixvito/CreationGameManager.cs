@@ -59,7 +59,7 @@ namespace ixvito
 
         protected override void OnNextGame()
         {
-            _doSolution = false || _autoSolution;
+            _doSolution = _autoSolution;
             if (MonoSingleton<Loader>.instance.LoadNextLevel())
                 MonoSingleton<Solver>.instance.Init(_level.GetSolution());
         }
