@@ -643,7 +643,7 @@ namespace ixvito
             if (Wallet.instance.coins >= amount)
             {
                 var donationAmount = fixedAmout ? amount : Mathf.Min(amount, missingCoins);
-                currentDonation += (int)donationAmount;
+                currentDonation += donationAmount;
                 Wallet.instance.EarnCoins(-donationAmount, true);
                 RefreshProgress();
                 RefreshDonationButtons();
@@ -716,8 +716,7 @@ namespace ixvito
                 return new List<DiscoveryObject>(_firstChestContaining);
             }
 
-            var id = string.Empty;
-            id = Core.deviceUniqueIdentifier;
+            var id = Core.deviceUniqueIdentifier;
             var seed = (int)RalmeNia.Crc32.ComputeString(level.ToString() + id);
 
             _random = new RandomGenerator(seed);
