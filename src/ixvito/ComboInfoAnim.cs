@@ -78,7 +78,7 @@ namespace ixvito
         void SetScaleTarget(int combo)
         {
             float currentSpeed = _acceleration * combo + _speed;
-            float currentScale = (_acceleration * Mathf.Pow(combo, 2) / 2) + _speed * (combo) + _scaleConfig.target[0];
+            float currentScale = (_acceleration * Mathf.Pow(combo, 2) / 2) + _speed * combo + _scaleConfig.target[0];
 
             var modulo = combo % _tierCount;
 
