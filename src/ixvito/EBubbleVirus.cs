@@ -61,7 +61,7 @@ namespace ixvito
             if (!this.alive || damage == 0)
                 return false;
             
-            _life -= (int)(1 * Mathf.Sign(damage));
+            _life -= (int)Mathf.Sign(damage);
 
             if (_life > 0)
             {
