@@ -75,9 +75,8 @@ namespace ixvito
             Vector2 initTarget = new Vector2(_moveConfig.target[0], _moveConfig.target[1]);
             float dist = initTarget.magnitude * _moveSize;
             Vector2 toFormerPoint = MathHelper.ProjectPoint(transform.position, angle, dist);
-            Vector2 result = toFormerPoint - new Vector2(transform.position.x,
+            return toFormerPoint - new Vector2(transform.position.x,
                                                             transform.position.y);
-            return result;
         }
 
         public void StopAnim()
