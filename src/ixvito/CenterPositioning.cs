@@ -40,9 +40,7 @@ namespace ixvito
             float medium = (size - 1) / 2f;
             float shift = Mathf.Abs(pos - medium);
             float ratioToDestination = medium > 0f ? 1f - shift / medium : 1f;
-            float weight = ratioToDestination * centerRatio + (1 - ratioToDestination) * borderRatio;
-
-            return weight;
+            return ratioToDestination * centerRatio + (1 - ratioToDestination) * borderRatio;
         }
     }
 }
