@@ -282,9 +282,9 @@ namespace ixvito
         void InitCollect()
         {
             var objects = ConstructObjectLists();
-            int val = PlayerPrefData.instance.OpennedChest.val;
+            int openedCount = PlayerPrefData.instance.OpennedChest.val;
 
-            if (objects.Count == val)
+            if (objects.Count == openedCount)
             {
                 currentPhase = Phase.Donation;
                 Init();
