@@ -6,11 +6,7 @@ namespace ixvito
 {
     public enum FlipEnum { FlipNone=0, FlipHorizontal=1, FlipVertical=2, FlipBoth=3 }
 
-    #region Replay
-
     public enum AlignVerticalEnum { AlignTop, AlignBottom, AlignMiddle }
 
     public enum AlignHorizontalEnum { AlignLeft, AlignRight, AlignCenter }
-
-    #endregion
 }
