@@ -322,9 +322,9 @@ namespace ixvito
                 {
                     StartIntroBubbleAnim(EndIntroAnim);
                 };
-                for (int i = _state.bubbles.count, a = 0; a < i; a++)
+                for (int count = _state.bubbles.count, i = 0; i < count; i++)
                 {
-                    _state.bubbles[a].InitDisplayAnim();
+                    _state.bubbles[i].InitDisplayAnim();
                 }
                 if (fullAnim && MonoSingleton<GameInfo>.instance != null)
                 {
@@ -349,9 +349,9 @@ namespace ixvito
             List<IBubble> blast = new List<IBubble>();
             List<IBubble> mecas = new List<IBubble>();
 
-            for (int i = _state.bubbles.count, a = 0; a < i; a++)
+            for (int count = _state.bubbles.count, i = 0; i < count; i++)
             {
-                IBubble bubble = _state.bubbles[a];
+                IBubble bubble = _state.bubbles[i];
                 if (bubble.type == EBubbleType.Blast)
                 {
                     blast.Add(bubble);
@@ -414,9 +414,9 @@ namespace ixvito
         {
             if (MonoSingleton<GameSpecs>.instance.realTime)
             {
-                for (int i = _state.bubbles.count, a = 0; a < i; a++)
+                for (int count = _state.bubbles.count, i = 0; i < count; i++)
                 {
-                    ((MemoryManagement.UnityPoolObject)_state.bubbles[a]).Release();
+                    ((MemoryManagement.UnityPoolObject)_state.bubbles[i]).Release();
                 }
             }
             _state.bubbles.Clear();
@@ -538,9 +538,9 @@ namespace ixvito
         {
             if (_debugGizmos && _state != null)
             {
-                for (int i = _state.bubbles.count, a = 0; a < i; a++)
+                for (int count = _state.bubbles.count, i = 0; i < count; i++)
                 {
-                    IBubble bub = _state.bubbles[a];
+                    IBubble bub = _state.bubbles[i];
                     if (bub.life > 0)
                     {
                         Gizmos.color = MonoSingleton<BubbleLibrary>.instance.GetBubbleColor(bub.type, bub.life);
