@@ -30,9 +30,9 @@ namespace ixvito
             // get y min
             float ymin = MonoSingleton<GameBoard>.instance.gameWindow.min.y;
             // reset y to ymin
-            Vector3 origin2 = board.min;
-            origin2.y = ymin - fruitRadius;
-            Vector3 newPos = origin2 + pos;
+            Vector3 origin = board.min;
+            origin.y = ymin - fruitRadius;
+            Vector3 newPos = origin + pos;
             newPos.z = _depth;
             transform.position = newPos;
         }
