@@ -88,15 +88,15 @@ namespace ixvito
         public bool Collide(Rect bounds, Vector3 center, float radius, out Vector2 collisionPoint)
         {
             collisionPoint = Vector2.zero;
-            bool coll1 = _botCollider.Overlaps(bounds);
-            bool coll2 = _topCollider.Overlaps(bounds);
+            bool botOverlaps = _botCollider.Overlaps(bounds);
+            bool topOverlaps = _topCollider.Overlaps(bounds);
 
-            if (!coll1 && !coll2)
+            if (!botOverlaps && !topOverlaps)
             {
                 return false;
             }
 
-            if (coll1)
+            if (botOverlaps)
             {
                 collisionPoint = MathHelper.ClosestPointToRect(_botCollider, center);
                 float distance = Vector2.Distance(collisionPoint, center);
@@ -107,7 +107,7 @@ namespace ixvito
                 }
             }
 
-            if (coll2)
+            if (topOverlaps)
             {
                 collisionPoint = MathHelper.ClosestPointToRect(_topCollider, center);
                 float distance = Vector2.Distance(collisionPoint, center);
