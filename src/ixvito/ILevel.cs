@@ -13,7 +13,7 @@ namespace ixvito
 
         IBubble FindAtXY(int x, int y);
         IBubble FindAtXY(CustomTools.Vector2i pos);
-        IBubble FindAtColRow(int cul, int raw);
+        IBubble FindAtColRow(int col, int row);
     }
 
 }
