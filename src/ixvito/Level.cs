@@ -58,9 +58,9 @@ namespace ixvito
 
         public IBubble FindAtColRow(int x, int y)
 		{
-			for(int i = _bubbles.count,  a = 0; a < i; a ++)
+			for(int count = _bubbles.count,  i = 0; i < count; i ++)
 			{
-				IBubble bubb = _bubbles[a];
+				IBubble bubb = _bubbles[i];
 				if(bubb.IsAt(x, y))
 				{
 					return bubb;
@@ -71,9 +71,9 @@ namespace ixvito
 
 		public IBubble FindAtXY(int x, int y)
 		{
-			bool outOfBoard;
-			CustomTools.Vector2i gridCoord = CustomTools.MonoSingleton<GameBoard>.instance.GetCoordAt(new CustomTools.Vector2i(x, y), out outOfBoard);
-			if(!outOfBoard)
+			bool isValidCoord;
+			CustomTools.Vector2i gridCoord = CustomTools.MonoSingleton<GameBoard>.instance.GetCoordAt(new CustomTools.Vector2i(x, y), out isValidCoord);
+			if(!isValidCoord)
 			{
 				return null;
 			}
