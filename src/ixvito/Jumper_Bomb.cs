@@ -26,9 +26,9 @@ namespace ixvito
         }
         #endregion
         protected internal override void OnPreUsing() {
-            float init = MonoSingleton<GameBoard>.instance.cellSize;
-            float width = init / _aspectRatio;
-            _renderer.Size = new Vector2(init, width);
+            float width = MonoSingleton<GameBoard>.instance.cellSize;
+            float height = width / _aspectRatio;
+            _renderer.Size = new Vector2(width, height);
             base.OnPreUsing();
         }
         /// <summary>
