@@ -435,9 +435,7 @@ namespace ixvito
                 PluginUtils.shared.PlayServicesLogin();
             }
 
-			var best = MiniGameManager.instance;
-
-            PluginUtils.shared.LoadLeaderboard(best.GetCurrentData().Leaderboard);
+            PluginUtils.shared.LoadLeaderboard(MiniGameManager.instance.GetCurrentData().Leaderboard);
         }
 		public void OnBack()
 		{
