@@ -30,7 +30,7 @@ namespace ixvito
         DPack _pack;
         UnityPool _pool;
         float _slider;
-        int _loadedPacks;
+        int _loadedPackIndex;
 
         List<UiLevel> _levels = new List<UiLevel>();
 
@@ -46,7 +46,7 @@ namespace ixvito
 
             bool locked = false;
             _pack = Loader.instance.GetActivePack(ref packIndex, ref locked);
-            _loadedPacks = packIndex;
+            _loadedPackIndex = packIndex;
             _title.text = _packSelector.packTemplate.Replace("%1$d", packIndex.ToString()).ToUpper();
             _scroll.verticalNormalizedPosition = _slider;
         }
@@ -102,7 +102,7 @@ namespace ixvito
 
             UiLevel uiLevel = (UiLevel)_pool.GetFreeResource();
 
-            int selectedPackIndex = _loadedPacks;
+            int selectedPackIndex = _loadedPackIndex;
             int maxLevel = ClassicProgression.instance.maxPack == selectedPackIndex ? ClassicProgression.instance.maxLevel : levelCount;
             bool checkProgression = ClassicProgression.instance.checkProgression;
 
