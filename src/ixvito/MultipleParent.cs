@@ -63,10 +63,10 @@ namespace ixvito
         {
             this.BuildMapIfNecessary();
             // The indexer throws KeyNotFoundException for a name that was not listed.
-            Transform transform = this._parentMap[name];
+            Transform parent = this._parentMap[name];
             // Passing true keeps the world position, rotation and scale. The object only lands on
             // the parent's origin when positionOnParent resets localPosition.
-            base.transform.SetParent(transform, true);
+            base.transform.SetParent(parent, true);
             if (positionOnParent)
             {
                 base.transform.localPosition = Vector3.zero;
