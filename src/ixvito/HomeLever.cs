@@ -42,8 +42,7 @@ namespace ixvito
         }
         float GetAngle(Vector2 targetPoint)
         {
-            Vector2 up = (Vector2) _pivot.position + Vector2.up;
-            Vector2 vectorPivot = (Vector2)_pivot.position;
+            Vector2 vectorPivot = _pivot.position;
             var angle = MathHelper.Angle(vectorPivot, vectorPivot + Vector2.up, targetPoint);
 
             if(angle > 180)
