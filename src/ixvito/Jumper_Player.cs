@@ -87,7 +87,6 @@ namespace ixvito {
             }
 
             for (int i = 0; i < _coinSpawner.money.Count; i++) {
-                Vector2 coinPos = _coinSpawner.money[i].transform.position;
                 Vector2 col;
                 if (CollideWithBubble(out col, _coinSpawner.money[i].bounds)) {
                     _coinSpawner.money[i].Gain();

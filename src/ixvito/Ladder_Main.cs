@@ -48,9 +48,6 @@ namespace ixvito
 
             _background.StopScrolling();
             _player.Init();
-
-
-            float coinSize = MonoSingleton<GameBoard>.instance.cellSize * _coinSizeRatio;
         }
 
         public void AfterHome()

@@ -105,7 +105,6 @@ namespace ixvito
             // If oldies, there is no packIndex}
             for (int i = 0; i < assets.Length; i++)
             {
-                string name =  assets[i].name;
                 sorted.Add(assets[i]);
             }
 
