@@ -56,10 +56,10 @@ namespace ixvito
             int number = _columns * _lines;
             for (int i = 0; i < number; i++)
             {
-                T dum = Construct(constructorByIndex, i);
-                if (dum == null)
+                T item = Construct(constructorByIndex, i);
+                if (item == null)
                     break;
-                result.Add(dum);
+                result.Add(item);
             }
 
             onEnd(result);
@@ -159,37 +159,37 @@ namespace ixvito
         }
 
         T Construct<T>(Func<int, T> constructorByIndex, int index) where T : MonoBehaviour {
-            T dum = constructorByIndex(index);
+            T item = constructorByIndex(index);
 
-            if (dum == null)
+            if (item == null)
                 return null;
 
-            RectTransform d = dum.GetComponent<RectTransform>();
-            d.SetParent(_content.transform);
+            RectTransform rectTransform = item.GetComponent<RectTransform>();
+            rectTransform.SetParent(_content.transform);
 
-            d.anchorMin = new Vector2(0, 1);
-            d.anchorMax = new Vector2(0, 1);
-            d.pivot = new Vector2(0, 1);
+            rectTransform.anchorMin = new Vector2(0, 1);
+            rectTransform.anchorMax = new Vector2(0, 1);
+            rectTransform.pivot = new Vector2(0, 1);
 
-            d.localScale = Vector3.one;
+            rectTransform.localScale = Vector3.one;
 
-            Vector2 size = d.sizeDelta;
+            Vector2 size = rectTransform.sizeDelta;
             size.x = _objectWidth;
             size.y = _objectHeight;
-            d.sizeDelta = size;
+            rectTransform.sizeDelta = size;
 
             int line = index / _columns;
             int column = index - line * _columns;
 
-            Vector2 position = d.anchoredPosition;
+            Vector2 position = rectTransform.anchoredPosition;
             position.x = _objectWidth * column + _spaceColumn * (column + 1);
             position.y = -(_objectHeight * line + _spaceLine * (line + 1));
 
             position.x += _offsetStart.x;
             position.y -= _offsetStart.y;
 
-            d.anchoredPosition = position;
-            return dum;
+            rectTransform.anchoredPosition = position;
+            return item;
         }
     }
 }
