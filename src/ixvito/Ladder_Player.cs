@@ -128,8 +128,7 @@ namespace ixvito
 
 
 
-            Vector3 npos;
-            npos = new Vector3();
+            Vector3 npos = new Vector3();
             npos.x = _left.transform.position.x;
             npos.y = GetYPos();
             npos.z = transform.position.z;

@@ -77,9 +77,7 @@ namespace ixvito
 
         public bool IsInsideWindow()
         {
-            Rect collider;
-
-            collider = new Rect();
+            Rect collider = new Rect();
             collider.size = _renderer.Size;
             collider.center = transform.position;
 
