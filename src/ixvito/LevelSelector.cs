@@ -44,8 +44,8 @@ namespace ixvito
             int packIndex = PlayerSelection.instance.currentPack;
             _slider = PlayerPrefData.instance.LevelSlider.val;
 
-            bool locked = false;
-            _pack = Loader.instance.GetActivePack(ref packIndex, ref locked);
+            bool loadedSuccessfully = false;
+            _pack = Loader.instance.GetActivePack(ref packIndex, ref loadedSuccessfully);
             _loadedPackIndex = packIndex;
             _title.text = _packSelector.packTemplate.Replace("%1$d", packIndex.ToString()).ToUpper();
             _scroll.verticalNormalizedPosition = _slider;
