@@ -64,9 +64,7 @@ namespace ixvito
                 return cmp;
             }
 
-            cmp = a.LevelIndex.CompareTo(b.LevelIndex);
-
-            return cmp;
+            return a.LevelIndex.CompareTo(b.LevelIndex);
         }
 
         int CompareMiniGameGift(MiniGamesGiftToken a, MiniGamesGiftToken b)
