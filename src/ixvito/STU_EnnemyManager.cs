@@ -214,7 +214,7 @@ namespace ixvito
 
         Vector3 GetSpawnPosition(float xSize)
         {
-            Vector3 pos = (Vector3)GameBoard.instance.gameWindow.max;
+            Vector3 pos = GameBoard.instance.gameWindow.max;
             pos.x -= Random.Range(xSize, GameBoard.instance.gameWindow.size.x - xSize);
 
             return pos;

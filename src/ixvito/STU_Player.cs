@@ -66,7 +66,7 @@ namespace ixvito
             _bubble.DisableShadow();
             _bubble.transform.localScale = Vector3.one;
 
-            Vector3 t_newPos = (Vector3)MonoSingleton<GameBoard>.instance.gameWindow.center;
+            Vector3 t_newPos = MonoSingleton<GameBoard>.instance.gameWindow.center;
             t_newPos.y = MonoSingleton<GameBoard>.instance.gameWindow.min.y;
             t_newPos.y += MonoSingleton<GameBoard>.instance.gameWindow.size.y * _yStartPosRatio;
 

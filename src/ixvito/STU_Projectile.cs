@@ -34,7 +34,7 @@ namespace ixvito
         private Vector3 _direction;
         public void Init(Vector2 direction)
         {
-            _direction = (Vector3)direction;
+            _direction = direction;
             float t_newSize = _sizeRatio * MonoSingleton<GameBoard>.instance.gameWindow.size.x;
             _renderer.Size = Vector2.one * t_newSize;
             _radius = t_newSize * 0.5f;

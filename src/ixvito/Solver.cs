@@ -124,7 +124,7 @@ namespace ixvito
       float radius = MonoSingleton<GameBoard>.instance.cellSize / _solution.Count;
       for (int i = _solutionIndex; i < _solution.Count; i++) {
         float r = radius * (i + 1);
-        Vector2 pos = (Vector2) MonoSingleton<GameBoard>.instance.GetCellPosition (_solution [i].Col, _solution [i].Row);
+        Vector2 pos = MonoSingleton<GameBoard>.instance.GetCellPosition (_solution [i].Col, _solution [i].Row);
         Gizmos.DrawWireSphere (pos, r);
       }
     }
