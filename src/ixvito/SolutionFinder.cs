@@ -210,7 +210,7 @@ namespace ixvito
           continue;
 
         if (best == null || result.Count < best.Count)
-          result.Add ((DTouch) touch.coord);
+          result.Add (touch.coord);
         best = result;
 
       }
@@ -236,7 +236,7 @@ namespace ixvito
 
           SolverLevelState nState = new SolverLevelState (_level.state,force);
           var nextSol = new List<DTouch> (state.Value);
-          nextSol.Add ((DTouch) tFoundBubble.coord);
+          nextSol.Add (tFoundBubble.coord);
 
           if (nState.bubbles.objectifCount == 0)
             throw new Found (nextSol);
@@ -273,7 +273,7 @@ namespace ixvito
           SolverLevelState nState = new SolverLevelState (_level.state,force);
 
           var nextSol = new List<DTouch> (state.Value);
-          nextSol.Add ((DTouch) bb.coord);
+          nextSol.Add (bb.coord);
 
           if (nState.bubbles.objectifCount == 0)
             throw new Found (nextSol);
