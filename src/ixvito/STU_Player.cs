@@ -54,7 +54,7 @@ namespace ixvito
 
             float t_newSize = _sizeRatio * MonoSingleton<GameBoard>.instance.gameWindow.size.x;
 
-            _size = Vector2.one * (t_newSize);
+            _size = Vector2.one * t_newSize;
             _bubble = (BubbleBlast)MonoSingleton<BubbleLibrary>.instance.GetAliveBubble(EBubbleType.Blast);
             _bubble.transform.parent = transform;
             _bubble.transform.localPosition = Vector3.zero;

@@ -41,7 +41,7 @@ namespace ixvito
         }
         public void Actualize(float dt)
         {
-            transform.position += (_direction) * _speed * dt;
+            transform.position += _direction * _speed * dt;
         }
 	}
 }

@@ -84,7 +84,7 @@ namespace ixvito
 				return _randomSkins[index];			
 			}
 
-			return (ESkinName)(MonoSingleton<PlayerPrefData>.instance.SkinConfig[index]);
+			return (ESkinName)MonoSingleton<PlayerPrefData>.instance.SkinConfig[index];
 		}
 
 		void SetPrefSkin(int index, ESkinName value)

@@ -14,7 +14,7 @@ namespace ixvito
 
 		public Skin skin
 		{
-			get { return ((Skin)Prefab); }
+			get { return (Skin)Prefab; }
 		}
 
 		public UnityPool AllocatePool()
