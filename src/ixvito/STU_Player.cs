@@ -59,8 +59,8 @@ namespace ixvito
             _bubble.transform.parent = transform;
             _bubble.transform.localPosition = Vector3.zero;
 
-            int t_skin = MonoSingleton<PlayerPrefData>.instance.SkinSelector_SelectedLife.val;
-            _bubble.CustomInit(t_skin, _size);
+            int t_life = MonoSingleton<PlayerPrefData>.instance.SkinSelector_SelectedLife.val;
+            _bubble.CustomInit(t_life, _size);
             _bubble.StopAnims();
             _bubble.StartBlinkOnly();
             _bubble.DisableShadow();
@@ -104,8 +104,7 @@ namespace ixvito
         }
         public void Actualize(float dt, List<MiniGameMoney> money)
         {
-            bool t_activated = Input.GetMouseButton(0);
-            if (t_activated)
+            if (Input.GetMouseButton(0))
             {
                 FollowCursor(dt);
             }
