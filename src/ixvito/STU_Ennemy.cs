@@ -142,9 +142,8 @@ namespace ixvito
         public bool Collide(Vector2 center, float radius)
         {
             float distance = Vector2.Distance(center, transform.position);
-            bool collide = distance < radius + _radius;
 
-            return collide;
+            return distance < radius + _radius;
         }
 
         public bool TakeDamage(int damage)
