@@ -38,10 +38,10 @@ namespace ixvito
 			rt.anchorMin = Vector2.one * 0.5f;
 			rt.anchorMax = Vector2.one * 0.5f;
 
-			Vector2 siz = _sizeRatio * MonoSingleton<GameBoard>.instance.cellSize;
+			Vector2 size = _sizeRatio * MonoSingleton<GameBoard>.instance.cellSize;
 			float r = MonoSingleton<BubbleLibrary>.instance.GetBubbleSize(EBubbleType.Blast, 1);
 			
-			rt.sizeDelta = siz;
+			rt.sizeDelta = size;
 
 			_fadeAnim.fade.value = 0f;
 			_fadeAnim.fade.StartAnimAt(_fadeInConfig, 0f, StartFadeOut, null);
