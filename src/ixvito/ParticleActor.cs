@@ -50,8 +50,8 @@ namespace ixvito
 
         void SetSize()
         {
-            float cellSize = _sizeRatio * GameBoard.instance.cellSize;
-            _renderer.Size = Vector2.one * cellSize;
+            float size = _sizeRatio * GameBoard.instance.cellSize;
+            _renderer.Size = Vector2.one * size;
         }
 
         public override void OnRelease()
