@@ -13,7 +13,7 @@ namespace ixvito
         private TranslatedString _template;
 
         private Callback<DLevel> _levelCallback;
-        private int _count;
+        private int _levelNumber;
 
         public string text
         {
@@ -27,7 +27,7 @@ namespace ixvito
         {
             get
             {
-                return _count;
+                return _levelNumber;
             }
         }
 
@@ -39,8 +39,8 @@ namespace ixvito
 
         private void SetLevel(DLevel level)
         {
-            _count = level.LevelIndex + 1;
-            _levelInfo.text = _template.str.Replace("%1$d", _count.ToString()).ToUpper();
+            _levelNumber = level.LevelIndex + 1;
+            _levelInfo.text = _template.str.Replace("%1$d", _levelNumber.ToString()).ToUpper();
         }
 
         public void Display(bool display)
