@@ -34,13 +34,13 @@ namespace ixvito
 			ScoreParticle scoreParticle = (ScoreParticle)MonoSingleton<UiParticleManager>.instance.GetParticle(pType);
 			AnimConfig conf = pType == EUiParticle.QuickScore ? _yQuickMoveConfig : _yMoveConfig;
 
-			float a = randomDirection ? GetRandomAngle() : 0f;
+			float angle = randomDirection ? GetRandomAngle() : 0f;
 			float blastSize = _offsetRatio * MonoSingleton<GameBoard>.instance.cellSize;
 			float height = conf.target[0] * MonoSingleton<GameBoard>.instance.cellSize;
-			Vector2 start = MathHelper.ProjectPoint(position, 90f + a, blastSize);
-			Vector2 target = MathHelper.ProjectPoint(position, 90f + a, blastSize + height);
+			Vector2 start = MathHelper.ProjectPoint(position, 90f + angle, blastSize);
+			Vector2 target = MathHelper.ProjectPoint(position, 90f + angle, blastSize + height);
 			
-			scoreParticle.transform.localRotation = Quaternion.AngleAxis(a, Vector3.forward);
+			scoreParticle.transform.localRotation = Quaternion.AngleAxis(angle, Vector3.forward);
 			scoreParticle.StartAnim(scoreValue, prefix, start, target, conf);
 		}
 
