@@ -11,9 +11,9 @@ namespace ixvito
     {
       public List<DTouch> solution;
 
-      public Found (List<DTouch> a)
+      public Found (List<DTouch> foundSolution)
       {
-        solution = a;
+        solution = foundSolution;
       }
     }
 
