@@ -223,8 +223,7 @@ namespace ixvito
 
             if (!display && anim.shown)
             {
-                System.Action t = () => { anim.gameObject.SetActive(false); };
-                anim.Hide(t);
+                anim.Hide(() => { anim.gameObject.SetActive(false); });
             }
         }
 
