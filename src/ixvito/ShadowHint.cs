@@ -14,10 +14,6 @@ namespace ixvito
 
     private MyMask _mask;
 
-    public ShadowHint ()
-    {
-    }
-
     private void Init ()
     {
       _mask = GetComponent<MyMask> ();
