@@ -54,19 +54,19 @@ namespace ixvito
 
             float t_newSize = _sizeRatio * MonoSingleton<GameBoard>.instance.gameWindow.size.x;
 
-            _size = Vector2.one * (t_newSize);
+            _size = Vector2.one * t_newSize;
             _bubble = (BubbleBlast)MonoSingleton<BubbleLibrary>.instance.GetAliveBubble(EBubbleType.Blast);
             _bubble.transform.parent = transform;
             _bubble.transform.localPosition = Vector3.zero;
 
-            int t_skin = MonoSingleton<PlayerPrefData>.instance.SkinSelector_SelectedLife.val;
-            _bubble.CustomInit(t_skin, _size);
+            int t_life = MonoSingleton<PlayerPrefData>.instance.SkinSelector_SelectedLife.val;
+            _bubble.CustomInit(t_life, _size);
             _bubble.StopAnims();
             _bubble.StartBlinkOnly();
             _bubble.DisableShadow();
             _bubble.transform.localScale = Vector3.one;
 
-            Vector3 t_newPos = (Vector3)MonoSingleton<GameBoard>.instance.gameWindow.center;
+            Vector3 t_newPos = MonoSingleton<GameBoard>.instance.gameWindow.center;
             t_newPos.y = MonoSingleton<GameBoard>.instance.gameWindow.min.y;
             t_newPos.y += MonoSingleton<GameBoard>.instance.gameWindow.size.y * _yStartPosRatio;
 
@@ -104,8 +104,7 @@ namespace ixvito
         }
         public void Actualize(float dt, List<MiniGameMoney> money)
         {
-            bool t_activated = Input.GetMouseButton(0);
-            if (t_activated)
+            if (Input.GetMouseButton(0))
             {
                 FollowCursor(dt);
             }
