@@ -136,7 +136,7 @@ namespace ixvito {
 					var closest = GameBoard.instance.GetClosestCoordAt((Vector2)(Vector2i)mouse, out isOk);
 					if (isOk)
 					{
-						bool addIt = false;
+						bool replaced = false;
 						var b = new DBubble(closest.x, closest.y, _life, _type, EBubbleStateType.None);
 						// A bubble already at the clicked Col/Row is overwritten rather than
 						// stacked; otherwise the new one is appended.
@@ -145,11 +145,11 @@ namespace ixvito {
 							if (closest.x == _dataLevel.Bubbles[i].Col && closest.y == _dataLevel.Bubbles[i].Row)
 							{
 								_dataLevel.Bubbles[i] = b;
-								addIt = true;
+								replaced = true;
 								break;
 							}
 						}
-						if (!addIt)
+						if (!replaced)
 							_dataLevel.Bubbles.Add(b);
 						RefreshLevel();
 					}
