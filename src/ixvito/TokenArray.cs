@@ -177,7 +177,7 @@ namespace ixvito
 		{
 			IBubble bubble = level.FindAtXY(colliderPoint);
 
-			if(bubble != null && bubble.isCollidable && (object)bubble != (object)t.creator && t.Collide(bubble))
+			if(bubble != null && bubble.isCollidable && bubble != t.creator && t.Collide(bubble))
 			{
 				bool destroyToken	= bubble.destroyTokenOnCollision;
 				bool blast 			= bubble.OnHitFromToken(t);
@@ -193,7 +193,7 @@ namespace ixvito
 
 		public void ActualizeStates()
 		{
-			int e 		= -1;
+			int writeIndex = -1;
 			int count 	= 0;
 
 			for (int i = 0; i < _tokens.Count; i++) 
@@ -206,21 +206,21 @@ namespace ixvito
 
 					count ++;
 
-					if(e == -1)
+					if(writeIndex == -1)
 					{
-						e = i;
+						writeIndex = i;
 					}
 				}
-				else if(e != -1)
+				else if(writeIndex != -1)
 				{
-					_tokens[e] = t;
-					e ++;
+					_tokens[writeIndex] = t;
+					writeIndex ++;
 				}
 			}
 
-			if(e > -1)
+			if(writeIndex > -1)
 			{
-				_tokens.RemoveRange(e, count);
+				_tokens.RemoveRange(writeIndex, count);
 			}
 		}
 
@@ -238,7 +238,7 @@ namespace ixvito
 
 					float size 	= MonoSingleton<GameBoard>.instance.cellSize * scale * 0.5f;
 
-					Vector2 pos = (Vector2)(t.center);
+					Vector2 pos = t.center;
 
 					Gizmos.DrawSphere(pos, size);
 				}
