@@ -16,9 +16,9 @@ namespace ixvito {
             _main.InitGame();
             
             Vector2 pos = _main.GetMinTutoMolePos();
-            var crust = (Vector2)Camera.main.WorldToScreenPoint(pos);
-            var ojust = _pointer.transform.position;
-            _pointer.transform.position = new Vector3(crust.x, crust.y, ojust.z);
+            var screenPos = (Vector2)Camera.main.WorldToScreenPoint(pos);
+            var pointerPos = _pointer.transform.position;
+            _pointer.transform.position = new Vector3(screenPos.x, screenPos.y, pointerPos.z);
         }
 
         public void OnTutoMoleDead() {
