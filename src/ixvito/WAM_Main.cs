@@ -207,16 +207,16 @@ namespace ixvito {
         
         private void HandleInputs() {
             if (Input.touchCount > 0) {
-                var screenPositions = new List<Vector3>();
+                var worldPositions = new List<Vector3>();
                 foreach (Touch touch in Input.touches) {
                     if (touch.phase == TouchPhase.Began) {
-                        screenPositions.Add(Camera.main.ScreenToWorldPoint(touch.position));
+                        worldPositions.Add(Camera.main.ScreenToWorldPoint(touch.position));
                     }
                 }
                 
-                for (int touchIndex = 0; touchIndex < screenPositions.Count; touchIndex++) {
+                for (int touchIndex = 0; touchIndex < worldPositions.Count; touchIndex++) {
                     bool isInside;
-                    var coord = MonoSingleton<GameBoard>.instance.GetClosestCoordAt(screenPositions[touchIndex], out isInside);
+                    var coord = MonoSingleton<GameBoard>.instance.GetClosestCoordAt(worldPositions[touchIndex], out isInside);
                     if(isInside && coord.y > 0) {
                         var mole = _holes[coord.x][coord.y - 1].Mole;
                         if(mole != null) {
@@ -313,9 +313,8 @@ namespace ixvito {
             _holes[coord.x][coord.y].Mole = wamMole;
             wamMole.transform.parent = transform;
             
-            var color = _moleColor;
             bool isCrystal = !isBomb && _crystalIndex == _spawned;
-            wamMole.Init(coord, ReleaseMole, color, isBomb, isCoin || isCrystal, isCrystal);
+            wamMole.Init(coord, ReleaseMole, _moleColor, isBomb, isCoin || isCrystal, isCrystal);
             _moles.Add(wamMole);
             SoundEventManager.I.PlayLocked(_showUpSound);
         }
