@@ -11,8 +11,8 @@ namespace ixvito
         {
             if (_toFollow.gameObject.activeInHierarchy)
             {
-                Vector2 t_screenPos = Camera.main.ScreenToWorldPoint(_toFollow.position);
-                transform.position = new Vector3(t_screenPos.x, t_screenPos.y, transform.position.z);
+                Vector2 worldPos = Camera.main.ScreenToWorldPoint(_toFollow.position);
+                transform.position = new Vector3(worldPos.x, worldPos.y, transform.position.z);
             }
         }
 	}
