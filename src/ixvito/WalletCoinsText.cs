@@ -20,14 +20,14 @@ namespace ixvito
             int v = MonoSingleton<Wallet>.instance.coins;
             _currentTarget = v;
 
-            int dum = v;
+            int shownCoins = v;
             if(_removeRewardAtStart)
             {
-                dum -= MonoSingleton<Reward>.instance.reward;
+                shownCoins -= MonoSingleton<Reward>.instance.reward;
             }
 
             _scaleAnim.transform.localScale = Vector3.one;
-            _coins.count = dum;
+            _coins.count = shownCoins;
         }
 
         void LateUpdate()
