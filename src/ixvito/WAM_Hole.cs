@@ -23,7 +23,7 @@ namespace ixvito
             _holeFront.Size = t_holeSize;
             _holeBack.Size = t_holeSize;
             
-            Vector2 t_pos = (Vector2)MonoSingleton<GameBoard>.instance.GetCellPosition(coord.x, coord.y + 1);
+            Vector2 t_pos = MonoSingleton<GameBoard>.instance.GetCellPosition(coord.x, coord.y + 1);
             int zpos = coord.y * 40;
             transform.position = new Vector3(t_pos.x, t_pos.y, zpos);
         }

@@ -31,7 +31,7 @@ namespace ixvito
         }
         public void Init(Vector2i coord, RandomGenerator rand)
         {
-            Vector2 t_cellPos = (Vector2)MonoSingleton<GameBoard>.instance.GetCellPosition(coord.x, coord.y);
+            Vector2 t_cellPos = MonoSingleton<GameBoard>.instance.GetCellPosition(coord.x, coord.y);
             _renderer.Size = Vector2.one * MonoSingleton<GameBoard>.instance.cellSize;
 
             float t_decalX = (float)(((rand.NextDouble() * 2) - 1) * _offsetRatio);
@@ -51,7 +51,7 @@ namespace ixvito
         }
         public bool Collide(Vector2 point, out float distance)
         {
-            distance = Vector2.Distance(point, (Vector2)transform.position);
+            distance = Vector2.Distance(point, transform.position);
             return distance < _renderer.Size.x / 2;
         }
 
