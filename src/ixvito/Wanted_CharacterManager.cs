@@ -75,8 +75,8 @@ namespace ixvito
             //creating RandomGEnerator;;
             if (_random == null)
             {
-                int t_ticks = (int)System.DateTime.Now.GetHashCode();
-                _random = new RandomGenerator(t_ticks);
+                int t_seed = System.DateTime.Now.GetHashCode();
+                _random = new RandomGenerator(t_seed);
             }
             _random.InitAvailables(new Vector2i(t_w, t_h));
 
@@ -116,7 +116,7 @@ namespace ixvito
 
         private void HandleSelection()
         {
-            Vector2 t_mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector2 t_mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             float t_min = float.MaxValue;
             int t_index = -1;
             for (int i = 0; i < _characters.Count ; i++)
@@ -147,7 +147,7 @@ namespace ixvito
 
         private bool Collide(BubbleBlast blast, Vector2 point, out float distance)
         {
-            distance = Vector2.Distance(point, (Vector2)blast.transform.position);
+            distance = Vector2.Distance(point, blast.transform.position);
             return distance < characterSize / 2;
         }
 
@@ -166,7 +166,7 @@ namespace ixvito
             float t_size = characterSize;
             BubbleBlast t_blast = ConstructCharacter(t_size, skin);
             t_blast.StartAnims();
-            Vector2 t_cellPos = (Vector2)MonoSingleton<GameBoard>.instance.GetCellPosition(coord.x, coord.y);
+            Vector2 t_cellPos = MonoSingleton<GameBoard>.instance.GetCellPosition(coord.x, coord.y);
             float t_distX = (float)(((_random.NextDouble() * 2) - 1) * _offsetRatio);
             t_distX *= MonoSingleton<GameBoard>.instance.cellSize;
             t_cellPos.x += t_distX;
