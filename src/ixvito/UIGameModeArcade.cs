@@ -10,8 +10,7 @@ namespace ixvito
 
         protected override bool IsUnlocked()
         {
-            bool test = true;
-            return ClassicProgression.instance.maxPack > _packCount || AppConfig.CheatCode_UnlockAll == test;
+            return ClassicProgression.instance.maxPack > _packCount || AppConfig.CheatCode_UnlockAll;
         }
     }
 }

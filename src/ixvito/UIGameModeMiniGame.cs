@@ -10,8 +10,7 @@ namespace ixvito
 
         protected override bool IsUnlocked()
         {
-            bool test = true;
-            return MiniGameManager.instance.AtLeastOneIsUnlocked() || AppConfig.CheatCode_UnlockAll == test;
+            return MiniGameManager.instance.AtLeastOneIsUnlocked() || AppConfig.CheatCode_UnlockAll;
         }
     }
 }
