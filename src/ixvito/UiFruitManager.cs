@@ -72,12 +72,10 @@ namespace ixvito
             _main.OutGameActualize(deltaTime);
         }
         protected override bool HandleInputOnHome() {
-            bool clicInput = _tutoFruit.isCut;
-            return clicInput;
+            return _tutoFruit.isCut;
         }
         public override int GetReward() {
-            int coinScore = score/2;
-            return coinScore;
+            return score/2;
         }
     }
 }
