@@ -88,8 +88,7 @@ namespace ixvito {
             }
 
             if (_selected == null) {
-                Vector2 inputPos = inputPosition;
-                float frameScroll = inputPos.y - _originPressure;
+                float frameScroll = inputPosition.y - _originPressure;
                 Vector3 pos = _background.transform.position;
                 pos.y = _backgroundPos + frameScroll;
                 pos.y = Mathf.Clamp(pos.y, _minBackgroundPos, _maxBackgroundPos);
