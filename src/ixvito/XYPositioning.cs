@@ -31,24 +31,24 @@ namespace ixvito
         public override float GetWeightFromCoord(DLevel level, Vector2i coord)
         {
             float total = 0f;
-            int param = 0;
+            int axisCount = 0;
             if (_useX)
             {
                 total += GetWeight(level.Width, coord.x, _leftRatio, _xCenterRatio, _rightRatio);
-                param += 1;
+                axisCount += 1;
             }
             if (_useY)
             {
                 total += GetWeight(level.Height, coord.y, _botRatio, _yCenterRatio, _topRatio);
-                param += 1;
+                axisCount += 1;
             }
 
-            if(param == 0)
+            if(axisCount == 0)
             {
                 return 1f;
             }
 
-            return total / param;
+            return total / axisCount;
         }
 
         /// <summary>
@@ -68,9 +68,7 @@ namespace ixvito
 
             float borderRatio = isLeft ? minRatio : maxRatio;
 
-            float weight = ratioToDestination * centerRatio + (1 - ratioToDestination) * borderRatio;
-
-            return weight;
+            return ratioToDestination * centerRatio + (1 - ratioToDestination) * borderRatio;
         }
     }
 }
