@@ -74,7 +74,7 @@ namespace ixvito
 
         private void SetScaleTarget(int combo)
         {
-            float gainTouchValue = Mathf.Pow(_acceleration, 2f) / 2f + this._speed * (float)combo + this._scaleConfig.target[0];
+            float gainTouchValue = Mathf.Pow(_acceleration, 2f) / 2f + this._speed * combo + this._scaleConfig.target[0];
             float tier = combo % _tierCount;
             if (tier == 0)
             {
