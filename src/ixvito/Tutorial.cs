@@ -16,8 +16,7 @@ namespace ixvito
 
 		public void HandleTutorial(DLevel level)
 		{
-			bool tuto = IsTutorial(level);
-			SetTutorial(tuto, level.Solution);
+			SetTutorial(IsTutorial(level), level.Solution);
 		}
 
 		void SetTutorial(bool active, List<DTouch> solution)
